@@ -1,0 +1,10 @@
+using UnityEngine.Events;
+namespace ObdaVel.Http
+{
+    public class AsyncToParseResponseParam
+    {
+        public long seqId;
+        public HttpSentUnit item;
+
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using ProtoBuf;
+namespace GG_GameMsg
+{
+    /// <summary>
+    /// Empty acknowledgement with no fields.
+    /// </summary>
+    [Serializable, ProtoContract(Name = "GG_ActivePlayerResponse")]
+    public class GG_ActivePlayerResponse : IExtensible
+    {
+        private IExtension extensionObject;
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+        }
+    }
+}

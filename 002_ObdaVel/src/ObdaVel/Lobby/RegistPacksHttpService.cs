@@ -1,0 +1,51 @@
+using ObdaVel;
+using ObdaVel.SNS;
+
+using ObdaVel.Http;
+using ObdaVel.Public;
+
+using LitJson;
+using System;
+
+using strange.extensions.dispatcher.eventdispatcher.api;
+
+using Gaple;
+
+namespace Obdavel.Lobby
+{
+    /// <summary>
+    /// Sends an empty JSON body to "getInitialReward". The reply, or an HTTP_REQ_EXP response on
+    /// exception, is raised as EVENT_RETURN_GET_REGIST_PACKS_RES.
+    /// </summary>
+    public class RegistPacksHttpService : IRegistPacksHttpService, IHttpService
+    {
+        [Inject]
+        public IEventDispatcher dispatcher { get; set; }
+
+        public void RequeestGetRegistPacks()
+        {
+            try
+            {
+                JsonData d = new JsonData();
+                string body = d.ToJson();
+                HttpClientHelper.Request("GetRegistPacks"
+                , "Regaward"
+                , "getInitialReward"
+                , delegate(HttpResponseData responseData)
+                {
+                    this.dispatcher.Dispatch(RegistPacksHttpServiceEvent.EVENT_RETURN_GET_REGIST_PACKS_RES, responseData);
+                }
+                , body, true, string.Empty);
+            }
+            catch (Exception ex)
+            {
+                string msgEx = (ex.Message != null) ? ex.Message : "empty exception msg";
+                // This log text names GetRegistAward even though the request is GetRegistPacks.
+                TFDebugLog.Error("[", this.GetType(), "]", ":", " request-GetRegistAward Err. Exception: ", msgEx);
+                HttpResponseData http_resp = new HttpResponseData(HttpRespCode.HTTP_REQ_EXP);
+                this.dispatcher.Dispatch(RegistPacksHttpServiceEvent.EVENT_RETURN_GET_REGIST_PACKS_RES, http_resp);
+            }
+        }
+    }
+
+}

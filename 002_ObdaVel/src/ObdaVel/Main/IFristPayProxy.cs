@@ -1,0 +1,10 @@
+namespace ObdaVel.Main
+{
+	public interface IFristPayProxy
+	{
+		/// <summary>
+		/// Call Init once before the proxy is used.
+		/// </summary>
+		void Init();
+	}
+}

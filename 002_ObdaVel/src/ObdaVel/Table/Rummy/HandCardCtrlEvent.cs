@@ -1,0 +1,35 @@
+namespace ObdaVel.Table.Rummy
+{
+    /// <summary>
+    /// Commands are 0 to 7 and events 8 to 24, in one numbering; append only.
+    /// </summary>
+    public enum HandCardCtrlEvent
+    {
+        CMD_MOVE_HAND_CARDS = 0,
+        CMD_REQUEST_UPDATE_HANDCARD_MODEL_COMB = 1,
+        CMD_TRY_DO_SORT_ANIMATION = 2,
+        CMD_SHOW_POKER_POOL_LIGHT_TIP = 3,
+        CMD_ENABLE_COLLATING_BTN_EVENT = 4,
+        CMD_QUIT_ROOM = 5,
+        CMD_CHANGE_POOL_NUM_LAYER_AFTER_POST_POKER = 6,
+        CMD_CARD_USER_GROUP = 7,
+
+        EVENT_SHOW_CARD_USER_GROUP = 8,
+        EVENT_SHOW_GUIDE_OUT_CARD_EFX = 9,
+        EVENT_DEAL_CARDS = 10,
+        EVENT_RESET_HANDCARD_MODEL_COMB = 11,
+        EVENT_UPDATE_HANDCARD_MODEL_COMB = 12,
+        EVENT_CLEAR_HANDCARD_MODEL_COMB = 13,
+        EVENT_SORT_HANDCARDS = 14,
+        EVENT_PLAY_STAR_APPEAR_ANI = 15,
+        EVENT_SET_POST_HANDCARD_ENABLE = 16,
+        EVENT_SHOW_HADNCARD_AREA_LIGHT_TIP = 17,
+        EVENT_UPDATE_HANDCARD_DROP_STATE = 18,
+        EVENT_GET_PLAYER_TRANSFORM_INFO = 19,
+        EVENT_STOP_POST_POKER_ANI = 20,
+        EVENT_CLICK_DISCARD_BTN = 21,
+        EVENT_ENABLE_OPERATE_HAND_POKER = 22,
+        EVENT_SHOW_HAND_CARD_GROUP_LIGHT = 23,
+        EVENT_CLEAR_HAND_CARD_GROUP_LIGHT  = 24,
+    }
+}

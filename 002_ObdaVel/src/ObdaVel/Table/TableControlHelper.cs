@@ -1,0 +1,35 @@
+using ObdaVel.Main;
+using ObdaVel.Public;
+using ObdaVel.Task;
+using ObdaVel.Configs;
+
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using strange.extensions.dispatcher.api;
+using System;
+using ObdaVel.Discount;
+
+
+namespace ObdaVel.Table
+{
+    public class TableControlHelper
+    {
+        /// <summary>
+        /// Returns false and does nothing unless the current scene is the table. Otherwise it asks
+        /// the main context to load the lobby as a single scene, replacing the loaded scenes.
+        /// </summary>
+        public static bool TableSceneGotoLobbyScene(IDispatcher dispatcher, ISceneStatus sceneState)
+        {
+            if (sceneState.CurrentScene != SceneType.SCENE_TABLE)
+            {
+                return false;
+            }
+            LoadSceneParam _param = new LoadSceneParam();
+            _param.strName = "Lobby";
+            _param.strReplace = "Rummy";
+            _param.loadMode = LoadSceneMode.Single;
+            dispatcher.Dispatch(MainEvent.LOAD_SCENE, _param);
+            return true;
+        }
+    }
+}

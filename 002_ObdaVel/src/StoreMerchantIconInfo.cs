@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class StoreMerchantIconInfo {
+    public int imgId;
+    public Sprite sprNormalIcon;
+    public Sprite sprHighlightIcon;
+}

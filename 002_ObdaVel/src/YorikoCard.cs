@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class YorikoCard : MonoBehaviour {
+
+	void Start ()
+    {
+	
+	}
+
+    void Update()
+    {
+    }
+}
