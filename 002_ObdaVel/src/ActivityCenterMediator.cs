@@ -7,7 +7,6 @@ using Gaple;
 using ObdaVel;
 using ObdaVel.DCenter;
 using ObdaVel.Pattern;
-using ObdaVel.Message;
 using ObdaVel.Public;
 using ObdaVel.Lobby;
 

@@ -18,7 +18,7 @@ public class AfterFirstPayCommand : EventCommand
     public IEventDispatcher m_crossdispathcer { get; set; }
     public override void Execute()
     {
-        model.SetSwitchValue(FirstPaySwitch.MOVING_BUTTON);
+        model.SetSwitchValue(FirstPaySwitch.OPENED_CHANGE);
         model.SetBtn(1);
         m_dispathcer.Dispatch(FirstPayEvent.EVENT_SWITCH_FIRST_PAY_BUTTON);
         m_dispathcer.Dispatch(FirstPayEvent.SHOW_CHANGE_WINDOW_BTN);

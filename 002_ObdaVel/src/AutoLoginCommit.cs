@@ -5,7 +5,6 @@ using System.Net.NetworkInformation;
 using Gaple;
 using Gaple.Table;
 using ObdaVel.Public;
-using ObdaVel.Hall;
 using ObdaVel.Login;
 
 /// <summary>
@@ -88,7 +87,7 @@ public class AutoLoginCommit
         }
         // Marks the saved type invalid so the next start does not log in automatically with the
         // old account.
-        _setLoginType((int)UserAccountType.USER_TYPE_INVALIDUSER);
+        _setLoginType((int)UserAccountType.USER_TYPE_INVALID);
         PlayerPrefs.SetString("account", string.Empty);
     }
 }

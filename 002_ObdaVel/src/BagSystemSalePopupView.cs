@@ -9,7 +9,6 @@ using ObdaVel.Payment;
 using ObdaVel.Pattern;
 using ObdaVel.Public;
 using ObdaVel.BagSystem;
-using strange.extensions.signal.impl;
 
 /// <summary>
 /// Sale popup for one owned gift: shows the held count and resale total, lets the player pick a

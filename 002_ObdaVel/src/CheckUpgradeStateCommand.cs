@@ -6,7 +6,6 @@ using Gaple;
 using ObdaVel.Main;
 using ObdaVel.Personal;
 using ObdaVel.Poker_Card.Rummy;
-using ObdaVel.Pretty_Cards.Poker_Card_Table;
 using ObdaVel.Public;
 using ObdaVel.social;
 using UnityEngine;

@@ -47,7 +47,7 @@ using ObdaVel.Main;
                 return -1;
             }
             // Responses without a success flag still return 0; only a null response returns -1.
-            if (resp.flag == HttpRespCode.TPResp_Succeed)
+            if (resp.flag == HttpRespCode.SUCCESS)
             {
                 LoginAwardData data = new LoginAwardData();
                 // The body is parsed once for each field; a missing key gives 0.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using TFBasement.TFDebug;
 
 /// <summary>
 /// Hosts the loading variants listed in Loading and hides itself, and reports through

@@ -4,7 +4,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
 using UnityEngine.UI;
 using ObdaVel.UI.CommonPopUp;
-using Assets.Scripts.Lobby.Shop;
 using Gaple;
 
 public class CommonPopView : EventView

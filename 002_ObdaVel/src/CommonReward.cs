@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using ObdaVel.UI.Buttons;
-using StringUtility = Common.Utility.StringUtility;
 
 /// <summary>
 /// Shows a row of reward boxes drawn from a pool, revealing them one at a time.

@@ -5,7 +5,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using System;
 using ObdaVel.Main;
 using ObdaVel.Lobby;
-using ObdaVel.Sound;
 using strange.extensions.context.api;
 using ObdaVel;
 

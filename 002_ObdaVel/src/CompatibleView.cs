@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using strange.extensions.mediation.impl;
-using TFUtils;
+using strange.extensions.dispatcher.eventdispatcher.api;
 using ObdaVel;
 using DG.Tweening;
 

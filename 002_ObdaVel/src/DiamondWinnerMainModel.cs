@@ -7,7 +7,6 @@ using ObdaVel.DiamondWinner;
 using ObdaVel.GameCfg;
 using ObdaVel.Main;
 using ObdaVel.Public;
-using ObdaVel.Service.Protocol;
 using UnityEngine;
 using LitJson;
 

@@ -12,7 +12,6 @@ using ObdaVel.Http;
 using ObdaVel.Json;
 using ObdaVel.HttpService;
 using ObdaVel.Public;
-using ObdaVel.SNS;
 
 /// <summary>
 /// Sends the claim request for today's registration reward and, once the result comes back, stores
@@ -60,7 +59,7 @@ public class DownLoadGetRegistAwardNetMsgProxyCommand : EventCommand
             TFDebugLog.Error("response is null");
             return -1;
         }
-        if (resp.flag == HttpRespCode.CODE_SUCEECD)
+        if (resp.flag == HttpRespCode.SUCCESS)
         {
             // The body is parsed three times, once for each field read.
             int is_award = JsonHelper.GetIntFromObj(JsonMapper.ToObject(resp.responseBody), "is_award");

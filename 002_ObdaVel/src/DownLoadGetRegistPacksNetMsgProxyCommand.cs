@@ -8,7 +8,6 @@ using Gaple;
 using ObdaVel;
 using ObdaVel.Main;
 using ObdaVel.GameCfg;
-using ObdaVel.Config;
 using ObdaVel.Utils;
 using ObdaVel.Http;
 using ObdaVel.Json;
@@ -41,7 +40,7 @@ public class DownLoadGetRegistPacksNetMsgProxyCommand:EventCommand
             return;
         }
 
-        if (resp.flag == ObdaVel.Http.HttpRespCode.CODE_SUCEECD)
+        if (resp.flag == ObdaVel.Http.HttpRespCode.SUCCESS)
         {
             int coin = JsonHelper.GetIntFromObj(JsonMapper.ToObject(resp.responseBody), "chips");
             // A chips value of 0 counts as nothing granted. The flag is cleared only on a nonzero

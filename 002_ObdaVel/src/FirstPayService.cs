@@ -34,7 +34,7 @@ public class FirstPayService : Singleton<FirstPayService>
                 " request-game-cfg Err. Exception: ", exception_log);
             // On a synchronous failure a NOT_REFRESH response is dispatched, so listeners always
             // receive an answer.
-            var response_data = new HttpResponseData(HttpRespCode.NOT_REFRESH);
+            var response_data = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
             dispatcher.Dispatch(FirstPayEvent.CMD_DECODE_REQUEST_FIRSTPAY_REWARD_DATA, response_data);
         }
     }
@@ -69,7 +69,7 @@ public class FirstPayService : Singleton<FirstPayService>
                 var exception_log = e.Message != null ? e.Message : "empty exception msg";
                 TFDebugLog.Error("[", GetType(), "]", ":",
                     " request-game-cfg Err. Exception: ", exception_log);
-                var response_data = new HttpResponseData(HttpRespCode.NOT_REFRESH);
+                var response_data = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(FirstPayEvent.CMD_DECODE_CONFIRM_GET_FIRST_PAY_AWARD, response_data);
                 isRun = false;
             }

@@ -1,6 +1,5 @@
 using System;
 using DG.Tweening;
-using FB;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;

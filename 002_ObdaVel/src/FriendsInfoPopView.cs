@@ -7,7 +7,6 @@ using strange.extensions.context.api;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
-using ObdaVel.Framework;
 using ObdaVel;
 using ObdaVel.Http;
 using ObdaVel.Json;

@@ -1,17 +1,14 @@
 using strange.extensions.context.api;
 using UnityEngine;
 using System;
-using strange.extensions.view.impl;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
 using LitJson;
-using TFUtils;
 using ObdaVel.Http;
 using ObdaVel.HttpService;
 using ObdaVel.Public;
-using ObdaVel.View;
 using System.Collections.Generic;
 using ObdaVel.Network;
 using ObdaVel.Main;
@@ -81,7 +78,7 @@ public class GameDataHttpService
     /// value true adds the three dispatch-center listeners and false removes them. A null
     /// dispatcher is ignored.
     /// </summary>
-    public void RegisterNetDisconnecDispatcher(IEventDispatcher dispatcher, bool value)
+    public void RegisterNetDisconnecDispatcher(IEventDispatcher dispatcher, bool value = true)
     {
         if (dispatcher != null)
         {
@@ -183,7 +180,7 @@ public class GameDataHttpService
     /// value true adds the three table listeners and false removes them. A null dispatcher is
     /// ignored.
     /// </summary>
-    public void RegisterTableNetDispatcher(IEventDispatcher dispatcher, bool value)
+    public void RegisterTableNetDispatcher(IEventDispatcher dispatcher, bool value = true)
     {
         if (dispatcher != null)
         {
@@ -458,7 +455,7 @@ public class GameDataHttpService
     /// value true adds the four delay listeners and false removes them. H events count heartbeat
     /// delay and R events count request delay, for the dispatch center (D) and the table (T).
     /// </summary>
-    public void RegisterNetDelayDispatcher(IEventDispatcher dispatcher, bool value)
+    public void RegisterNetDelayDispatcher(IEventDispatcher dispatcher, bool value = true)
     {
         if (dispatcher != null)
         {

@@ -2,7 +2,6 @@ using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
 using ObdaVel.Personal;
-using ObdaVel.View;
 using UnityEngine.UI;
 
 public class GameInfoView : EventView

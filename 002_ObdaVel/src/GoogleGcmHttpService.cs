@@ -29,7 +29,7 @@ public class GoogleGcmHttpService
                          Gaple.TFDebugLog.Error(new object[] { "[", this.GetType(), "]: ", "response null" });
                          return;
                      }
-                     if (responseData.flag != ObdaVel.Http.HttpRespCode.Resp_Ret_0)
+                     if (responseData.flag != ObdaVel.Http.HttpRespCode.SUCCESS)
                      {
                          Gaple.TFDebugLog.Error(new object[] { "[", this.GetType(), "]: ", " ret failed" });
                      }

@@ -3,7 +3,6 @@ using DCENTER = ObdaVel.DCenter;
 using Main = ObdaVel.Main;
 using MSG = GG_HallCmd.GG_EnumHallCmd;
 using Lobby = Gaple.Lobby;
-using Payment = ObdaVel.Payment;
 using ObdaVel.Public;
 
 /// <summary>
@@ -41,7 +40,7 @@ public class LobbyMediator : strange.extensions.mediation.impl.EventMediator
         set;
     }
     [Inject]
-    public Payment.IPaymentModel m_storeModel
+    public ObdaVel.Payment.IPaymentModel m_storeModel
     {
         get;
         set;
@@ -102,7 +101,7 @@ public class LobbyMediator : strange.extensions.mediation.impl.EventMediator
         dispatcher.UpdateListener(toAdd, DCENTER.UserCommonMsgNotifyType.USER_HAS_NEW_ACTIVITY, _EventActivityRedPoint);
         dispatcher.UpdateListener(toAdd, DCENTER.UserCommonMsgNotifyType.USER_FEED_BACK_HAS_DEAL_WITH, _EventFeedBackRedPoint);
 
-        dispatcher.UpdateListener(toAdd, Payment.StoreEvent.Event_Update_Discount, _ShowStoreDiscount);
+        dispatcher.UpdateListener(toAdd, ObdaVel.Payment.StoreEvent.Event_Update_Discount, _ShowStoreDiscount);
         dispatcher.UpdateListener(toAdd, Main.LobbyEvent.EVENT_ENTER_LOBBY, _EventEnterLobby);
 
 		m_crossDispatcher.UpdateListener(toAdd, MSG.GG_CMD_PLAYER_CHIPS_CHANGE, _OnPlayerChipsChanged);

@@ -734,12 +734,12 @@ public class LobbyView : EventView
         }
         // CLOSE_BUTTON hides the button; MOVING_BUTTON shows it with effect and animation; any
         // other value shows it still.
-        if (m_firstpay_model.GetSwitchValue() == FirstPaySwitch.CLOSE_BUTTON)
+        if (m_firstpay_model.GetSwitchValue() == FirstPaySwitch.CLOSED_BUTTON)
         {
             goFirstPay.SetActive(false);
             return;
         }
-        if(m_firstpay_model.GetSwitchValue() == FirstPaySwitch.MOVING_BUTTON)
+        if(m_firstpay_model.GetSwitchValue() == FirstPaySwitch.OPENED_CHANGE)
         {
             goFirstPay.SetActive(true);
             goFirstPayEffect.SetActive(true);

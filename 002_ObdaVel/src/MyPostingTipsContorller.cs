@@ -1,5 +1,4 @@
 using Gaple;
-using strange.extensions.signal.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using ObdaVel.Table.Rummy;
 using Gaple.Table;

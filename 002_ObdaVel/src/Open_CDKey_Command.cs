@@ -2,7 +2,6 @@ using strange.extensions.command.impl;
 using UnityEngine;
 using ObdaVel.Lobby;
 using ObdaVel.Main;
-using ObdaVel.Main.Pattern;
 
 public class Open_CDKey_Command : EventCommand
 {

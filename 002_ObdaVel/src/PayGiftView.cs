@@ -922,7 +922,7 @@ public class PayGiftView: UIBaseView
 	private void popupWindows(string cTips)
     {	
 		//弹出窗口
-		CommonPopUp.PopParam param = new CommonPopUp.PopParam();
+		ObdaVel.UI.CommonPopUp.PopParam param = new ObdaVel.UI.CommonPopUp.PopParam();
 		string title = Language.Instance.getStringWithKey("match_mtt.tips_title");
 		string content = Language.Instance.getStringWithKey("limit_time_pay.limit_time_act_input_warning_tip_content");
 		param.title = title;
@@ -933,7 +933,7 @@ public class PayGiftView: UIBaseView
 		param.leftDelegate = ((GameObject ob) => {
             _onPayForProduct();
         });
-		CommonPopUp.CommonPopHelper.Instance.ShowCommonPopUp(param);
+		ObdaVel.UI.CommonPopUp.CommonPopHelper.Instance.ShowCommonPopUp(param);
 	}
 
 	//发送

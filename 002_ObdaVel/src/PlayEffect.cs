@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ObdaVel.SoundTool;
 using PathologicalGames;
 
 /// <summary>

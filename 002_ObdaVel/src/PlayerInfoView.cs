@@ -5,14 +5,12 @@ using UnityEngine;
 using ObdaVel.Public;
 using strange.extensions.command.api;
 using UnityEngine.UI;
-using ObdaVel.ImageToolExtention;
 using ObdaVel.Table.Rummy;
 using ObdaVel.Main;
 using ObdaVel;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.context.api;
-using pbUserInfo;
 using Gaple;
 using DG.Tweening;
 
@@ -276,7 +274,7 @@ public class PlayerInfoView : EventView
 
         Vector3 vStart = tfGiftImgs[nStartId].position;
         Vector3 vDest = tfGiftImgs[nEndId].position;
-        float time = PropHelper.Instance._playSendFlyAnim(go, vStart, vDest);
+        float time = PropHelper.Instance._playSendFlyAnim(go, vStart, vDest, 1.5f);
         Sequence sequence = DOTween.Sequence();
         // The finish event carries arrParams to listeners and fires before the gift object is
         // destroyed, once the fly time reported by PropHelper has passed.

@@ -2,7 +2,6 @@ using UnityEngine;
 using ObdaVel.Poker_Card.Rummy;
 using ObdaVel.Table.Rummy;
 using PathologicalGames;
-using ObdaVel.Poker_Card.Dummy;
 public class PokersUI : MonoBehaviour
 {
     //0张时组合显示的牌组

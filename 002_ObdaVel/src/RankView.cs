@@ -1,4 +1,3 @@
-using ObdaVel.Popup;
 using UnityEngine;
 using UnityEngine.UI;
 using ObdaVel.Pattern;
@@ -7,7 +6,6 @@ using ObdaVel.Lobby;
 using strange.extensions.injector;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using ObdaVel.TFReport;
 using ObdaVel.Main;
 using System;
 

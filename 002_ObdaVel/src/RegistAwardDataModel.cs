@@ -6,7 +6,6 @@ using strange.extensions.injector.api;
 
 using ObdaVel;
 using ObdaVel.Main;
-using ObdaVel.Exc;
 using Obdavel.Lobby;
 
 /// <summary>

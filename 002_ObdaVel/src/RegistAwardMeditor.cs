@@ -6,10 +6,7 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.injector.api;
 
 using ObdaVel;
-using ObdaVel.Shop;
 using ObdaVel.Main;
-using ObdaVel.Player;
-using ObdaVel.Exc;
 using Obdavel.Lobby;
 using ObdaVel.DCenter;
 

@@ -14,13 +14,8 @@ using strange.extensions.mediation.api;
 
 using ObdaVel;
 using ObdaVel.DCenter;
-using ObdaVel.SNS;
-using ObdaVel.SDK;
-using ObdaVel.State;
 using ObdaVel.Lobby;
 using ObdaVel.Utils;
-using ObdaVel.Exc;
-using ObdaVel.Player;
 using ObdaVel.Main;
 using ObdaVel.Public;
 using ObdaVel.HttpService;
@@ -255,7 +250,7 @@ public class RegistAwardView : EventView
         {
             index = _awardDay;
         }
-        int giftType = (int)RewardHelper.GiftType.Gift_Coin;
+        int giftType = (int)CommonRewardType.Chip;
         int giftNum = System.Convert.ToInt32(awardArray[index - 1].ToString());
 
         if (null != sprTodayGift)

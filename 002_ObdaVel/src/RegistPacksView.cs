@@ -6,16 +6,11 @@ using DG.Tweening;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.injector.api;
 using strange.extensions.mediation.impl;
-using strange.util;
 
 using ObdaVel;
-using ObdaVel.SDK;
 using ObdaVel.Main;
-using ObdaVel.State;
 using ObdaVel.Lobby;
-using ObdaVel.Exc;
 using ObdaVel.Utils;
-using ObdaVel.Player;
 using ObdaVel.GameCfg;
 using ObdaVel.DCenter;
 using ObdaVel.Public;
@@ -23,7 +18,6 @@ using ObdaVel.HttpService;
 
 using Gaple;
 using Gaple.Table;
-using Gaple.Scene;
 
 /// <summary>
 /// Starting chip gift popup. It plays Spine frames 0 to 40 on open, loops frames 40 to 190 while

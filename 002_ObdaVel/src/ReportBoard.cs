@@ -1,4 +1,3 @@
-using Gaple.Poker;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

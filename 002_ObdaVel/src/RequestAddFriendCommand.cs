@@ -7,8 +7,6 @@ using UnityEngine;
 using ObdaVel.Http;
 using ObdaVel.Public;
 using ObdaVel.Personal;
-using ObdaVel.UI.GameUI;
-using ObdaVel.Lobby.Hall;
 using Gaple;
 using Gaple.Table;
 using DG.Tweening;
@@ -70,7 +68,7 @@ public class RequestAddFriendCommand : EventCommand
         }
 
         AddFriendCode nState = AddFriendCode.Success;
-        if (signalData.flag == HttpRespCode.STATUS_SUCCESS)
+        if (signalData.flag == HttpRespCode.SUCCESS)
         {
             if (!string.IsNullOrEmpty(signalData.responseBody))
             {

@@ -9,9 +9,8 @@ using ObdaVel.Public;
 
 using LitJson;
 using ObdaVel.Basement.Security;
-using ObdaVel.UI.CommonTips;
+using static CommonTips;
 using ObdaVel.GameCfg;
-using ObdaVel.Lobby.Hall;
 using Gaple;
 using Gaple.Table;
 using DG.Tweening;
@@ -88,7 +87,7 @@ public class RequestUserPropCommand : EventCommand
         m_service.m_dispather.RemoveListener(TablePlayerInfoDlgEvent.Event_Use_Prop_Response, onUsePropResponse);
 
         HttpResponseData signalData = payload.data as HttpResponseData;
-        if (signalData.flag != HttpRespCode.STATUS_SUCCESS)
+        if (signalData.flag != HttpRespCode.SUCCESS)
         {
             TipsHelper.Instance.ShowTips(Language.Instance.getStringWithKey("CommonTips.UsePropLimit"), TipsType.MiddleTips, AppearType.FadeOutAndIn, 2.0f);
         }

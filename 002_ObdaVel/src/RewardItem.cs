@@ -1,16 +1,12 @@
 using DG.Tweening;
 using Gaple;
-using Gaple.BI;
-using MyUnityFuncs;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.injector;
 using System;
 using ObdaVel;
-using ObdaVel.BaseScript;
 using ObdaVel.DiamondWinner;
 using ObdaVel.Main;
-using ObdaVel.Model;
 using ObdaVel.Public;
 using UnityEngine;
 using UnityEngine.UI;

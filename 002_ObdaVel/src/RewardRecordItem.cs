@@ -1,5 +1,4 @@
 using DG.Tweening;
-using MyUnityFuncs;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.injector;

@@ -20,9 +20,6 @@ using ObdaVel.UI;
 using ObdaVel.Payment;
 using ObdaVel.GameCfg;
 using ObdaVel.Personal;
-using ObdaVel.Settings;
-using ObdaVel.Statistics;
-using ObdaVel.PaidRoom;
 
 /// <summary>
 /// Binds the room list view to room config, player counts, store discount and chip updates.

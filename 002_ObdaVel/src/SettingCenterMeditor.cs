@@ -6,10 +6,7 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 
 using ObdaVel;
 using ObdaVel.DCenter;
-using ObdaVel.Exc;
 using ObdaVel.Main;
-using ObdaVel.Player;
-using ObdaVel.CallBack;
 using ObdaVel.Public;
 
 /// <summary>
@@ -51,7 +48,7 @@ public class SettingCenterMeditor : EventMediator
         // A null update info does nothing, so no tip and no popup appear.
         if (data != null)
         {
-            if (data.updateType == E_UPDATE_TYPE.UPDATE_NOT)
+            if (data.updateType == UpdateType.None)
             {
                 m_view.ShowTips();//提示您当前已是最新版本
             }

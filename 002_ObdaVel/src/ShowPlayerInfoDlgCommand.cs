@@ -2,14 +2,12 @@ using strange.extensions.command.impl;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
-using strange.extensions.promise.api;
 
 
 using UnityEngine;
 using ObdaVel.Http;
 using ObdaVel.Public;
 using ObdaVel.Lobby;
-using ObdaVel.Lobby.Hall;
 using ObdaVel.Main;
 using Gaple;
 using Gaple.Table;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using UnityEngine;
 using UnityEngine.UI;
 using strange.extensions.context.api;
@@ -12,7 +11,6 @@ using ObdaVel.UI;
 using ObdaVel;
 using DG.Tweening;
 using ObdaVel.Main;
-using SimpleFramework.BundleSystem;
 using ObdaVel.Lobby;
 using Obdavel.Lobby;
 

@@ -1,11 +1,9 @@
-using ObdaVel.Connect;
 using ObdaVel.Public;
 using UnityEngine;
 using UnityEngine.UI;
 using strange.extensions.command.api;
 using strange.extensions.mediation.api;
 using strange.extensions.mediation.impl;
-using Game;
 using Gaple;
 
 using ObdaVel.Payment;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ObdaVel.Connect;
 using ObdaVel.Public;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,10 +9,7 @@ using strange.extensions.mediation.impl;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using StringTable;
-using Game;
 using Gaple;
-using ObdaVelC.Utils;
 
 using ObdaVel.Payment;
 using ObdaVel.Main;

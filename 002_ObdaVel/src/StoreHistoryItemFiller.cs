@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Game;
 using Gaple;
 using ObdaVel.Payment;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using ObdaVel.Connect;
 using ObdaVel.Public;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,8 +7,6 @@ using strange.extensions.mediation.impl;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using StringTable;
-using Game;
 using Gaple;
 
 using ObdaVel.Payment;

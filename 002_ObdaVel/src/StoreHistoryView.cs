@@ -1,4 +1,3 @@
-using ObdaVel.Connect;
 using UnityEngine;
 using UnityEngine.UI;
 using strange.extensions.command.api;
@@ -7,7 +6,6 @@ using strange.extensions.mediation.impl;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using Game;
 using Gaple;
 
 using ObdaVel.Payment;

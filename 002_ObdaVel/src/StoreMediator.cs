@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
-using ObdaVel.Connect;
 using ObdaVel.Public;
+using ObdaVel;
+using ObdaVel.Pattern;
 using UnityEngine;
 using UnityEngine.UI;
 using strange.extensions.command.api;
@@ -10,8 +11,6 @@ using strange.extensions.mediation.impl;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using StringTable;
-using Game;
 using Gaple;
 
 using ObdaVel.Payment;

@@ -3,7 +3,6 @@ using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.api;
 using strange.extensions.mediation.impl;
-using strange.extensions.signal.impl;
 using System;
 using System.Collections.Generic;
 using Gaple;
@@ -95,7 +94,7 @@ public class StoreNetMsgProxy : IStoreNetMsgProxy {
         List<PayHistoryData> historyList = new List<PayHistoryData>();
         // A non-success flag stores an empty history list, but malformed JSON leaves the old list
         // in place.
-        if(body.flag == HttpRespCode.success) {
+        if(body.flag == HttpRespCode.SUCCESS) {
             JsonData json = JsonMapper.ToObject(body.responseBody);
             if(null == json ||
                 !json.IsArray) {
@@ -125,7 +124,7 @@ public class StoreNetMsgProxy : IStoreNetMsgProxy {
         }
 
         List<PayChipData> goodsList = new List<PayChipData>();
-        if(body.flag == HttpRespCode.success) {
+        if(body.flag == HttpRespCode.SUCCESS) {
             JsonData json = JsonMapper.ToObject(body.responseBody);
             if(null == json ||
                 !json.IsArray) {
@@ -199,7 +198,7 @@ public class StoreNetMsgProxy : IStoreNetMsgProxy {
             return;
         }
 
-        if(response.flag == HttpRespCode.success) {
+        if(response.flag == HttpRespCode.SUCCESS) {
             JsonData json = JsonMapper.ToObject(response.responseBody);
             if(null == json ||
                 !json.IsArray) {

@@ -56,7 +56,7 @@ public class StoreSmsPayCommand : EventCommand {
                 if(m_fortumoPay != null) {
                     m_fortumoPay.Pay(goodCfg);
                 }
-            } else if(goodData.m_by_merchant == StoreMerchantType.STORE_MERCHANT_TYPE_GOOGLEPAY) {//google pay
+            } else if(goodData.m_by_merchant == StoreMerchantType.STORE_MERCHANT_TYPE_GOOGLEPLAY) {//google pay
                 ObdaVel.Payment.GooglePayService.GetInstance().Pay(goodCfg);
             }
         } catch(Exception ex) {

@@ -40,8 +40,8 @@ public class StoreTabBar : EventView {
     /// </summary>
     public void SetDefaultSelectTab()
     {
-        GiftStoreEntry entry = m_storeModel.GetGiftStoreEntry();
-        if (entry != GiftStoreEntry.None)
+        EntryGiftStoreStatus entry = m_storeModel.GetGiftStoreEntry();
+        if (entry != EntryGiftStoreStatus.Entry_StoreSystem)
         {
             m_pages.ShowDefaultTab(1);
             m_globalDispatcher.Dispatch(StoreEvent.Event_Store_Tab_Change, 1);

@@ -7,7 +7,6 @@ using LitJson;
 using ObdaVel;
 using ObdaVel.BagSystem;
 using ObdaVel.GameCfg;
-using ObdaVel.ImageTool;
 using ObdaVel.Lobby;
 using ObdaVel.Public;
 using ObdaVel.UI;
@@ -495,7 +494,7 @@ public class TablePlayerInfoDlg : UIBaseView
     {
         dispatcher.Dispatch(TablePlayerInfoDlgEvent.CMD_Close_View);
 
-        PoolViewType viewType = m_bIsMy ? PoolViewType.PlayerInfo_My_View : PoolViewType.PlayerInfo_Other_View;
+        PoolViewType viewType = m_bIsMy ? PoolViewType.PlayerInfo_Self_View : PoolViewType.PlayerInfo_Other_View;
         m_manager.CloseView(viewType);
     }
 }

@@ -7,6 +7,7 @@ using LitJson;
 using ObdaVel.GameCfg;
 using ObdaVel.Main;
 using ObdaVel.BagSystem;
+using ObdaVel.Personal;
 public class TablePlayerInfoMediator : EventMediator
 {
     [Inject]
@@ -80,7 +81,7 @@ public class TablePlayerInfoMediator : EventMediator
     {
         int nUserId = (int)payload.data;
         UserBaseInfo info = null;
-        if (!m_playerInfoModel.GetPlayerInfo(nUserId, out info))
+        if (!m_playerInfoModel.GetPlayerInfo(nUserId, ref info))
         {
             m_view.ShowDataLoading();
         }

@@ -25,7 +25,7 @@ public class TimerManager : MonoBehaviour {
     /// <param name="interval">以秒为单位的间隔</param>
     /// <param name="callback">计时回调</param>
     /// <param name="endCallback">计时结束后的回调</param>
-    public void Register(string timerKey, int totalNum, float interval, ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate callback, ObdaVel.Public.CountdownTimer.EndCallbackDelegate endCallback)
+    public void Register(string timerKey, int totalNum, float interval, ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate callback, ObdaVel.Public.CountdownTimer.EndCallbackDelegate endCallback = null)
     {
         // An empty key or an interval of zero or less is ignored without any error.
         if (string.IsNullOrEmpty(timerKey) || interval <= 0)

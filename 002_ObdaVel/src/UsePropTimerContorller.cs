@@ -1,7 +1,7 @@
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
-using ObdaVel.Public.CountdownTimer;
+using static ObdaVel.Public.CountdownTimer;
 using UnityEngine;
 
 public class UsePropTimerContorller : IUsePropTimerContorller

@@ -10,7 +10,6 @@ using ObdaVel.Lobby;
 using ObdaVel.Main;
 using ObdaVel.Personal;
 using ObdaVel.Public;
-using ObdaVel.View;
 using UnityEngine;
 using UnityEngine.UI;
 

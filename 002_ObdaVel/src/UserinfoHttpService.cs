@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.promise.api;
 
 using UnityEngine;
 using ObdaVel.Http;
@@ -57,7 +56,7 @@ public class UserinfoHttpService : IUserinfoHttpService
             string sErrInfo = err.Message == null ? "empty exception msg" : err.Message;                        
             TFDebugLog.Error("[", GetType(), "]", ":", " request-login Err. Exception: ", sErrInfo);
 
-            HttpResponseData respData = new HttpResponseData(HttpRespCode.STATUS_ERROR);
+            HttpResponseData respData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
             m_dispather.Dispatch(TablePlayerInfoDlgEvent.Event_Query_PlayerInfo_Failed, respData);
         }
     }
@@ -81,7 +80,7 @@ public class UserinfoHttpService : IUserinfoHttpService
             string sErrInfo = err.Message == null ? "empty exception msg" : err.Message;
             TFDebugLog.Error("[", GetType(), "]", ":", " request-login Err. Exception: ", sErrInfo);
 
-            HttpResponseData respData = new HttpResponseData(HttpRespCode.STATUS_ERROR);
+            HttpResponseData respData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
             m_dispather.Dispatch(TablePlayerInfoDlgEvent.Event_Add_Friend_Response, respData);
         }
     }
@@ -115,7 +114,7 @@ public class UserinfoHttpService : IUserinfoHttpService
             string sErrInfo = err.Message == null ? "empty exception msg" : err.Message;
             TFDebugLog.Error("[", GetType(), "]", ":", " request-login Err. Exception: ", sErrInfo);
 
-            HttpResponseData respData = new HttpResponseData(HttpRespCode.STATUS_ERROR);
+            HttpResponseData respData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
             m_dispather.Dispatch(TablePlayerInfoDlgEvent.Event_Use_Prop_Response, respData);
         }
     }

@@ -3,7 +3,6 @@ using UnityEngine;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using ObdaVel.Main;
 using strange.extensions.context.api;
-using SimpleFramework;
 using ObdaVel;
 using ObdaVel.Login;
 using ObdaVel.GameCfg;

@@ -5,7 +5,6 @@ using DG.Tweening;
 using ObdaVel.Public;
 using ObdaVel.Main;
 using strange.extensions.context.api;
-using SimpleFramework;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using ObdaVel.UI;
 using System;

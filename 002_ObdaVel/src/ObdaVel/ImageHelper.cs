@@ -7,7 +7,6 @@ namespace ObdaVel
     using UnityEngine;
     using UnityEngine.UI;
     using System;
-    using ObdaVel.Message;
 
     public class ImageHelper
     {

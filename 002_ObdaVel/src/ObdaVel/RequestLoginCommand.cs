@@ -1296,11 +1296,11 @@ namespace ObdaVel
             private int _tryChangeDomain(int errCode)
             {
                 if (errCode != 11 &&
-                    errCode != (int)LoginErrorCode.LOGIN_INVALID_DOMAIN_131 &&
-                    errCode != (int)LoginErrorCode.LOGIN_INVALID_DOMAIN_321 &&
-                    errCode != (int)LoginErrorCode.LOGIN_INVALID_DOMAIN_322 &&
-                    errCode != (int)LoginErrorCode.LOGIN_INVALID_DOMAIN_341 &&
-                    errCode != (int)LoginErrorCode.LOGIN_INVALID_DOMAIN_361)
+                    errCode != (int)LoginErrorCode.HTTP_REQUEST_ERR &&
+                    errCode != (int)HttpRespCode.NULL_RESPONSE &&
+                    errCode != (int)HttpRespCode.HTTP_STATUS_ERROR &&
+                    errCode != (int)HttpRespCode.NULL_CONTENT_STRING &&
+                    errCode != (int)HttpRespCode.NETWORK_TIMEOUT)
                 {
                     return errCode;
                 }
@@ -1338,7 +1338,7 @@ namespace ObdaVel
                         // are reset and the whole chain fails.
                         loginModel.LoginHasTryTimes = 0;
                         ObdaVel.GameCfg.MainConfig.Instance.ResetPhpDomainUrl();
-                        return (int)LoginErrorCode.LOGIN_DNS_DOMAIN_FAIL;
+                        return (int)LoginErrorCode.LOGIN_DOMAIN_FAILED;
                     }
                 }
 
@@ -1363,7 +1363,7 @@ namespace ObdaVel
                         // _loginComplete runs while ResponseCode is still FAIL. Only after it
                         // returns is the code set back to NONE, so the next login cycle may ask
                         // for a backup domain again.
-                        _loginComplete((int)LoginErrorCode.LOGIN_DNS_DOMAIN_FAIL);
+                        _loginComplete((int)LoginErrorCode.LOGIN_DOMAIN_FAILED);
                         diasterRecoveryModel.ResponseCode = LoginDnsDomainResponseCode.NONE;
                         break;
                     case LoginDnsDomainResponseCode.SUCCESS:

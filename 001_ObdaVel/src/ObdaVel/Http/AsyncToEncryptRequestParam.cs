@@ -1,5 +1,3 @@
-using ObdaVel.Utils.Dispatcher;
-
 namespace ObdaVel.Http
 {
     public class AsyncToEncryptRequestParam

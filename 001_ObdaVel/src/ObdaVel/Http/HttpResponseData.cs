@@ -15,6 +15,7 @@ namespace ObdaVel.Http
 
         REQUST_WRAPPER_EXCEPTION    = 301,
         POST_EXCEPTION              = 302,
+        CODE_CLIENT_COMMAND_RELATIVE = 303,
         NULL_RESPONSE               = 321,
         HTTP_STATUS_ERROR           = 322,
         NULL_CONTENT_STRING         = 341,

@@ -4,7 +4,6 @@ using ObdaVel.Table.Rummy;
 using GG_GameMsg;
 using GG_GameCmd;
 using ObdaVel.Poker_Card.Rummy;
-using ObdaVel.FlowEngine;
 
 namespace Gaple.Table
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using Spine.Unity;
-using ObdaVel.Core;
 using System;
 using System.Text;
 using System.Numerics;

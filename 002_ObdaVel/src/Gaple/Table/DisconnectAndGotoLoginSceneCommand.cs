@@ -1,7 +1,6 @@
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.command.impl;
 using ObdaVel.Public;
-using ObdaVel.Setting;
 using ObdaVel.OnlineState;
 using ObdaVel.Network;
 

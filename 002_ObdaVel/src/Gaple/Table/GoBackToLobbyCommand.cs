@@ -5,7 +5,6 @@ using ObdaVel.Main;
 using ObdaVel.Table;
 using ObdaVel.Public;
 using ObdaVel.Lobby;
-using ObdaVel.Logic;
 using ObdaVel.Personal;
 namespace Gaple.Table
 {

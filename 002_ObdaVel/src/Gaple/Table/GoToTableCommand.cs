@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 
-using ObdaVel.Logger;
 using ObdaVel.Lobby;
 using ObdaVel.Public;
 using ObdaVel.Network;

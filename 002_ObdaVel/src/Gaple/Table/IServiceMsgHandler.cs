@@ -1,5 +1,4 @@
 using GG_GameMsg;
-using strange.extensions.signal.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 namespace Gaple.Table
 {

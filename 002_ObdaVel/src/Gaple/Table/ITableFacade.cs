@@ -1,11 +1,8 @@
 using ProtoBuf;
 
 using System.Collections.Generic;
-using ObdaVel.Net;
 using GG_GameMsg;
 using ObdaVel.Public;
-using strange.extensions.signal.impl;
-using strange.extensions.pool.api;
 using strange.extensions.injector.api;
 using ObdaVel.BagSystem;
 using strange.extensions.dispatcher.eventdispatcher.api;

@@ -1,4 +1,3 @@
-using strange.extensions.signal.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 namespace Gaple.Table
 {

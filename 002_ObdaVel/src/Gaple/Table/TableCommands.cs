@@ -627,10 +627,10 @@ namespace Gaple.Table
             GameMessage msg = evt.data as GameMessage;
             switch (msg.CmdType)
             {
-            case (int)GG_SystemCmd.GG_EnumSystemCmd.GG_CmdAknLogin:
-            case (int)GG_SystemCmd.GG_EnumSystemCmd.GG_CmdReTakeSeat:
-            case (int)GG_SystemCmd.GG_EnumSystemCmd.GG_CmdRequestCoins:
-            case (int)GG_SystemCmd.GG_EnumSystemCmd.GG_CmdMemberGameInfo:
+            case (int)GG_SystemCmd.GG_EnumSystemCmd.GG_CMD_SESSION_OPEN:
+            case (int)GG_SystemCmd.GG_EnumSystemCmd.GG_CMD_SESSION_REOPEN:
+            case (int)GG_SystemCmd.GG_EnumSystemCmd.GG_CMD_CONNECT_FAILED:
+            case (int)GG_SystemCmd.GG_EnumSystemCmd.GG_CMD_SESSION_CLOSE:
                 FSMDispatcher.Dispatch((GG_SystemCmd.GG_EnumSystemCmd)msg.CmdType, msg);
                 break;
             default:

@@ -2,7 +2,6 @@ using UnityEngine;
 using strange.extensions.context.api;
 
 using strange.extensions.injector.api;
-using strange.extensions.implicitBind.impl;
 using strange.extensions.context.impl;
 using strange.extensions.command.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
@@ -12,7 +11,6 @@ using ObdaVel.Table.Rummy;
 using ObdaVel.Main;
 using ObdaVel.Payment;
 using ObdaVel.Lobby;
-using ObdaVel.Web;
 using ObdaVel.Feedback;
 using ObdaVel.Public;
 
@@ -179,7 +177,7 @@ namespace Gaple.Table
             /*  ******************************************************签到奖励开始   ******************************************************  */
             mediationBinder.Bind<LoginAwardView>().To<LoginAwardMediator>();
             injectionBinder.Bind<ILoginAwardHttpService>().To<LoginAwardHttpService>().ToSingleton();
-            commandBinder.Bind(LoginAwardEvent.CMD_CLICK_GET_LOGIN_AWARD_BTN).To<LoginAwardCommand.DownLoadGetLoginAwardNetMsgProxyCommand>();
+            commandBinder.Bind(LoginAwardEvent.CMD_CLICK_GET_LOGIN_AWARD_BTN).To<ObdaVel.Lobby.LoginAwardCommand.DownLoadGetLoginAwardNetMsgProxyCommand>();
             /*  *******************************************************签到奖励结束   *****************************************************  */
             /*  ******************************************************每日签到开始   *******************************************************  */
             mediationBinder.Bind<SignAwardView>().To<SignAwardMeditor>();

@@ -9,8 +9,6 @@ namespace Gaple.Table
 	using ProtoBuf;
 	using strange.extensions.context.api;
 	using strange.extensions.dispatcher.eventdispatcher.api;
-	using strange.extensions.signal.impl;
-	using ObdaVel.Context;
 	using ObdaVel.Main;
 	using ObdaVel.Network;
 	using ObdaVel.BagSystem;

@@ -2,17 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GG_GameMsg;
-using @public;
 using ObdaVel.GameCfg;
 using strange.extensions.injector.impl;
 using ObdaVel.Table.Rummy;
 
 namespace Gaple.Table
 {
-    public interface ITableModel
-    {
-    }
-
     /// <summary>
     /// Table-wide client state: room and timing config, seated players keyed by user id, the
     /// seat-to-screen-position mapping, scoring flags and carry limits.

@@ -6,12 +6,12 @@ using UnityEngine;
 
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using ObdaVel.Context;
 using ObdaVel.Main;
 using ObdaVel.Network;
 using ObdaVel.Public;
 using GG_GameCmd;
 using GG_GameMsg;
+using GG_SystemCmd;
 
 namespace Gaple.Table
 {

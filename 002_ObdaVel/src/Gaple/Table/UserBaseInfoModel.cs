@@ -2,22 +2,6 @@ using ObdaVel.Public;
 
 namespace Gaple.Table
 {
-    public interface IUserBaseInfoModel
-    {
-        /// <summary>
-        ///   获取自身玩家ID.
-        /// </summary>        
-        int     GetUserId();
-        /// <summary>
-        ///   获取自身玩家名称.
-        /// </summary>        
-        string  GetUserName();
-        /// <summary>
-        ///   获取自身玩家筹码.
-        /// </summary>        
-        ulong   GetUserChips();
-    }
-    
     public class UserBaseInfoModel : IUserBaseInfoModel
     { 
         public UserBaseInfoModel()

@@ -25,7 +25,7 @@ namespace Gaple.Table
 		/// joinGamePosId is not set by this constructor or by copy, so it stays at its default of
 		/// 0, unlike clear().
 		/// </summary>
-		public UserInfo (int userid, int idInTable, long amount, string userName, int headid, string url, int effectid) {
+		public UserInfo (int userid, int idInTable, long amount = 0, string userName = "", int headid = 0, string url = "", int effectid = 0) {
 			this.userid = userid;
 			this.idInTable = idInTable;
 			this.amount = amount;

@@ -183,21 +183,21 @@ namespace ObdaVel.DCenter
             rcvMsg.time = DateTime.Now;
             switch (rcvMsg.CmdType)
             {
-                case (int)GG_EnumSystemCmd.GG_CMD_CONNECT_OPEN:
+                case (int)GG_EnumSystemCmd.GG_CMD_SESSION_OPEN:
                     onSessionOpen(rcvMsg);
                     break;
-                case (int)GG_EnumSystemCmd.GG_CMD_CONNECT_CLOSE:
+                case (int)GG_EnumSystemCmd.GG_CMD_SESSION_CLOSE:
                     onSessionClosed(rcvMsg);
                     break;
                 case (int)GG_EnumSystemCmd.GG_CMD_CONNECT_FAILED:
                     onConnectFailed(rcvMsg);
                     break;
-                case (int)GG_EnumSystemCmd.GG_CMD_CONNECT_REOPEN:
+                case (int)GG_EnumSystemCmd.GG_CMD_SESSION_REOPEN:
                     onSessionReopen(rcvMsg);
                     break;
                 // The login response is handled here and not in dispatchMessage so sending can be
                 // enabled first.
-                case (int)GG_HallCmd.GG_EnumHallCmd.GG_CMD_USER_TOKEN_LOGIN_DCENTER_RESP:
+                case (int)GG_HallCmd.GG_EnumHallCmd.GG_CMD_USER_TOKEN_LOGIN_DCENTER:
                     onUserTokenLoginGameSvrResp(rcvMsg);
                     break;
                 default:
@@ -218,10 +218,10 @@ namespace ObdaVel.DCenter
             // under the hall enum, so listeners must bind to the matching enum type.
             switch (msg.CmdType)
             {
-                case (int)GG_EnumSystemCmd.GG_CMD_CONNECT_OPEN:
-                case (int)GG_EnumSystemCmd.GG_CMD_CONNECT_CLOSE:
+                case (int)GG_EnumSystemCmd.GG_CMD_SESSION_OPEN:
+                case (int)GG_EnumSystemCmd.GG_CMD_SESSION_CLOSE:
                 case (int)GG_EnumSystemCmd.GG_CMD_CONNECT_FAILED:
-                case (int)GG_EnumSystemCmd.GG_CMD_CONNECT_REOPEN:
+                case (int)GG_EnumSystemCmd.GG_CMD_SESSION_REOPEN:
                 {
                     _evtDispatcher.Dispatch((GG_EnumSystemCmd)msg.CmdType, msg);
                     break;

@@ -1,14 +1,12 @@
 using System;
+using Gaple;
 using UnityEngine;
 using ObdaVel.UI;
-using ObdaVel.Cache;
 using ObdaVel.Http;
 using ObdaVel.Pattern;
-using ObdaVel.Service.Protocol;
 using strange.extensions.dispatcher.eventdispatcher.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 using strange.extensions.mediation.impl;
 
 namespace ObdaVel.DiamondWinner
@@ -40,7 +38,7 @@ namespace ObdaVel.DiamondWinner
             catch (Exception e)
             {
                 TFDebugLog.Exception(e);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.SERVICE_INVALID);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 // The failure path dispatches a bare HttpResponseData, not the object[] the
                 // success path sends, so the listener must handle both shapes.
                 dispatcher.Dispatch(DiamondWinnerNetMsgProxy.DiamondWinnerServiceEvent
@@ -68,7 +66,7 @@ namespace ObdaVel.DiamondWinner
             catch (Exception e)
             {
                 TFDebugLog.Exception(e);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.SERVICE_INVALID);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(
                     DiamondWinnerNetMsgProxy.DiamondWinnerServiceEvent.EVENT_RETURN_All_USER_AWARD_DATA_SERVICE,
                     responseData);
@@ -98,7 +96,7 @@ namespace ObdaVel.DiamondWinner
             catch (Exception e)
             {
                 TFDebugLog.Exception(e);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.SERVICE_INVALID);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 // The failure path sends the same three-element array as success, so one handler
                 // serves both.
                 dispatcher.Dispatch(DiamondWinnerNetMsgProxy.DiamondWinnerServiceEvent
@@ -125,7 +123,7 @@ namespace ObdaVel.DiamondWinner
             catch (Exception e)
             {
                 TFDebugLog.Exception(e);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.SERVICE_INVALID);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(DiamondWinnerNetMsgProxy.DiamondWinnerServiceEvent
                     .EVENT_RETURN_EXCHANGE_REWARD_RECORD_DATA_SERVICE, responseData);
             }
@@ -152,7 +150,7 @@ namespace ObdaVel.DiamondWinner
                 TFDebugLog.Exception(e);
                 // No event is dispatched on this failure, so a listener waiting for help data gets
                 // no reply.
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.SERVICE_INVALID);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
             }
         }
     }

@@ -1,4 +1,3 @@
-using PokerGameConnector;
 using ObdaVel.Json;
 using ObdaVel.Main;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using Gaple;
-using MyUnityFuncs;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.injector;

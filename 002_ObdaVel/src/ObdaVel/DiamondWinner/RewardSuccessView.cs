@@ -1,10 +1,8 @@
 using DG.Tweening;
 using Gaple.Table;
-using MyUnityFuncs;
 using strange.extensions.context.api;
 using ObdaVel.DiamondWinner;
 using ObdaVel.Lobby;
-using ObdaVel.Model;
 using ObdaVel.Public;
 using UnityEngine;
 using UnityEngine.UI;

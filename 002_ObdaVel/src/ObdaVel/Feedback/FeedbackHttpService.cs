@@ -32,7 +32,7 @@ namespace ObdaVel.Feedback
             {
                 string errMsg = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", GetType(), "]", ":", " Query-FeedbackData Err. Exception: ", errMsg);
-                HttpResponseData respData = new HttpResponseData(HttpRespCode.HttpRequestParseFailed);
+                HttpResponseData respData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(FeedbackEvent.EVENT_RESPONSE_FEEDBACKDATA, respData);
             }
         }
@@ -62,7 +62,7 @@ namespace ObdaVel.Feedback
             {
                 string errMsg = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", GetType(), "]", ":", " Send-FeedbackData Err. Exception: ", errMsg);
-                HttpResponseData respData = new HttpResponseData(HttpRespCode.HttpRequestParseFailed);
+                HttpResponseData respData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(FeedbackEvent.EVENT_RESPONSE_SEND_FEEDBACK, respData);
             }
             

@@ -58,7 +58,7 @@ namespace ObdaVel.Feedback
                 TFDebugLog.Error("[", GetType(), "]:", "response null");
                 return -1;
             }
-            if (resp.flag != HttpRespCode.HttpRespSuccessed)
+            if (resp.flag != HttpRespCode.SUCCESS)
             {
                 TFDebugLog.Error("[", GetType(), "]:", "ret failed");
                 return -1;

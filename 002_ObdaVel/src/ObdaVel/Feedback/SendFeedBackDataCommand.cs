@@ -52,7 +52,7 @@ namespace ObdaVel.Feedback
                 TFDebugLog.Error("[", GetType(), "]:", "response null");
                 return false;
             }
-            if (resp.flag != HttpRespCode.HttpRespSuccessed)
+            if (resp.flag != HttpRespCode.SUCCESS)
             {
                 TFDebugLog.Error("[", GetType(), "]:", "ret failed");
                 return false;

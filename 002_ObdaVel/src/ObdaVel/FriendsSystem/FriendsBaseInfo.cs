@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Gaple;
 using ObdaVel.Json;
-using ObdaVel.Log;
 using LitJson;
 using ObdaVel.Public;
 using ObdaVel.GameCfg;

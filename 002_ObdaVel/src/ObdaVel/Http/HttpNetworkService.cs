@@ -1,6 +1,5 @@
 using UnityEngine;
 using Gaple;
-using Gaple.NetWork;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using XLua;

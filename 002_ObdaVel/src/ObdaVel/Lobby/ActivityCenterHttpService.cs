@@ -62,7 +62,7 @@ namespace ObdaVel.Lobby
                 // Falls back to fixed text if the exception has no message.
                 string ErrorMsg = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-game-cfg Err. Exception: ", ErrorMsg);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.RESP_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 this.dispatcher.Dispatch(ActivityHttpEvent.Event_Request_Activity_Play_Poker_Progress_Award, new object[] { responseData });
             }
         }
@@ -82,7 +82,7 @@ namespace ObdaVel.Lobby
             {
                 string ErrorMsg = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-login Err. Exception: ", ErrorMsg);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.RESP_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 this.dispatcher.Dispatch(ActivityHttpEvent.Event_Request_Activity_Play_Poker_Progress, responseData);
             }
         }
@@ -102,7 +102,7 @@ namespace ObdaVel.Lobby
             {
                 string ErrorMsg = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-login Err. Exception: ", ErrorMsg);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.RESP_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 this.dispatcher.Dispatch(ActivityHttpEvent.Event_Request_Activity_List, responseData);
             }
         }
@@ -136,7 +136,7 @@ namespace ObdaVel.Lobby
             {
                 string ErrorMsg = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-game-cfg Err. Exception: ", ErrorMsg);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.RESP_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 this.dispatcher.Dispatch(ActivityHttpEvent.Event_Request_Activity_Award, responseData);
             }
         }
@@ -162,7 +162,7 @@ namespace ObdaVel.Lobby
             catch (Exception ex)
             {
                 TFDebugLog.Exception(ex);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.RESP_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 this.dispatcher.Dispatch(ActivityHttpEvent.Event_Request_Activity_Hide_New, new object[] { nActId, responseData });
             }
         }
@@ -184,7 +184,7 @@ namespace ObdaVel.Lobby
             catch (Exception ex)
             {
                 TFDebugLog.Exception(ex);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.RESP_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 this.dispatcher.Dispatch(ActivityHttpEvent.Event_Request_Activity_RedPoint, responseData);
             }
         }

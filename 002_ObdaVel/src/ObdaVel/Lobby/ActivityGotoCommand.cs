@@ -1,6 +1,5 @@
 namespace ObdaVel.Lobby
 {
-    using Common;
     using Gaple;
     using Gaple.Table;
     using strange.extensions.command.impl;

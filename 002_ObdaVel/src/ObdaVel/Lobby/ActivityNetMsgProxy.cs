@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using TFUtils;
 using ObdaVel.DCenter;
 using ObdaVel.GameCfg;
 using ObdaVel.Http;
@@ -84,7 +83,7 @@ namespace ObdaVel.Lobby
                 object[] arrEventParam = payload.data as object[];
                 HttpResponseData httpData = arrEventParam[0] as HttpResponseData;
                 if (HttpTipsHelper.ChekHttpRespNetworkFailed(httpData)) return;
-                if (httpData.flag == HttpRespCode.kHttpResp_Succ)
+                if (httpData.flag == HttpRespCode.SUCCESS)
                 {
                     JsonData jdRet = LitJson.JsonMapper.ToObject(httpData.responseBody);
                     string nErrCode = JsonHelper.GetStringFromObj(jdRet, "error_msg", string.Empty);
@@ -119,7 +118,7 @@ namespace ObdaVel.Lobby
             {
                 HttpResponseData data = payload.data as HttpResponseData;
                 if (HttpTipsHelper.ChekHttpRespNetworkFailed(data)) return;
-                if (data.flag == HttpRespCode.kHttpResp_Succ)
+                if (data.flag == HttpRespCode.SUCCESS)
                 {
                     // Old progress data is cleared before parsing, so a non-array body leaves the
                     // model empty.
@@ -163,7 +162,7 @@ namespace ObdaVel.Lobby
                 // Listeners get the raw response before any checks, including on network failure.
                 m_globalDispatcher.Dispatch(ActivityCenterEvent.Event_Response_Activity_List, data);
                 if (HttpTipsHelper.ChekHttpRespNetworkFailed(data)) return;
-                if (data.flag == HttpRespCode.kHttpResp_Succ)
+                if (data.flag == HttpRespCode.SUCCESS)
                 {
                     JsonData jdInfos = LitJson.JsonMapper.ToObject(data.responseBody);
                     // The body is either a bare array or an object holding the array under "list".
@@ -211,13 +210,13 @@ namespace ObdaVel.Lobby
                 int stepId = (int)arrEventParam[1];
                 HttpResponseData data = arrEventParam[2] as HttpResponseData;
                 if (HttpTipsHelper.ChekHttpRespNetworkFailed(data)) return;
-                if (data.flag == HttpRespCode.kHttpResp_Succ)
+                if (data.flag == HttpRespCode.SUCCESS)
                 {
                     ActivityTaskData taskData;
                     // A task missing from the model is ignored silently, with no animation.
                     if (!m_model.GetActivityTaskData(actId, stepId, out taskData)) return;
-                    taskData.btnCode = BtnCode.Claimed;
-                    taskData.isaward = TaskStatus.Claimed;
+                    taskData.btnCode = (int)BtnCode.Received;
+                    taskData.isaward = (int)ActivityTaskData.ActivityIsAward.HadAward;
 
                     object[] value = new object[] { actId, taskData };
                     m_globalDispatcher.Dispatch(ActivityCenterEvent.Event_Refresh_Task_Item, value);
@@ -264,7 +263,7 @@ namespace ObdaVel.Lobby
                 HttpResponseData data = arrParam[1] as HttpResponseData;
                 // The server confirms by returning exactly the text "True"; any other body is
                 // treated as not hidden.
-                if (data.flag == HttpRespCode.kHttpResp_Succ && data.responseBody.Equals("True"))
+                if (data.flag == HttpRespCode.SUCCESS && data.responseBody.Equals("True"))
                 {
                     m_globalDispatcher.Dispatch(ActivityCenterEvent.Event_Response_Activity_Hide_New, nActId);
                 }
@@ -280,7 +279,7 @@ namespace ObdaVel.Lobby
             try
             {
                 HttpResponseData data = payload.data as HttpResponseData;
-                if (data.flag == HttpRespCode.kHttpResp_Succ)
+                if (data.flag == HttpRespCode.SUCCESS)
                 {
                     // The body must parse as a 16-bit integer; any nonzero count shows the badge.
                     int act_num = Convert.ToInt16(data.responseBody);

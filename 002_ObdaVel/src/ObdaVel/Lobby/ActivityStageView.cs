@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using strange.extensions.mediation.impl;
-using strange.extensions.pool.api;
 using strange.extensions.dispatcher.api;
 
 namespace ObdaVel.Lobby

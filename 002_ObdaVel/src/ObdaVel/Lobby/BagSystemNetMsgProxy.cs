@@ -79,7 +79,7 @@ namespace ObdaVel.Lobby
 
             // The refresh event is sent even when the flag is not OK, so the view redraws with the
             // unchanged model.
-            if (response.flag == HttpRespCode.OK)
+            if (response.flag == HttpRespCode.SUCCESS)
             {
                 JsonData o = LitJson.JsonMapper.ToObject(response.responseBody);
                 if (o == null)
@@ -135,7 +135,7 @@ namespace ObdaVel.Lobby
 
             // Success needs both an OK flag and a body of exactly "1"; anything else shows the
             // failure tip for the requested state.
-            if (response.flag == HttpRespCode.OK && response.responseBody.Equals("1") == true)
+            if (response.flag == HttpRespCode.SUCCESS && response.responseBody.Equals("1") == true)
             {
                 //刷新显示隐藏状态
                 List<GiftBaseInfo> arrData = m_giftsModel.GetAllGiftsDatas();
@@ -191,7 +191,7 @@ namespace ObdaVel.Lobby
                 return;
             }
 
-            if (response.flag == HttpRespCode.OK && response.responseBody.Equals("1") == true)
+            if (response.flag == HttpRespCode.SUCCESS && response.responseBody.Equals("1") == true)
             {
                 TipsHelper.Instance.ShowTips(Language.Instance.getStringWithKey("GiftStore.gift_sell_success"), CommonTips.TipsType.TopTips, CommonTips.AppearType.FadeOutAndIn, 2f);
 

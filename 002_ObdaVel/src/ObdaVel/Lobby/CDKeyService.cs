@@ -1,5 +1,4 @@
 using strange.extensions.dispatcher.eventdispatcher.impl;
-using ObdaVel.Activity;
 using ObdaVel.Http;
 using ObdaVel.Lobby;
 
@@ -48,7 +47,7 @@ namespace ObdaVel.Lobby
 
                 // A failure building the request is still reported as a SYSTEM_ERROR response, so
                 // listeners hide their loading state.
-                HttpResponseData tmpResp = new HttpResponseData(HttpRespCode.SYSTEM_ERROR);
+                HttpResponseData tmpResp = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(CDKeyMediator.CDKeyServiceEvent.EVENT_RETURN_CDKEY_VERIFICATION_SERVICE, tmpResp);
                 m_bIsRequesting = false;
             }

@@ -147,9 +147,9 @@ namespace ObdaVel.Lobby
                     PrefabPool prefabPool = new PrefabPool(_prefab.transform);
                     prefabPool.limitInstances = true;
                     prefabPool.limitAmount = 1;
-                    // Views after MyInformation_Chat are preloaded, except in the rummy guidance
+                    // Views after Common_PreInstantiate are preloaded, except in the rummy guidance
                     // scene where nothing is preloaded.
-                    prefabPool.preloadAmount = _type > PoolViewType.MyInformation_Chat && m_sceneStatus.CurrentScene!= SceneType.SCENE_RUMMY_GUIDANCE ? 1 : 0;
+                    prefabPool.preloadAmount = _type > PoolViewType.Common_PreInstantiate && m_sceneStatus.CurrentScene!= SceneType.SCENE_RUMMY_GUIDANCE ? 1 : 0;
                     // The same common prefab is registered in both the lobby and the rummy pools,
                     // so either scene can spawn it.
                     if (lobbyPool != null && !lobbyPool.prefabPools.ContainsKey(_GetNameByType(_type)))
@@ -224,7 +224,7 @@ namespace ObdaVel.Lobby
                         prefabPool.limitInstances = true;
                         prefabPool.limitAmount = 1;
                         prefabPool.preloadAmount = 
-                            _type > PoolViewType.MyInformation_Chat &&m_sceneStatus.CurrentScene != SceneType.SCENE_RUMMY_GUIDANCE ? 1 : 0;
+                            _type > PoolViewType.Common_PreInstantiate &&m_sceneStatus.CurrentScene != SceneType.SCENE_RUMMY_GUIDANCE ? 1 : 0;
                         pool._perPrefabPoolOptions.Add(prefabPool);
                         pool.CreatePrefabPool(prefabPool);
                     }

@@ -98,7 +98,7 @@ namespace ObdaVel.Lobby
                 return;
             }
 
-            if (rspData.flag == HttpRespCode.RESP_RET_SUCC)
+            if (rspData.flag == HttpRespCode.SUCCESS)
             {
                                 
                 string strResponseBody = rspData.responseBody.ToString();
@@ -165,7 +165,7 @@ namespace ObdaVel.Lobby
                 return;
             }
 
-            if (rspData.flag == HttpRespCode.RESP_RET_SUCC)
+            if (rspData.flag == HttpRespCode.SUCCESS)
             {
                 var list = JsonHelper.GetListFromObj(LitJson.JsonMapper.ToObject(rspData.responseBody), "list");
 
@@ -208,7 +208,7 @@ namespace ObdaVel.Lobby
             }
 
             List<FriendsMessageData> friendsMessage = new List<FriendsMessageData>();
-            if (rspData.flag == HttpRespCode.RESP_RET_SUCC)
+            if (rspData.flag == HttpRespCode.SUCCESS)
             {
                 LitJson.JsonData jsonData = LitJson.JsonMapper.ToObject(rspData.responseBody);
 
@@ -271,7 +271,7 @@ namespace ObdaVel.Lobby
                 return;
             }
 
-            if (rspData.flag == HttpRespCode.RESP_RET_SUCC)
+            if (rspData.flag == HttpRespCode.SUCCESS)
             {
                 var list = JsonHelper.GetListFromObj(LitJson.JsonMapper.ToObject(rspData.responseBody), "list");
 
@@ -337,7 +337,7 @@ namespace ObdaVel.Lobby
                 return;
             }
 
-            if (rspData.flag == HttpRespCode.RESP_RET_SUCC)
+            if (rspData.flag == HttpRespCode.SUCCESS)
             {
                 var list = JsonHelper.GetListFromObj(LitJson.JsonMapper.ToObject(rspData.responseBody), "list");
 

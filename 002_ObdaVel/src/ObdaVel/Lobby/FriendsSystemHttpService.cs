@@ -1,11 +1,9 @@
 using System;
-using Facebook.MiniJSON;
 using LitJson;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
-using ObdaVel.Framework;
 using ObdaVel;
 using ObdaVel.Http;
 using ObdaVel.Lobby;
@@ -45,7 +43,7 @@ namespace ObdaVel.Lobby
       {
         string str = ex.Message != null ? ex.Message : "empty exception msg";
         Gaple.TFDebugLog.Error("[", this.GetType(), "]", ":", " request-friendlist Err. Exception: ", str);
-        HttpResponseData responseData = new HttpResponseData(HttpRespCode.ResponseCheckTokenFailure);
+        HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
         this.dispatcher.Dispatch(FriendSystemNetMsgProxy.FriendsSystemServiceEvent.EVENT_RETURN_FRIENDS_LIST_SERVICE, new object[2]
         {
           responseData,
@@ -69,7 +67,7 @@ namespace ObdaVel.Lobby
       {
         string str = ex.Message != null ? ex.Message : "empty exception msg";
         Gaple.TFDebugLog.Error("[", this.GetType(), "]", ":", " request-login Err. Exception: ", str);
-        HttpResponseData responseData = new HttpResponseData(HttpRespCode.ResponseCheckTokenFailure);
+        HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
         this.dispatcher.Dispatch(FriendSystemNetMsgProxy.FriendsSystemServiceEvent.EVENT_RETURN_DELETE_FRIEND_SERVICE, responseData);
       }
     }
@@ -88,7 +86,7 @@ namespace ObdaVel.Lobby
       {
         string str = ex.Message != null ? ex.Message : "empty exception msg";
         Gaple.TFDebugLog.Error("[", this.GetType(), "]", ":", " request-login Err. Exception: ", str);
-        HttpResponseData responseData = new HttpResponseData(HttpRespCode.ResponseCheckTokenFailure);
+        HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
         this.dispatcher.Dispatch(FriendSystemNetMsgProxy.FriendsSystemServiceEvent.EVENT_RETURN_ADD_FRIEND_RESPONSE, responseData);
       }
     }
@@ -113,7 +111,7 @@ namespace ObdaVel.Lobby
       {
         string str = ex.Message != null ? ex.Message : "empty exception msg";
         Gaple.TFDebugLog.Error("[", this.GetType(), "]", ":", " request-login Err. Exception: ", str);
-        HttpResponseData responseData = new HttpResponseData(HttpRespCode.ResponseCheckTokenFailure);
+        HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
         this.dispatcher.Dispatch(FriendSystemNetMsgProxy.FriendsSystemServiceEvent.Event_Request_Msg_List, new object[2]
         {
           responseData,
@@ -137,7 +135,7 @@ namespace ObdaVel.Lobby
       {
         string str = ex.Message != null ? ex.Message : "empty exception msg";
         Gaple.TFDebugLog.Error("[", this.GetType(), "]", ":", " request-login Err. Exception: ", str);
-        HttpResponseData responseData = new HttpResponseData(HttpRespCode.ResponseCheckTokenFailure);
+        HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
         this.dispatcher.Dispatch(FriendSystemNetMsgProxy.FriendsSystemServiceEvent.Event_Request_Del_Msg, responseData);
       }
     }

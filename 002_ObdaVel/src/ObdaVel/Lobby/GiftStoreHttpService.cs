@@ -53,7 +53,7 @@ namespace ObdaVel.Lobby
                 // Failures are reported through the same event with USER_INFO_NOT_EXIST, so
                 // listeners need no separate error path.
                 TFDebugLog.Exception(e);
-                var responseData = new HttpResponseData(HttpRespCode.USER_INFO_NOT_EXIST);
+                var responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(GiftStoreEvent.CMD_Request_Gift_Store_List, responseData);
             }
         }
@@ -72,7 +72,7 @@ namespace ObdaVel.Lobby
             catch (Exception e)
             {
                 TFDebugLog.Exception(e);
-                var responseData = new HttpResponseData(HttpRespCode.USER_INFO_NOT_EXIST);
+                var responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(GiftStoreEvent.CMD_Request_Gifts_Discount, responseData);
             }
         }
@@ -105,7 +105,7 @@ namespace ObdaVel.Lobby
             catch (Exception e)
             {
                 TFDebugLog.Exception(e);
-                var responseData = new HttpResponseData(HttpRespCode.USER_INFO_NOT_EXIST);
+                var responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 // A bare response is sent here, not the array, so the buy handler in the proxy
                 // discards it.
                 dispatcher.Dispatch(GiftStoreEvent.CMD_Request_Buy_Gift, responseData);

@@ -79,7 +79,7 @@ namespace ObdaVel.Lobby
                 return;
             }
 
-            if (requestData.flag == HttpRespCode.SUCCEED)
+            if (requestData.flag == HttpRespCode.SUCCESS)
             {
                 List<GiftBaseInfo> items = new List<GiftBaseInfo>();
 
@@ -141,7 +141,7 @@ namespace ObdaVel.Lobby
                 TFDebugLog.Error("response is null");
                 return;
             }
-            if (requestData.flag == HttpRespCode.SUCCEED)
+            if (requestData.flag == HttpRespCode.SUCCESS)
             {
                 JsonData jsonData = JsonMapper.ToObject(requestData.responseBody);
                 if (jsonData == null || jsonData.IsObject == false)
@@ -184,7 +184,7 @@ namespace ObdaVel.Lobby
                 TFDebugLog.Error("response is null");
                 return;
             }
-            if (requestData.flag == HttpRespCode.SUCCEED)
+            if (requestData.flag == HttpRespCode.SUCCESS)
             {
                 if (String.IsNullOrEmpty(requestData.responseBody))
                 {

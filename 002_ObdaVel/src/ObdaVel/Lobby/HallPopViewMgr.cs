@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Gaple.Utility;
 using ObdaVel.Http;
-using ObdaVel.Document;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using Obdavel.Lobby;
 using DG.Tweening;

@@ -9,7 +9,6 @@ using ObdaVel.Main;
 using ObdaVel.Lobby.Room;
 using ObdaVel.Public;
 using ObdaVel.GameCfg;
-using ObdaVel.Room;
 using ObdaVel.Http;
 using ObdaVel.Utils;
 using ObdaVel.Login;

@@ -10,10 +10,8 @@ using strange.extensions.command.impl;
 using ObdaVel.Main;
 using ObdaVel.Public;
 using ObdaVel.OnlineState;
-using ObdaVel.Room;
 using Gaple;
 using ObdaVel.DCenter;
-using Obdavel.UI;
 
 using DG.Tweening;
 

@@ -44,7 +44,7 @@ namespace ObdaVel.Lobby
                 Gaple.TFDebugLog.Error("[", this.GetType(), "]", ":", " request-friendlist Err. Exception: ", exMsg);
 
                 //构建虚拟返回
-                HttpResponseData resData = new HttpResponseData(HttpRespCode.ERR_UNKNOW);
+                HttpResponseData resData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(LoginAwardServiceEvent.EVENT_RETURN_LOGIN_AWARD_INFO, resData);
             }
         }
@@ -70,7 +70,7 @@ namespace ObdaVel.Lobby
                 Gaple.TFDebugLog.Error("[", this.GetType(), "]", ":", " request-signin Err. Exception: ", exMsg);
 
                 //构建虚拟返回
-                HttpResponseData resData = new HttpResponseData(HttpRespCode.ERR_UNKNOW);
+                HttpResponseData resData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(LoginAwardServiceEvent.EVENT_GET_AWARD, resData);
             }
         }

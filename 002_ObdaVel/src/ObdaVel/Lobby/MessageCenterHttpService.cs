@@ -43,7 +43,7 @@ namespace ObdaVel.Lobby
             {
                 string err = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-login Err. Exception: ", err);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.Protocol_Exception);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(MsgCenterNetMsgProxy.MsgHttpEvent.Event_Request_Msg_List, responseData);
             }
         }
@@ -71,7 +71,7 @@ namespace ObdaVel.Lobby
             {
                 string err = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-login Err. Exception: ", err);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.Protocol_Exception);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(MsgCenterNetMsgProxy.MsgHttpEvent.Event_Request_Get_Award, responseData);
             }
         }
@@ -98,7 +98,7 @@ namespace ObdaVel.Lobby
             {
                 string err = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-login Err. Exception: ", err);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.Protocol_Exception);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(MsgCenterNetMsgProxy.MsgHttpEvent.Event_Request_Del_Msg, responseData);
             }
         }

@@ -74,7 +74,7 @@ namespace ObdaVel.Lobby
 
             // On success the whole inbox is replaced by the decoded list; entries whose Decode
             // fails are dropped, not kept as blanks.
-            if (responseData.flag == HttpRespCode.Success)
+            if (responseData.flag == HttpRespCode.SUCCESS)
             {
                 JsonData jsonData = JsonMapper.ToObject(responseData.responseBody);
                 // A body that is not a JSON array leaves the model untouched and sends no view
@@ -112,7 +112,7 @@ namespace ObdaVel.Lobby
             bool bRet = HttpTipsHelper.ChekHttpRespNetworkFailed(responseData);
             if (bRet){ return; }
 
-            if (responseData.flag == HttpRespCode.Success)
+            if (responseData.flag == HttpRespCode.SUCCESS)
             {
                 List<RewardInfo> arrRewardInfos = new List<RewardInfo>();
                 RewardInfo info = null;
@@ -184,7 +184,7 @@ namespace ObdaVel.Lobby
             bool bRet = HttpTipsHelper.ChekHttpRespNetworkFailed(responseData);
             if (bRet) { return; }
 
-            if (responseData.flag == HttpRespCode.Success)
+            if (responseData.flag == HttpRespCode.SUCCESS)
             {
                 JsonData jsonData = JsonMapper.ToObject(responseData.responseBody);
                 if (null == jsonData || !jsonData.IsObject) { return; }

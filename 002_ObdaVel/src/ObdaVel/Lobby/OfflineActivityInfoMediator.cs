@@ -4,13 +4,8 @@ using strange.extensions.dispatcher.eventdispatcher.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using ObdaVel.Main;
 using ObdaVel.Http;
-using ObdaVel.Media;
-using ObdaVel.Player;
-using ObdaVel.Store;
-using ObdaVel.Coin;
 using ObdaVel.Lobby;
 using ObdaVel.Public;
-using ObdaVel.Mail;
 namespace ObdaVel.Lobby
 {
 	/// <summary>

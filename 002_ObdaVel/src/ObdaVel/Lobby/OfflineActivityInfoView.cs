@@ -5,13 +5,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using ObdaVel.Http;
-using ObdaVel.Statistics;
 using ObdaVel.Pattern;
 using ObdaVel.Lobby;
 using ObdaVel.UI;
 using ObdaVel.Main;
 using ObdaVel.Utils;
-using ObdaVel.Log;
 using System.Collections;
 namespace ObdaVel.Lobby
 {

@@ -84,7 +84,7 @@ namespace ObdaVel.Lobby
 
             // A non-success flag skips the model update but still sends the response event, so the
             // UI works with the old model data.
-            if (response.flag == HttpRespCode.Success)
+            if (response.flag == HttpRespCode.SUCCESS)
             {
                 var rootObj = JsonMapper.ToObject(response.responseBody);
                 if (rootObj == null)
@@ -124,7 +124,7 @@ namespace ObdaVel.Lobby
                 return;
             }
 
-            if (response.flag == HttpRespCode.Success)
+            if (response.flag == HttpRespCode.SUCCESS)
             {
                 string strData = response.responseBody;
                 if (string.IsNullOrEmpty(strData))
@@ -158,7 +158,7 @@ namespace ObdaVel.Lobby
                 return;
             }
 
-            if (response.flag == HttpRespCode.Success)
+            if (response.flag == HttpRespCode.SUCCESS)
             {
                 // A body that is not valid JSON makes the parser throw, so this handler never
                 // reaches the response dispatch.

@@ -1,11 +1,9 @@
 using UnityEngine;
 using ObdaVel.Http;
 using ObdaVel.Pattern;
-using ObdaVel.Media;
 using ObdaVel.Public;
 using ObdaVel.Main;
 using System;
-using TFUtils;
 using ObdaVel;
 using Gaple;
 using LitJson;
@@ -37,7 +35,7 @@ namespace ObdaVel.Lobby
             catch (Exception ex)
             {
                 TFDebugLog.Exception(ex);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.CODE_TRY_CATCH);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(OfflineActivityMsgProxy.OfflineActivityServiceEvent.Event_Request_OfflineActivitData_Service, responseData);
             }
         }
@@ -59,7 +57,7 @@ namespace ObdaVel.Lobby
             catch (Exception ex)
             {
                 TFDebugLog.Exception(ex);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.CODE_TRY_CATCH);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(OfflineActivityMsgProxy.OfflineActivityServiceEvent.Event_Request_CheckOut_OfflineActivityInfo_Service, responseData);
             }
         }
@@ -89,7 +87,7 @@ namespace ObdaVel.Lobby
             catch (Exception ex)
             {
                 TFDebugLog.Exception(ex);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.CODE_TRY_CATCH);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(OfflineActivityMsgProxy.OfflineActivityServiceEvent.Event_Request_Submit_OfflineActivityInfo_Service, responseData);
             }
         }

@@ -1,13 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ObdaVel.Http;
-using ObdaVel.Statistics;
 using ObdaVel.Pattern;
 using ObdaVel.Lobby;
 using ObdaVel.UI;
 using ObdaVel.Main;
 using ObdaVel.Utils;
-using ObdaVel.Log;
 using Gaple;
 namespace ObdaVel.Lobby
 {

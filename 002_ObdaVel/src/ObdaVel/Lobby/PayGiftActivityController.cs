@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
+using strange.extensions.command.impl;
 using LitJson;
 using Gaple;
 using ObdaVel.Json;
@@ -129,7 +130,7 @@ namespace ObdaVel.Lobby
             {
                 if (Utils.HttpTipsHelper.ChekHttpRespNetworkFailed(response))
                     return;
-                if ((response.flag == ObdaVel.Http.HttpRespCode.HttpRespCode_Success))
+                if ((response.flag == ObdaVel.Http.HttpRespCode.SUCCESS))
                 {
                     JsonData jd = JsonMapper.ToObject(response.responseBody);
                     if (jd != null)

@@ -1,7 +1,5 @@
 using UnityEngine;
 using LitJson;
-using strange.extensions.promise.api;
-using strange.extensions.promise.impl;
 using strange.extensions.mediation.impl;
 using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
@@ -64,7 +62,7 @@ namespace ObdaVel.Lobby
                 return -1;
             }
 
-            if (resp.flag == HttpRespCode.HttpStatusOk)
+            if (resp.flag == HttpRespCode.SUCCESS)
             {
                 // The save reply carries the updated profile, so it is decoded the same way as a
                 // plain profile query.

@@ -74,7 +74,7 @@ namespace ObdaVel.Lobby
 			}
 			
 			//success
-			if (responseData.flag == HttpRespCode.success)
+			if (responseData.flag == HttpRespCode.SUCCESS)
 			{
 				// A fresh RankInfo starts with self rank "20+" and an empty list.
 				RankInfo temp = new RankInfo ();

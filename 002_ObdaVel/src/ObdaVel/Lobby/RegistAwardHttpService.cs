@@ -7,8 +7,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using Gaple;
 
 using ObdaVel;
-using ObdaVel.SNS;
-using ObdaVel.Exc;
 
 using ObdaVel.Http;
 using ObdaVel.Public;
@@ -51,7 +49,7 @@ namespace Obdavel.Lobby
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-GetRegistAwardInfo Err. Exception: ", msgEx);
                 // A synthetic failure response lets listeners finish through the same path as a
                 // real network error.
-                HttpResponseData http_resp = new HttpResponseData(HttpRespCode.HTTP_REQ_EXP);
+                HttpResponseData http_resp = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 this.dispatcher.Dispatch(RegistAwardHttpServiceEvent.EVENT_RETURN_REGIST_AWARD_INFO, http_resp);
             }
         }
@@ -82,7 +80,7 @@ namespace Obdavel.Lobby
             {
                 string msgEx = (ex.Message != null) ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-GetRegistAward Err. Exception: ", msgEx);
-                HttpResponseData http_resp = new HttpResponseData(HttpRespCode.HTTP_REQ_EXP);
+                HttpResponseData http_resp = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 this.dispatcher.Dispatch(RegistAwardHttpServiceEvent.EVENT_RETURN_GET_REGIST_AWARD_RES, http_resp);
             }
         }

@@ -1,5 +1,4 @@
 using ObdaVel;
-using ObdaVel.SNS;
 
 using ObdaVel.Http;
 using ObdaVel.Public;
@@ -42,7 +41,7 @@ namespace Obdavel.Lobby
                 string msgEx = (ex.Message != null) ? ex.Message : "empty exception msg";
                 // This log text names GetRegistAward even though the request is GetRegistPacks.
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-GetRegistAward Err. Exception: ", msgEx);
-                HttpResponseData http_resp = new HttpResponseData(HttpRespCode.HTTP_REQ_EXP);
+                HttpResponseData http_resp = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 this.dispatcher.Dispatch(RegistPacksHttpServiceEvent.EVENT_RETURN_GET_REGIST_PACKS_RES, http_resp);
             }
         }

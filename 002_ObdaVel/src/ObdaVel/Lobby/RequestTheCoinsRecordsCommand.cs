@@ -1,6 +1,4 @@
 using LitJson;
-using strange.extensions.promise.api;
-using strange.extensions.promise.impl;
 using strange.extensions.mediation.impl;
 using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
@@ -48,7 +46,7 @@ namespace ObdaVel.Lobby
                 TFDebugLog.Error("response is null");
                 return;
             }
-            if (respData.flag == HttpRespCode.HttpStatusOk)
+            if (respData.flag == HttpRespCode.SUCCESS)
             {
                 // A body that is not valid JSON throws here, which skips Release and the update
                 // event.

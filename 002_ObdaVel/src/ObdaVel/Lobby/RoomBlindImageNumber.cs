@@ -9,9 +9,6 @@ using strange.extensions.command.impl;
 
 using ObdaVel.Main;
 using ObdaVel.Public;
-using ObdaVel.API;
-using ObdaVel.ErrorCode;
-using ObdaVel.Settings;
 using ObdaVel.Personal;
 using ObdaVel.Payment;
 using ObdaVel.GameCfg;
@@ -21,7 +18,6 @@ using Gaple;
 using ObdaVel.Login;
 using UnityEngine.UI;
 using UnityEngine;
-using ObdaVel.Statistics;
 using ObdaVel.UI;
 using ObdaVel.Lobby.Room;
 using ObdaVel.Lobby;

@@ -1,8 +1,6 @@
 using UnityEngine;
-using strange.extensions.signal.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using LitJson;
-using ObdaVel.Net;
 using System;
 using ObdaVel.Lobby;
 using ObdaVel.Http;
@@ -54,7 +52,7 @@ namespace ObdaVel.Lobby
                 // CLIENT_ERROR response, so the waiting listener still runs and removes itself.
                 string errorMsg = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-signin Err. Exception: ", errorMsg);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.CLIENT_ERROR);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(SigninAwardServiceEvent.EVENT_RETURN_GET_SIGN_AWARD_RES, responseData);
             }
         }

@@ -1,7 +1,5 @@
 using UnityEngine;
 using LitJson;
-using strange.extensions.promise.api;
-using strange.extensions.promise.impl;
 using strange.extensions.mediation.impl;
 using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
@@ -70,7 +68,7 @@ namespace ObdaVel.Lobby
                 return -1;
             }
 
-            if (resp.flag == HttpRespCode.HttpStatusOk)
+            if (resp.flag == HttpRespCode.SUCCESS)
             {
                 // Decodes into the shared global instance, so a decode that fails partway can
                 // leave that object partly changed.

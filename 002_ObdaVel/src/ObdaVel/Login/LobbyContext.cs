@@ -67,10 +67,10 @@ namespace ObdaVel.Login
 
             this.commandBinder.Bind(LoginAwardEvent.CMD_FINISH_GET_LOGIN_AWARD).To<Finish_Get_Login_Award_Command>();
             this.commandBinder.Bind(LobbyEvent.CMD_SHOW_BANKRUPT_TIP).To<ObdaVel.Main.BankruptPopUpCommand>();
-            this.commandBinder.Bind(SettingCenterEvent.CMD_SET_SOUNDS_EFFECT_ON_OFF).To<SettingCenterCommand.Set_Sounds_Effect_OffOrOn_Command>();
-            this.commandBinder.Bind(SettingCenterEvent.CMD_SET_BG_MUSCI_ON_OFF).To<SettingCenterCommand.Set_Bg_Music_OffOrOn_Command>();
-            this.commandBinder.Bind(SettingCenterEvent.CMD_CLICK_SWITCH_ACCOUNT).To<SettingCenterCommand.Click_Switch_Account_Command>();
-            this.commandBinder.Bind(SettingCenterEvent.CMD_CLICK_HELP_POP_BTN).To<SettingCenterCommand.Click_HelpPop_Command>();
+            this.commandBinder.Bind(SettingCenterEvent.CMD_SET_SOUNDS_EFFECT_ON_OFF).To<ObdaVel.Lobby.SettingCenterCommand.Set_Sounds_Effect_OffOrOn_Command>();
+            this.commandBinder.Bind(SettingCenterEvent.CMD_SET_BG_MUSCI_ON_OFF).To<ObdaVel.Lobby.SettingCenterCommand.Set_Bg_Music_OffOrOn_Command>();
+            this.commandBinder.Bind(SettingCenterEvent.CMD_CLICK_SWITCH_ACCOUNT).To<ObdaVel.Lobby.SettingCenterCommand.Click_Switch_Account_Command>();
+            this.commandBinder.Bind(SettingCenterEvent.CMD_CLICK_HELP_POP_BTN).To<ObdaVel.Lobby.SettingCenterCommand.Click_HelpPop_Command>();
             this.commandBinder.Bind(LobbyEvent.CMD_CLICK_CDKEY_BTN).To<Open_CDKey_Command>();
             this.injectionBinder.Bind<ICDKeyModel>().To<CDKeyModel>().ToSingleton();
             this.mediationBinder.Bind<CDKeyView>().To<CDKeyMediator>();
@@ -83,7 +83,7 @@ namespace ObdaVel.Login
             this.mediationBinder.Bind<RankPlayerInfoView>().To<RankPlayerInfoMediator>();
             this.commandBinder.Bind(RoomListEvent.CMD_CLICK_ROOMLIST_BACK_BTN).To<Click_RoomList_Back_Btn_Command>();
             this.commandBinder.Bind(SignAwardEvent.CMD_CLICK_SIGN_IN_BTN).To<Obdavel.Lobby.SignAwardCommand.Click_Sign_In_Btn_Command>();
-            this.commandBinder.Bind(LoginAwardEvent.CMD_CLICK_GET_LOGIN_AWARD_BTN).To<LoginAwardCommand.DownLoadGetLoginAwardNetMsgProxyCommand>();
+            this.commandBinder.Bind(LoginAwardEvent.CMD_CLICK_GET_LOGIN_AWARD_BTN).To<ObdaVel.Lobby.LoginAwardCommand.DownLoadGetLoginAwardNetMsgProxyCommand>();
             this.commandBinder.Bind(RegistAwardEvent.CMD_CLICK_GET_REGIST_AWARD_BTN).To<DownLoadGetRegistAwardNetMsgProxyCommand>();
             this.commandBinder.Bind(RegistPacksEvent.CMD_CLICK_GET_REGIST_PACKS_BTN).To<DownLoadGetRegistPacksNetMsgProxyCommand>();
 

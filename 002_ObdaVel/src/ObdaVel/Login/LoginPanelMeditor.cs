@@ -2,15 +2,10 @@ using UnityEngine;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using ObdaVel.HttpService;
-using ObdaVel.ConfigLoader;
-using ObdaVel.LocalData;
 using ObdaVel.Main;
-using ObdaVel.Persistence;
-using DataPersistence = ObdaVel.Persistence;
 using Gaple;
 using ObdaVel.Utils;
 
-using ObdaVel.DataModel;
 using ObdaVel.Public;
 using ObdaVel.Http;
 using ObdaVel.Login;
@@ -104,7 +99,7 @@ namespace ObdaVel.Login
         {
             // A missing code is treated as CODE_OK, which shows no message but still restores the
             // UI.
-            int loginRetCode = (null != evt && null != evt.data) ? (int)evt.data : (int)HttpRespCode.CODE_OK;
+            int loginRetCode = (null != evt && null != evt.data) ? (int)evt.data : (int)LoginErrorCode.SUCCESS;
             // Loading is hidden and the button restored before any message, so the user can always
             // retry.
             m_view.StopLoading();
@@ -112,7 +107,7 @@ namespace ObdaVel.Login
 
             // Network errors take priority and show the disconnect dialog instead of any
             // code-specific tip.
-            bool bIsNetworkErr = (loginRetCode == ((int)HttpRespCode.CODE_ClIENT_NET_NOT_REACHABLE)) || HttpClientHelper.IsNetworkDisconnected((HttpRespCode)loginRetCode);
+            bool bIsNetworkErr = (loginRetCode == ((int)LoginErrorCode.LOGIN_NETWORK_DISCONNECT_FAILED)) || HttpClientHelper.IsNetworkDisconnected((HttpRespCode)loginRetCode);
 
             if (bIsNetworkErr)
             {
@@ -123,20 +118,20 @@ namespace ObdaVel.Login
             switch (loginRetCode)
             {
                 // These codes restore the UI silently with no tip.
-                case (int)HttpRespCode.CODE_OK:
-                case (int)HttpRespCode.CODE_CLIENT_TIMEOUT:
-                case (int)HttpRespCode.CODE_CLIENT_ERR_PARSE:
+                case (int)LoginErrorCode.SUCCESS:
+                case (int)LoginErrorCode.LOGIN_TIME_OUT_ERRORCODE:
+                case (int)HttpRespCode.REQUST_WRAPPER_EXCEPTION:
                     break;
 
-                case (int)HttpRespCode.CODE_CLIENT_CONNECT_SERVER_ERR:
+                case (int)HttpRespCode.POST_EXCEPTION:
                 case (int)HttpRespCode.CODE_CLIENT_COMMAND_RELATIVE:
                     TipsHelper.Instance.ShowTips(Language.Instance.getStringWithKey("CommonPopView.ConnectionTimeOut"), CommonTips.TipsType.TopTips, CommonTips.AppearType.FadeOutAndIn, 2f);
                     break;
 
-                case (int)HttpRespCode.CODE_SERVER_STOP_SERVICE:
+                case (int)LoginErrorCode.LOGIN_SERVER_MAINTAIN_ERRORCODE:
                     dispatcher.Dispatch(LoginEvent.CMD_SHOW_STOP_SERVICE_VIEW);
                     break;
-                case (int)HttpRespCode.CODE_CLIENT_DNSDOMAIN_LIST_EMPTY:
+                case (int)LoginErrorCode.LOGIN_DOMAIN_FAILED:
                     dispatcher.Dispatch(LoginDnsDomainEvent.CMD_SHOW_DISASTER_RECOVERY_VIEW);
                     break;
 

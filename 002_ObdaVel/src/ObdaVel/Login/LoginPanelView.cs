@@ -7,13 +7,11 @@ using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using ObdaVel.HttpService;
 using ObdaVel.Utils;
-using ObdaVel.Persistence;
-using ObdaVel.Event;
 using ObdaVel.Login;
-using ObdaVel.Rsa;
 using ObdaVel.Public;
 using ObdaVel.Main;
 using ObdaVel.UI;
+using Gaple;
 
 namespace ObdaVel.Login
 {

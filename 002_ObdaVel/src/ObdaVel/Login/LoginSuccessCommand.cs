@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using strange.extensions.command.impl;
 using ObdaVel.HttpService;
-using ObdaVel.Chat;
 using ObdaVel.Public;
 using ObdaVel.Payment;
 using ObdaVel.Main;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Gaple;
 using ObdaVel.Json;
 using ObdaVel.GameCfg;
-using ObdaVel.Xml;
 using LitJson;
 
 using ObdaVel.Payment;

@@ -32,7 +32,7 @@ namespace ObdaVel.Main
                 TFDebugLog.Error(new object[] { "[", GetType(), "]", ":", " request-game-cfg Err. Exception: ", msg });
                 // On an exception a response carrying the exception code is still dispatched, so a
                 // waiting listener is never left without a reply.
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.RESPCODE_EXCEPTION_OCCURRED);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(BankruptDiscountProxy.BankruptDiscountHttpServiceEvent.EVENT_REQUEST_BANKRUPT_DISCOUNT_INFO_REP, new object[] { responseData, bShowPanel });
             }
         }

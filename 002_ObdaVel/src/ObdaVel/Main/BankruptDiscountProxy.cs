@@ -61,7 +61,7 @@ namespace ObdaVel.Main
                     return;
                 }
 
-                if (HttpRespCode.HTTP_RESPONSE_CODE_SUCCESSED == dataInfo.flag)
+                if (HttpRespCode.SUCCESS == dataInfo.flag)
                 {
                     JsonData decodeData = JsonMapper.ToObject(dataInfo.responseBody);
                     BankrupDiscountData data = new BankrupDiscountData();

@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using strange.extensions.context.api;
-using strange.extensions.signal.impl;
 using System;
 using strange.extensions.mediation.api;
 using strange.framework.api;
@@ -10,6 +9,7 @@ using DG.Tweening;
 using ObdaVel.UI.CommonPopUp;
 using UnityEngine;
 using ObdaVel.Table.Rummy;
+using ObdaVel.Lobby;
 
 namespace ObdaVel.Main
 {

@@ -9,7 +9,6 @@ using ObdaVel.Pattern;
 using ObdaVel.Payment;
 using ObdaVel.Utils;
 using LitJson;
-using ObdaVel.WindowsManager;
 namespace ObdaVel.Main
 {
     /// <summary>
@@ -50,7 +49,7 @@ namespace ObdaVel.Main
                     return;
                 }
 
-                if (httpAckData.flag == HttpRespCode.Success)
+                if (httpAckData.flag == HttpRespCode.SUCCESS)
                 {
                     JsonData jData = JsonMapper.ToObject(httpAckData.responseBody);
                     // An empty JSON array means there is no first-pay data, so the model is left
@@ -88,7 +87,7 @@ namespace ObdaVel.Main
                     return;
                 }
 
-                if (httpAckData.flag == HttpRespCode.Success)
+                if (httpAckData.flag == HttpRespCode.SUCCESS)
                 {
                     // An empty body means the claim succeeded; any other body is an error message.
                     if (httpAckData.responseBody.Equals(string.Empty))

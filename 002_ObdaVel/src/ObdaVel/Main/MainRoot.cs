@@ -3,6 +3,7 @@ using UnityEngine;
 using ObdaVel.Main;
 using ObdaVel.Utils;
 using strange.extensions.context.impl;
+using strange.extensions.context.api;
 using ObdaVel.Pattern;
 using ObdaVel.HttpService;
 using ObdaVel.DCenter;

@@ -1,8 +1,6 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using ObdaVel.Main;
-using ObdaVel.Mission;
 using ObdaVel.Utils;
 
 namespace ObdaVel.Main

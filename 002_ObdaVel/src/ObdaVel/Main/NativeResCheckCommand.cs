@@ -12,15 +12,12 @@ namespace ObdaVel.Main
     using System.Security.Cryptography;
     using System.Text;
     using System.Xml;
-    using TFBasement;
-    using TFUtils;
     using ObdaVel;
     using ObdaVel.Basement;
     using ObdaVel.Http;
     using ObdaVel.HttpService;
     using ObdaVel.Login;
     using ObdaVel.Main.Download;
-    using ObdaVel.Main.Download.Command;
     using ObdaVel.Pattern;
     using ObdaVel.Pattern.TaskSchedule;
     using ObdaVel.Public;
@@ -463,7 +460,7 @@ namespace ObdaVel.Main
                 {
                     this.dispatcherPatchComplete();
                     ObdaVel.Public.UpdateSceneNames updateSceneName = GlobalUpdateInfo.Instance.GetUpdateSceneName();
-                    if (updateSceneName == ObdaVel.Public.UpdateSceneNames.UpdateScene_Prefix)
+                    if (updateSceneName == ObdaVel.Public.UpdateSceneNames.Login)
                     {
                         this.apkLogic();
                     }
@@ -540,11 +537,11 @@ namespace ObdaVel.Main
                 LoadingHelper.Instance.HideLoading(true);
                 switch (this.versionModel.Flag)
                 {
-                    case HttpRespCode.ENM_HTTP_RESP_SUCESS:
+                    case HttpRespCode.SUCCESS:
                         this.requestSuccess();
                         return;
 
-                    case HttpRespCode.ENM_HTTP_REQ_TIMEOUT:
+                    case HttpRespCode.NETWORK_TIMEOUT:
                         if (!this.isPopException)
                         {
                             this.exceptionType = NetExceptionType.TimeOut;
@@ -553,7 +550,7 @@ namespace ObdaVel.Main
                         }
                         break;
 
-                    case HttpRespCode.ENM_HTTP_NO_NETWORK:
+                    case HttpRespCode.NETWORK_DISCONNECTED:
                         break;
 
                     default:
@@ -676,7 +673,7 @@ namespace ObdaVel.Main
             {
                 this.dispatcherPatchComplete();
                 ObdaVel.Public.UpdateSceneNames updateSceneName = GlobalUpdateInfo.Instance.GetUpdateSceneName();
-                if (updateSceneName == ObdaVel.Public.UpdateSceneNames.UpdateScene_Prefix)
+                if (updateSceneName == ObdaVel.Public.UpdateSceneNames.Login)
                 {
                     this.apkLogic();
                 }
@@ -729,7 +726,7 @@ namespace ObdaVel.Main
                 else
                 {
                     ObdaVel.Public.UpdateSceneNames updateSceneName = GlobalUpdateInfo.Instance.GetUpdateSceneName();
-                    if (updateSceneName == ObdaVel.Public.UpdateSceneNames.UpdateScene_Prefix)
+                    if (updateSceneName == ObdaVel.Public.UpdateSceneNames.Login)
                     {
                         string str = PlayerPrefs.GetString("IgnoreVersion");
                         if (!str.Equals(this.nativeResCheckModel.NewestVersion))

@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections.Generic;
 using ProtoBuf;
 
-using ObdaVel.Config;
 using GG_MsgType;
 using GG_MsgHeader;
 using GG_HallCmd;

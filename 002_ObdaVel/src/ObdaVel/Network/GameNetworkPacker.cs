@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Net;
 using ProtoBuf;
 
-using ObdaVel.Config;
 using ObdaVel.Network.Security;
 using GG_MsgType;
 using GG_MsgHeader;

@@ -1,11 +1,9 @@
-using Dreamteck.Splines;
 using strange.extensions.mediation.api;
 using ObdaVel.Http;
 using ObdaVel.UI;
 using UnityEngine;
 
 using strange.extensions.injector.api;
-using ObdaVel.SaveSystem;
 using UnityEngine.EventSystems;
 // ReSharper disable Unity.ExpensiveInitialization
 

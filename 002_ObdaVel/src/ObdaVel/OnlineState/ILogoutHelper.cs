@@ -1,12 +1,10 @@
 using System;
-using Dreamteck.Splines;
 using strange.extensions.mediation.api;
 using ObdaVel.Public;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
-using ObdaVel.SaveSystem;
 using Facebook.Unity;
 
 

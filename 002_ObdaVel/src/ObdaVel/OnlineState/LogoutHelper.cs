@@ -2,7 +2,6 @@ using System;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using Gaple;
 using ObdaVel.Main;
-using ObdaVel.MuliteLanguage;
 using ObdaVel.Pattern;
 using ObdaVel.Payment;
 using ObdaVel.Public;

@@ -4,8 +4,6 @@ using ObdaVel.Http;
 using ObdaVel.Json;
 using ObdaVel.Pattern;
 using ObdaVel.Public;
-using ObdaVel.SocketCore;
-using ObdaVel.Store;
 
 namespace ObdaVel.OnlineState
 {

@@ -62,7 +62,7 @@ namespace ObdaVel.OnlineState
                 return -1;
             }
             
-            if (HttpRespCode.RET_STATUS_OK != responseData.flag)
+            if (HttpRespCode.SUCCESS != responseData.flag)
             {
                 TFDebugLog.Error("[" + GetType() + "]: " + "ret failed");
                 return -2;

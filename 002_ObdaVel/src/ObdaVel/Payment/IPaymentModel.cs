@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using strange.extensions.mediation.api;
 using UnityEngine.Events;
-using GG_Express;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using UnityEngine.Networking;

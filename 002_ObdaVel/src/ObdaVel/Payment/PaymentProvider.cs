@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using strange.extensions.mediation.api;
 using UnityEngine.Events;
-using GG_Express;
 using UnityEngine.Networking;
 using AttrDic = System.Collections.Generic.SortedDictionary<string, string>;
 

@@ -11,8 +11,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
 using LitJson;
 
-public delegate string GetValFromDic(Dictionary<string, string> order, string key);
-
 namespace ObdaVel.Payment
 {
     /// <summary>
@@ -62,7 +60,7 @@ namespace ObdaVel.Payment
 
                 // Failures thrown before the request is sent are reported as a timeout, so
                 // listeners see one failure shape.
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.HTTPRESPCODE_TIMEOUT);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(StoreHttpEvent.Event_Request_Merchant_List, responseData);
             }
         }
@@ -97,7 +95,7 @@ namespace ObdaVel.Payment
 
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-goods-list Err. Exception: ", msg);
 
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.HTTPRESPCODE_TIMEOUT);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(StoreHttpEvent.Event_Request_Goods_List, responseData);
             }
         }
@@ -131,7 +129,7 @@ namespace ObdaVel.Payment
 
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-goods-list Err. Exception: ", msg);
 
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.HTTPRESPCODE_TIMEOUT);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(StoreHttpEvent.Event_Request_History_List, responseData);
             }
         }
@@ -210,7 +208,7 @@ namespace ObdaVel.Payment
 
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-preorder-info Err. Exception: ", msg);
 
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.HTTPRESPCODE_TIMEOUT);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(PaymentServiceEvent.EVENT_PREORDER_INFO_RESPONSE, responseData);
 
             }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.mediation.api;
 using UnityEngine.Events;
-using GG_Express;
 using UnityEngine.Networking;
 
 namespace ObdaVel.Payment

@@ -8,7 +8,6 @@ using ObdaVel.Main;
 using strange.extensions.dispatcher.api;
 using ObdaVel;
 using Newtonsoft.Json;
-using TFBasement;
 namespace ObdaVel.Permission
 {
     public class PermissionManager : EventView

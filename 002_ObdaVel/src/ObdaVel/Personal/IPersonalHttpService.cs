@@ -1,4 +1,3 @@
-using strange.extensions.mediator;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

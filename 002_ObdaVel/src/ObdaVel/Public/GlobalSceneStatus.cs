@@ -2,19 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 namespace ObdaVel.Public {
-    public enum EnterTableState {
-        NOTENTERED,
-		PAUSED,
-		RUNNING,
-		START_FAIL,
-		START_SUCCESS,
-		PROCESS_FAIL,
-		END_FAIL,
-		END_SUCCESS,
-		SUCCESS,
-		FAILED,
-	}
-
     /// <summary>
     /// Both flags start true, so a fresh status reports the switch as complete until one is
     /// cleared.

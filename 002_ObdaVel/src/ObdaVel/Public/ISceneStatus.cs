@@ -62,7 +62,11 @@ namespace ObdaVel.Public
         /// <summary>
         /// 反序列化时出现异常
         /// </summary>
-        PARSE_DC_EXCEPTION      = -5
+        PARSE_DC_EXCEPTION      = -5,
+        /// <summary>
+        /// The table commands read a finished entry under this name: it is SUCCESS.
+        /// </summary>
+        FINISHED                = SUCCESS
     }
 
     /// <summary>

@@ -2,10 +2,7 @@ using System;
 using strange.extensions.mediation.impl;
 using UnityEngine;
 using ObdaVel.Main;
-using ObdaVel.Gaple;
 using ObdaVel.Table.Rummy;
-using static ObdaVel.Sound.TFAudioManager;
-using hg.ObjectPool;
 
 namespace ObdaVel.RummyGuidance
 {

@@ -6,13 +6,10 @@ using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using DG.Tweening;
 using ObdaVel.Main;
-using ObdaVel.Gaple;
 
 using ObdaVel.Table.Rummy;
 using ObdaVel.Utils;
-using static ObdaVel.Sound.TFAudioManager;
 using strange.extensions.context.api;
-using hg.ObjectPool;
 
 namespace ObdaVel.RummyGuidance
 {

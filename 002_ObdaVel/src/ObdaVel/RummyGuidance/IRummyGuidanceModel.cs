@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.extensions.mediator;
 
 using strange.extensions.injector.api;
 

@@ -5,8 +5,6 @@ using strange.extensions.injector.api;
 using strange.extensions.context.api;
 
 using ObdaVel.Public;
-using GG_Activity_ObdaVel;
-using Google.Protobuf;
 using ObdaVel.Personal;
 using ObdaVel.Table;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ObdaVel.Public;
-using Google.Protobuf;
 
 using strange.extensions.injector.api;
 

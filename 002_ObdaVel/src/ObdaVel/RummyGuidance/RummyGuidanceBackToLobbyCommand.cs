@@ -1,5 +1,4 @@
 using strange.extensions.command.impl;
-using ObdaVel.Table.Core;
 using ObdaVel.Lobby;
 using ObdaVel.Main;
 using ObdaVel.Public;

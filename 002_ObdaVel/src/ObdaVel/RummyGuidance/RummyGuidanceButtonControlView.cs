@@ -4,8 +4,6 @@ using UnityEngine.UI;
 
 using strange.extensions.context.api;
 using ObdaVel.Table;
-using ObdaVel.Main.Sensors;
-using ObdaVel.Sensors;
 using ObdaVel.Lobby;
 using ObdaVel;
 using Gaple;

@@ -4,21 +4,10 @@ using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
 
-using ObdaVel.Context;
 
-using ObdaVel.Table.Gaple;
 
 using Gaple.Table;
-using Gaple.Table.Play;
-using Gaple.Table.PlayCard;
-using Gaple.Table.Player;
-using Gaple.Table.PlayerInfo;
-using Gaple.Table.Finish;
-using Gaple.Table.GameCount;
-using Gaple.Table.EmoticonInfo;
-using Gaple.Table.Menu;
 
-using ObdaVel.Table.FirstPay;
 
 namespace ObdaVel.RummyGuidance
 {

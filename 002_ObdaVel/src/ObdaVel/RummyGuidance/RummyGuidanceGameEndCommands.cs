@@ -8,7 +8,6 @@ using ObdaVel.Main;
 using ObdaVel.Public;
 using ObdaVel.Poker_Card.Rummy;
 using Gaple.Table;
-using ObdaVel.Table.Core;
 using ObdaVel.Table.Rummy;
 
 namespace ObdaVel.RummyGuidance

@@ -6,12 +6,8 @@ using UnityEngine.UI;
 using ObdaVel.Table;
 using ObdaVel.Table.Rummy;
 using ObdaVel.Poker_Card.Rummy;
-using ObdaVel.Framework;
-using ObdaVel.Resource.ABSystem.Manager;
 using DG.Tweening;
-using ObdaVel.Local;
 using strange.extensions.mediation.impl;
-using ObdaVel.CommonMessage;
 using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.context.api;
@@ -896,7 +892,7 @@ namespace ObdaVel.RummyGuidance
 			}
 
 			// These types get no frame.
-			if (type == PokerModelType.NONE || type == PokerModelType.InvalideThree || type == PokerModelType.InvalidStraight) {
+			if (type == PokerModelType.Invalid || type == PokerModelType.InvalideThree || type == PokerModelType.InvalidStraight) {
 				return null;
 			}
 

@@ -39,7 +39,7 @@ namespace ObdaVel.RummyGuidance
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-game-cfg Err. Exception: ", msg);
                 // An exception turns into an UNKNOWN response, which the proxy handles as a
                 // failure.
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.UNKNOWN);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(RummyGuidanceMsgProxy.RummyGuidanceHttpServiceEvent.EVENT_AWARD_AFTER_RUMMY_GUIDANCE, responseData);
 
             }

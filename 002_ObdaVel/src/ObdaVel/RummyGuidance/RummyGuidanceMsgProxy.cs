@@ -3,7 +3,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 
 using Gaple;
 
-using ObdaVel.Table.Gaple;
 
 using ObdaVel.UI;
 using ObdaVel.Main;
@@ -16,8 +15,6 @@ using ObdaVel.Pattern;
 
 using ObdaVel.Personal;
 
-using ObdaVel.Table.Play;
-using ObdaVel.RecvBag;
 
 using ObdaVel.Lobby;
 using ObdaVel.Table;

@@ -5,7 +5,6 @@ using ObdaVel.Poker_Card.Rummy;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
-using ObdaVel.MoneyControl;
 using UnityEngine;
 using UnityEngine.UI;
 

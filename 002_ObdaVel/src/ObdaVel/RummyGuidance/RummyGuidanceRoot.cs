@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
-using ObdaVel.Context;
 
 using ObdaVel.Main;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using ObdaVel.BagSystem;
-using ObdaVel.Config;
 using ObdaVel.Lobby;
 using ObdaVel.Public;
 using ObdaVel.Table.Rummy;
@@ -16,7 +15,6 @@ using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.api;
 using DG.Tweening;
-using ObdaVel.Deck;
 using Spine.Unity;
 
 namespace ObdaVel.RummyGuidance

@@ -1,6 +1,4 @@
 using System;
-using Dreamteck.Splines;
-using strange.extensions.mediator;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -9,7 +7,6 @@ using Object = UnityEngine.Object;
 using ObdaVel.Lobby;
 using ObdaVel.Public;
 using strange.extensions.injector.api;
-using Dreamteck.Divine;
 
 
 

@@ -1,13 +1,10 @@
 using ObdaVel.Main;
 using ObdaVel.Public;
-using ObdaVel.Task;
-using ObdaVel.Configs;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using strange.extensions.dispatcher.api;
 using System;
-using ObdaVel.Discount;
 
 
 namespace ObdaVel.Table

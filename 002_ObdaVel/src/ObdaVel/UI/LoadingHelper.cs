@@ -3,7 +3,6 @@ using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 
 using ObdaVel.Main;
-using ObdaVel.Main.Event;
 
 namespace ObdaVel.UI
 {

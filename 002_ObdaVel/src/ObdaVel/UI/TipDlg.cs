@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI;
 using UnityEngine.UI;
 using System;
 

@@ -2,9 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using strange.extensions.command.api;
 using strange.extensions.command.impl;
-using TELVOVAN;
-using SimpleJSON;
-using Common.Function;
 using Gaple;
 using strange.extensions.mediation.impl;
 

@@ -4,7 +4,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
 using System.Collections.Generic;
 using Gaple;
-using ObdaVel.LoginData;
 using ObdaVel.Main;
 using ObdaVel.Public;
 using UnityEngine;

@@ -77,7 +77,7 @@ namespace Gaple.Table.HandCardCommand
             }
             
             //手牌更新
-            if (comb.ModelGroups.Count == 1 && comb.ModelGroups[0].Type == PokerModelType.Singles)
+            if (comb.ModelGroups.Count == 1 && comb.ModelGroups[0].Type == PokerModelType.Invalid)
             {
                 _cardModel.SetHandcardPokers(sortedpokers);
             }

@@ -46,7 +46,7 @@ namespace Gaple.Table.HandCardCommand
             for(; Index < comb.ModelGroups.Count; ++Index)
             {
                 PokerModelGroup group = comb.ModelGroups[Index];
-                if(group.Type == PokerModelType.Singles || group.Type == PokerModelType.InvalideThree || group.Type == PokerModelType.InvalidStraight || group.Type == PokerModelType.UserGroup)
+                if(group.Type == PokerModelType.Invalid || group.Type == PokerModelType.InvalideThree || group.Type == PokerModelType.InvalidStraight || group.Type == PokerModelType.UserGroup)
                 {
                     comb.InsertGroup(Index, usergroup);
                     break;

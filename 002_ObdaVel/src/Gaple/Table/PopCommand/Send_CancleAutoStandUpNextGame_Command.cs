@@ -1,4 +1,3 @@
-using DataSyncProcessor;
 using strange.extensions.command.impl;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;

@@ -1,4 +1,5 @@
 using Gaple;
+using Gaple.Lobby;
 using strange.extensions.command.impl;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;

@@ -14,16 +14,10 @@ using ObdaVel.DCenter;
 using ObdaVel.Payment;
 using ObdaVel.Personal;
 using ObdaVel.GameCfg;
-using ObdaVel.Common;
-using ObdaVel.Settings;
-using ObdaVel.Statistics;
-using ObdaVel.ErrorCode;
 
 using Gaple;
 using ObdaVel.Lobby;
 using ObdaVel.Lobby.Room;
-using ObdaVel.PaidRoomModel;
-using ObdaVel.PaidRoom;
 
 namespace ObdaVel.Lobby.Room
 {

@@ -12,10 +12,6 @@ using Gaple;
 using ObdaVel.Payment;
 using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using ObdaVel.Common;
-using ObdaVel.Statistics;
-using ObdaVel.ErrorCode;
-using ObdaVel.PaidRoom;
 
 
 namespace ObdaVel.Lobby.Room

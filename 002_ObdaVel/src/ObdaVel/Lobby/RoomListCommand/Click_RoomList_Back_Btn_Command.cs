@@ -1,7 +1,5 @@
 using strange.extensions.command.impl;
-using strange.extensions.signal.impl;
 
-using ObdaVel.Room;
 using ObdaVel.Main;
 using ObdaVel.Public;
 using ObdaVel.Http;

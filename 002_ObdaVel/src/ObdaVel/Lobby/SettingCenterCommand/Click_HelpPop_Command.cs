@@ -2,7 +2,6 @@ using UnityEngine;
 
 using ObdaVel;
 using ObdaVel.Main;
-using ObdaVel.Player;
 
 using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;

@@ -1,6 +1,5 @@
 using ObdaVel;
 using ObdaVel.Main;
-using ObdaVel.Player;
 
 using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;

@@ -3,7 +3,6 @@ using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using ObdaVel.Main;
 using ObdaVel.Lobby;
-using ObdaVel.Net;
 using ObdaVel.Login;
 using Obdavel.Lobby;
 

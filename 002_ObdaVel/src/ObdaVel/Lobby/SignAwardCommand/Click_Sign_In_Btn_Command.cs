@@ -7,6 +7,7 @@ using Obdavel.Lobby;
 using ObdaVel.Lobby;
 using ObdaVel.Utils;
 using ObdaVel.DCenter;
+using Gaple;
 
 namespace Obdavel.Lobby.SignAwardCommand
 {
@@ -52,7 +53,7 @@ namespace Obdavel.Lobby.SignAwardCommand
                 TFDebugLog.Error("response is null");
                 return -1;
             }
-            if (resp.flag == HttpRespCode.OK)
+            if (resp.flag == HttpRespCode.SUCCESS)
             {
                 SignAwardInfo info = new SignAwardInfo();
                 bool bret = info.Decode(resp.responseBody);

@@ -76,7 +76,7 @@ namespace ObdaVel.Main.Download
 		{
 			versionModel.currentDomainName = "d.updates.example";
 			versionModel.Flag = responseData.flag;
-			if(responseData.flag != HttpRespCode.NetWorkOk)
+			if(responseData.flag != HttpRespCode.SUCCESS)
 			{
 				g_dispatcher.Dispatch(DownloadEvent.EVENT_VERSION_RESPONSE, "EVENT_VERSION_RESPONSE");
 				return;

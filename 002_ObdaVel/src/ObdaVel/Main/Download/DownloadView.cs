@@ -9,7 +9,6 @@ using System.Text;
 using strange.extensions.context.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
-using TFUtils;
 using UnityEngine;
 using UnityEngine.UI;
 using XLua;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
-using strange.extensions.eventcommandmap.api;
-using strange.extensions.eventcommandmap.impl;
 
 namespace ObdaVel.Main.Download
 {

@@ -134,7 +134,7 @@ namespace ObdaVel.Main.Download
         public void onClickGoToStore()
         {
             // Opens the store page only; this view stays open.
-            Gaple.GooglePlayHelper.GoToAppStoreMainPage();
+            GooglePlayHelper.GoToAppStoreMainPage();
         }
 
     }

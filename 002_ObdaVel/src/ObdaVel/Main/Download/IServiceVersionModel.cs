@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dreamteck.Splines;
 using strange.extensions.mediation.api;
 using ObdaVel.Http;
 using UnityEngine;

@@ -2,7 +2,6 @@ using GG_GameMsg;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using ObdaVel.LoginData;
 using ObdaVel.Public;
 
 namespace ObdaVel.Main.Download

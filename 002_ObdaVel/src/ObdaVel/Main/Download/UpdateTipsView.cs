@@ -121,7 +121,7 @@ namespace ObdaVel.Main.Download
             // In the login scene a local network starts the download at once with both buttons
             // hidden; otherwise the data warning waits for a choice. Every other scene starts the
             // download whatever the network, only showing the warning text.
-            if (updateScene == ObdaVel.Public.UpdateSceneNames.LoginScene)
+            if (updateScene == ObdaVel.Public.UpdateSceneNames.Login)
             {
                 ButtonImmediatelyUpdate.gameObject.SetActive(!state);
                 DataTextTips.gameObject.SetActive(!state);

@@ -1,5 +1,4 @@
 using strange.extensions.command.impl;
-using ObdaVel.Main.MessageCenter;
 using UnityEngine;
 using strange.extensions.context.api;
 

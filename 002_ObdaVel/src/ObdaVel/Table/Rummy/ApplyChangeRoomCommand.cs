@@ -7,7 +7,6 @@ using GG_HallCmd;
 using GG_HallMsg;
 using ObdaVel.Network;
 using ObdaVel.DCenter;
-using ObdaVel.Network.Internal;
 using ObdaVel.UI;
 using ObdaVel.Main;
 

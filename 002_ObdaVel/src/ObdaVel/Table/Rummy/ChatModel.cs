@@ -129,19 +129,4 @@ namespace ObdaVel.Table.Rummy
         public string m_name = string.Empty;
         public string m_content = string.Empty;
     }
-
-    public interface IChatModel
-    {
-        void AddHistoryData(ChatHistoryData data);
-
-        int GetHistoryCount();
-
-        ChatHistoryData GetHistoryData(int nIndex);
-
-        int GetChatCount();
-
-        List<string> GetChats();
-
-        void Clear();
-    }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ObdaVel.Poker_Card.Rummy;
-using GameItemSystem;
 using Gaple;
 using ObdaVel.Lobby;
 using IEvent = strange.extensions.dispatcher.eventdispatcher.api.IEvent;

@@ -926,7 +926,7 @@ namespace ObdaVel.Table.Rummy
                 return null;
             }
 
-            if (type == PokerModelType.NONE || type == PokerModelType.InvalideThree || type == PokerModelType.InvalidStraight)
+            if (type == PokerModelType.Invalid || type == PokerModelType.InvalideThree || type == PokerModelType.InvalidStraight)
             {
                 return null;
             }

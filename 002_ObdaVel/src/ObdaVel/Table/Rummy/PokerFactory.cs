@@ -2,7 +2,6 @@ using System;
 using ObdaVel.Poker_Card.Rummy;
 using UnityEngine;
 using PathologicalGames;
-using ObdaVel.Poker_Card.Dummy;
 using Gaple;
 
 namespace ObdaVel.Table.Rummy

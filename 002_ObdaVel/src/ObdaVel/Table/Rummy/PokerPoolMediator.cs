@@ -3,7 +3,6 @@ using Gaple;
 using Gaple.Table;
 using strange.extensions.mediation.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using TFBasement.V3;
 using ObdaVel.Poker_Card.Rummy;
 
 namespace ObdaVel.Table.Rummy

@@ -2,7 +2,6 @@ using Gaple;
 using UnityEngine;
 using strange.extensions.injector.api;
 using strange.extensions.mediation.api;
-using TFBasement.V3;
 
 namespace ObdaVel.Table.Rummy
 {

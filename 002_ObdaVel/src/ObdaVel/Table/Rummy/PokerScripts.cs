@@ -66,7 +66,7 @@ namespace ObdaVel.Table.Rummy {
         /// <summary>
         /// 显示彩头图片
         /// </summary>
-        public void ShowImgJoker(bool isShow)
+        public void ShowImgJoker(bool isShow = true)
         {
             // Each missing object logs and stops, so later objects keep their old state.
             if (null == goImageJoker)

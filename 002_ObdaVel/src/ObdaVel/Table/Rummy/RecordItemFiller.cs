@@ -1,12 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Highlight;
 using UnityEngine.EventSystems;
 using ObdaVel.Poker_Card.Rummy;
-using ObdaVel.ObdaVel.Scripts.Rummy.TableCards;
-using ObdaVel.NewPlayerGuide.Rummy;
 using ObdaVel.UI;
-using ObdaVel.ImageTool;
 
 namespace ObdaVel.Table.Rummy
 {

@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using Gaple;
-using TFBasement.V3;
 
 namespace ObdaVel.Table.Rummy
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Gaple.Table;
-using @public;
-using common.DebugEx;
 using GG_GameMsg;
 
 namespace ObdaVel.Table.Rummy

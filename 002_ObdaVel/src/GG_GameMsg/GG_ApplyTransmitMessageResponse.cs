@@ -1,0 +1,19 @@
+using System;
+using ProtoBuf;
+namespace GG_GameMsg
+{
+    /// <summary>
+    /// Carries no fields.
+    /// </summary>
+    [Serializable, ProtoContract(Name = "GG_ApplyTransmitMessageResponse")]
+    public class GG_ApplyTransmitMessageResponse : IExtensible
+    {
+        private IExtension extensionObject;
+
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+        }
+    }
+}

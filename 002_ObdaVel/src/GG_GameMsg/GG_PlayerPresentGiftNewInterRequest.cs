@@ -1,0 +1,18 @@
+using System;
+using ProtoBuf;
+namespace GG_GameMsg
+{
+    /// <summary>
+    /// Empty message with no fields.
+    /// </summary>
+    [Serializable, ProtoContract(Name = "GG_PlayerPresentGiftNewInterRequest")]
+    public class GG_PlayerPresentGiftNewInterRequest : IExtensible
+    {
+        private IExtension extensionObject;
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using ProtoBuf;
+namespace GG_GameMsg
+{
+    /// <summary>
+    /// Empty message with no fields.
+    /// </summary>
+    [Serializable, ProtoContract(Name = "GG_PlayerPresentGiftNewInterResponse")]
+    public class GG_PlayerPresentGiftNewInterResponse : IExtensible
+    {
+        private IExtension extensionObject;
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+        }
+    }
+}

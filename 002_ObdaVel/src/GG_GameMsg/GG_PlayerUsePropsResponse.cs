@@ -1,0 +1,18 @@
+using System;
+using ProtoBuf;
+namespace GG_GameMsg
+{
+    /// <summary>
+    /// Empty message with no fields.
+    /// </summary>
+    [Serializable, ProtoContract(Name = "GG_PlayerUsePropsResponse")]
+    public class GG_PlayerUsePropsResponse : IExtensible
+    {
+        private IExtension extensionObject;
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+        }
+    }
+}

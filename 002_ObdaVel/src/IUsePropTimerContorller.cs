@@ -1,0 +1,7 @@
+/// <summary>
+/// Limits how often a table prop can be used (implemented by UsePropTimerContorller).
+/// </summary>
+public interface IUsePropTimerContorller
+{
+    bool CanUseProp();
+}

@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A scrolling list whose rows come from the ContentFillerOne on the same object. Rows are kept
+/// under content by index; a row is handed back to the filler for reuse while its type stays the
+/// same.
+/// </summary>
+public class ListScrollRect : MonoBehaviour
+{
+    public RectTransform content;
+
+    private readonly List<GameObject> m_items = new List<GameObject>();
+    private readonly List<int> m_itemTypes = new List<int>();
+
+    protected virtual void Start()
+    {
+        RefreshContent();
+    }
+
+    /// <summary>
+    /// Rebuilds the rows from the filler's current count.
+    /// </summary>
+    public void RefreshContent()
+    {
+        ContentFillerOne filler = GetComponent<ContentFillerOne>();
+        if (null == filler)
+        {
+            return;
+        }
+        Transform parent = null != content ? (Transform)content : transform;
+        int count = filler.GetItemCount();
+        for (int i = 0; i < count; i++)
+        {
+            int itemType = filler.GetItemType(i);
+            GameObject old = null;
+            if (i < m_items.Count)
+            {
+                old = m_items[i];
+                if (null != old && m_itemTypes[i] != itemType)
+                {
+                    Destroy(old);
+                    old = null;
+                }
+            }
+            GameObject item = filler.GetListItem(i, itemType, old);
+            if (null != old && item != old)
+            {
+                Destroy(old);
+            }
+            if (null != item)
+            {
+                item.transform.SetParent(parent, false);
+                item.SetActive(true);
+            }
+            if (i < m_items.Count)
+            {
+                m_items[i] = item;
+                m_itemTypes[i] = itemType;
+            }
+            else
+            {
+                m_items.Add(item);
+                m_itemTypes.Add(itemType);
+            }
+        }
+        for (int i = m_items.Count - 1; i >= count; i--)
+        {
+            if (null != m_items[i])
+            {
+                Destroy(m_items[i]);
+            }
+            m_items.RemoveAt(i);
+            m_itemTypes.RemoveAt(i);
+        }
+    }
+
+    /// <summary>
+    /// Scrolls the content so that row index is at the top of the list.
+    /// </summary>
+    public void GoToListItem(int index)
+    {
+        if (null == content || index < 0 || index >= m_items.Count || null == m_items[index])
+        {
+            return;
+        }
+        RectTransform row = m_items[index].transform as RectTransform;
+        if (null == row)
+        {
+            return;
+        }
+        content.anchoredPosition = new Vector2(content.anchoredPosition.x, -row.anchoredPosition.y);
+    }
+}

@@ -1,0 +1,7 @@
+namespace ObdaVel.Audio
+{
+    public interface IAudioHelper
+    {
+        void Init();
+    }
+}

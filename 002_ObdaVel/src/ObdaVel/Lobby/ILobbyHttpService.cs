@@ -1,0 +1,8 @@
+using ObdaVel.Public;
+
+namespace ObdaVel.Lobby
+{
+    public interface ILobbyHttpService : IHttpService
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace ObdaVel.Lobby
+{
+    /// <summary>
+    /// Drives the pay-gift activity (implemented by PayGiftActivityController).
+    /// </summary>
+    public interface IPayGiftActivityController
+    {
+        void Init();
+        void SendGetActivityDataReq();
+    }
+}

@@ -1,0 +1,243 @@
+// Stand-in for UnityEngine (engine not available here): Resources loading with blank placeholders for editor-made content.
+//
+// Resources.Root: folder holding the Resources content; default: environment variable OBDAVEL_RESOURCES, else the
+// folder "Resources" next to the running assembly. Settable by the player/tests.
+// A prefab at path P is a blank GameObject named after P's last part. If "<Root>/P.prefab.txt" exists, each line
+// names what its root carries:
+//     Full.Type.Name              a component on the root (resolved by full name, else by short name, in loaded assemblies)
+//     child: a/b                  a child object (path)
+//     child: a/b Full.Type.Name   a child object with that component
+//     size: fieldName N           arrays/lists in fields of that name (of components made for this prefab) get N placeholders
+//     # comment
+// Editor-set fields (public or [SerializeField], of UnityEngine.Object types, arrays/lists of them) of the components
+// made for placeholder content (named in the text file, or made on demand; not those the code adds itself) that are
+// still null get blank placeholders: a GameObject/Transform/Component field gets a blank child
+// named after the field (with that component); arrays get PlaceholderArrayLength elements named field[i] (or the
+// "size:" count), lists too when null (a list the code makes itself is left empty unless "size:" names it);
+// other assets (Sprite, Texture2D, ...) a blank asset. transform.Find (and GetChild) on a placeholder makes a missing
+// child, and GetComponent on such a blank child adds the missing component.
+// Other assets loaded are blank instances named after the path; a TextAsset reads "<Root>/P.<ext>" when it exists.
+// File and folder names match ignoring case.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static string s_Root;
+        public static string Root
+        {
+            get
+            {
+                if (s_Root != null) return s_Root;
+                var env = Environment.GetEnvironmentVariable("OBDAVEL_RESOURCES");
+                return !string.IsNullOrEmpty(env) ? env : Path.Combine(Path.GetDirectoryName(typeof(Resources).Assembly.Location) ?? ".", "Resources");
+            }
+            set { s_Root = value; s_Cache.Clear(); }
+        }
+        public static int PlaceholderArrayLength = 16;
+
+        static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+        internal static Object Load(string path, Type type) { return Cached(s_Cache, Root, path, type); }
+
+        // One asset per path and kind (a prefab is shared by the GameObject, Object and component loads of its path).
+        internal static Object Cached(Dictionary<string, Object> cache, string folder, string path, Type type)
+        {
+            bool go = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+            var key = (go ? "GameObject" : type.FullName) + ":" + path;
+            Object o, g;
+            if (!cache.TryGetValue(key, out o) || o == null)
+            {
+                o = type == typeof(Object) && cache.TryGetValue("GameObject:" + path, out g) && g != null ? g : LoadFrom(folder, path, go ? typeof(GameObject) : type);
+                cache[key] = o;
+                if (o is GameObject) cache["GameObject:" + path] = o;
+            }
+            return go && type != typeof(GameObject) ? ((GameObject)o).GetComponent(type) : o;
+        }
+        public static ResourceRequest LoadAsync(string path)
+        {
+            var req = new ResourceRequest();
+            req.CompleteNextFrame(() => req.m_Asset = Load(path));
+            return req;
+        }
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            var op = new AsyncOperation();
+            op.CompleteNextFrame(null);
+            return op;
+        }
+
+        // Loads path (relative to folder; names match ignoring case) as the given type: a prefab, a text asset, or a blank asset.
+        internal static Object LoadFrom(string folder, string path, Type type)
+        {
+            var last = Path.GetFileName(path.TrimEnd('/'));
+            var dir = ResolveDir(folder, Path.GetDirectoryName(path.TrimEnd('/')));
+            var files = dir == null ? new string[0] : Directory.GetFiles(dir);
+            var prefab = files.FirstOrDefault(f => Same(Path.GetFileName(f), last + ".prefab.txt"));
+            var data = files.FirstOrDefault(f => !f.EndsWith(".prefab.txt", StringComparison.OrdinalIgnoreCase) && !f.EndsWith(".meta")
+                                                 && (Same(Path.GetFileName(f), last) || Same(Path.GetFileNameWithoutExtension(f), last)));
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type == typeof(Object) && (prefab != null || data == null))
+            {
+                var go = LoadPrefab(prefab, prefab != null ? Path.GetFileName(prefab).Substring(0, Path.GetFileName(prefab).Length - 11) : last);
+                return type == typeof(GameObject) || type == typeof(Object) ? go : go.GetComponent(type);
+            }
+            if (type == typeof(Object)) type = typeof(TextAsset);
+            var asset = NewAsset(type, Path.GetFileNameWithoutExtension(last));
+            if (asset is TextAsset ta && data != null) ta.m_Bytes = File.ReadAllBytes(data);
+            return asset;
+        }
+
+        static bool Same(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
+        static string ResolveDir(string folder, string rel)
+        {
+            if (!Directory.Exists(folder)) return null;
+            var cur = folder;
+            foreach (var part in (rel ?? "").Split(new[] { '/', '\\' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                cur = Directory.GetDirectories(cur).OrderBy(d => Path.GetFileName(d) == part ? 0 : 1).FirstOrDefault(d => Same(Path.GetFileName(d), part));
+                if (cur == null) return null;
+            }
+            return cur;
+        }
+
+        internal static Object NewAsset(Type type, string name)
+        {
+            if (type.IsAbstract || type == typeof(Object) || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+            var o = (Object)Activator.CreateInstance(type, true);
+            o.name = name;
+            return o;
+        }
+
+        internal static GameObject NewPlaceholder(string name, bool blank)
+        {
+            var go = new GameObject(name, true) { m_Placeholder = true, m_Blank = blank };
+            go.m_WasActive = false;
+            return go;
+        }
+
+        // Above zero while components of placeholder content are made (their editor-set fields get filled); not
+        // for components the code adds itself.
+        internal static int s_Making;
+
+        internal static GameObject LoadPrefab(string textFile, string name)
+        {
+            s_Making++;
+            try { return MakePrefab(textFile, name); }
+            finally { s_Making--; }
+        }
+        static GameObject MakePrefab(string textFile, string name)
+        {
+            var go = NewPlaceholder(name, false);
+            go.m_IsAsset = true;
+            s_Sizes = new Dictionary<string, int>();
+            if (textFile == null) return go;
+            var lines = File.ReadAllLines(textFile).Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToArray();
+            foreach (var l in lines.Where(l => l.StartsWith("size:")))
+            {
+                var p = l.Substring(5).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                int n;
+                if (p.Length == 2 && int.TryParse(p[1], out n)) s_Sizes[p[0]] = n;
+            }
+            foreach (var l in lines)
+            {
+                if (l.StartsWith("size:")) continue;
+                if (l.StartsWith("child:"))
+                {
+                    var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
+                    var child = go.transform.Find(p[0]).gameObject;
+                    if (p.Length == 2) AddNamed(child, p[1].Trim(), textFile);
+                }
+                else AddNamed(go, l, textFile);
+            }
+            s_Sizes = new Dictionary<string, int>();
+            return go;
+        }
+
+        static void AddNamed(GameObject go, string typeName, string textFile)
+        {
+            var t = FindType(typeName);
+            if (t == null || !typeof(Component).IsAssignableFrom(t)) { Debug.LogError(textFile + ": no component type " + typeName); return; }
+            if (go.FindComponent(t) == null) go.AddComponent(t);
+        }
+
+        static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+        internal static Type FindType(string name)
+        {
+            Type t;
+            if (s_Types.TryGetValue(name, out t)) return t;
+            var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } });
+            t = all.FirstOrDefault(x => x.FullName == name) ?? all.FirstOrDefault(x => x.Name == name && typeof(Component).IsAssignableFrom(x));
+            s_Types[name] = t;
+            return t;
+        }
+
+        // ---- editor-set fields of components on placeholders
+        static Dictionary<string, int> s_Sizes = new Dictionary<string, int>();
+        static readonly List<Type> s_Filling = new List<Type>();
+
+        // A component type already being filled further up (a field of its own type) is left as it is.
+        internal static void FillPlaceholderFields(Component c)
+        {
+            if (s_Filling.Contains(c.GetType()) || s_Filling.Count > 3) return;
+            s_Filling.Add(c.GetType());
+            try
+            {
+                for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                {
+                    if (t.Namespace != null && t.Namespace.StartsWith("UnityEngine")) continue;
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                        var ft = f.FieldType;
+                        var cur = f.GetValue(c);
+                        if (typeof(Object).IsAssignableFrom(ft))
+                        {
+                            if ((cur as Object) == null) f.SetValue(c, Blank(c.gameObject, ft, f.Name));
+                        }
+                        else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        {
+                            if (cur == null || ((Array)cur).Length == 0)
+                            {
+                                var a = Array.CreateInstance(ft.GetElementType(), Size(f.Name));
+                                for (int i = 0; i < a.Length; i++) a.SetValue(Blank(c.gameObject, ft.GetElementType(), f.Name + "[" + i + "]"), i);
+                                f.SetValue(c, a);
+                            }
+                        }
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
+                        {
+                            if (cur == null || ((IList)cur).Count == 0 && s_Sizes.ContainsKey(f.Name))
+                            {
+                                var l = (IList)(cur ?? Activator.CreateInstance(ft));
+                                for (int i = 0, n = Size(f.Name); i < n; i++) l.Add(Blank(c.gameObject, ft.GetGenericArguments()[0], f.Name + "[" + i + "]"));
+                                f.SetValue(c, l);
+                            }
+                        }
+                    }
+                }
+            }
+            finally { s_Filling.RemoveAt(s_Filling.Count - 1); }
+        }
+        static int Size(string field) { int n; return s_Sizes.TryGetValue(field, out n) ? n : PlaceholderArrayLength; }
+
+        static Object Blank(GameObject owner, Type type, string name)
+        {
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract && type != typeof(Component)) return null;
+                var child = owner.transform.Find(name).gameObject;
+                if (type == typeof(GameObject)) return child;
+                if (type == typeof(Component) || typeof(Transform).IsAssignableFrom(type)) return child.transform;
+                return child.GetComponent(type);
+            }
+            return NewAsset(type, name);
+        }
+    }
+}

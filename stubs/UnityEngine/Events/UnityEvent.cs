@@ -1,0 +1,43 @@
+// Stand-in for UnityEngine.Events (engine not available here): UnityAction delegates and UnityEvent, whose Invoke calls its listeners in order.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        internal readonly List<Delegate> m_Listeners = new List<Delegate>();
+
+        protected void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
+        protected void Remove(Delegate d) { int i = m_Listeners.LastIndexOf(d); if (i >= 0) m_Listeners.RemoveAt(i); }
+        public void RemoveAllListeners() { m_Listeners.Clear(); }
+        // A copy is walked, so a listener may add or remove listeners while the event runs.
+        protected Delegate[] Snapshot() { return m_Listeners.ToArray(); }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { Add(call); }
+        public void RemoveListener(UnityAction call) { Remove(call); }
+        public void Invoke()
+        {
+            foreach (var d in Snapshot()) ((UnityAction)d)();
+        }
+    }
+
+    [Serializable]
+    public abstract class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
+        public void Invoke(T0 arg0)
+        {
+            foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0);
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ObdaVel.Tests
+{
+    /// <summary>Runs the engine stand-in's frame loop for the tests.</summary>
+    public static class Frames
+    {
+        /// <summary>Runs frames until the condition holds; false when it still fails after the given real time.</summary>
+        public static bool Until(Func<bool> condition, double seconds = 10)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (watch.Elapsed.TotalSeconds > seconds)
+                {
+                    return false;
+                }
+                EngineLoop.RunFrame();
+                Thread.Sleep(2);
+            }
+            return true;
+        }
+
+        public static void Run(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                EngineLoop.RunFrame();
+            }
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}
