@@ -171,7 +171,7 @@ public class CommonShowPages : MonoBehaviour
         if (StorePreviousBtn == go)
         {
             AniName = isPress ? "Tab_Highlight" : "Tab_Normal";
-            goHightLight.transform.PlayAnimation(AniName);
+            CommonTool.PlayAnimation(goHightLight.transform, AniName);
         }
         else
         {
@@ -181,7 +181,7 @@ public class CommonShowPages : MonoBehaviour
                 return;
             }
             AniName = isPress ? "Text_Highlight" : "Text_Normal";
-            tfNormal.PlayAnimation(AniName);
+            CommonTool.PlayAnimation(tfNormal, AniName);
         }
     }
 

@@ -142,7 +142,7 @@ public class CompatibleView : EventView
 
         // The reward animation gets five seconds before the chips are set and the lobby screens
         // start.
-        ObdaVel.Public.TimerManager.Instance.Register("RewardAnimation", 5, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(rewardAnimationFinish));
+        TimerManager.Instance.Register("RewardAnimation", 5, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(rewardAnimationFinish));
     }
 
     IEnumerator WaitForCloseRegistAward(RegistAwardView raView)
@@ -178,7 +178,7 @@ public class CompatibleView : EventView
         openPersonalView();
         // The next step is started before this timer's key is unregistered. Each key is different,
         // so the two never collide.
-        ObdaVel.Public.TimerManager.Instance.UnRegister("RewardAnimation");
+        TimerManager.Instance.UnRegister("RewardAnimation");
     }
 
     public void openPersonalView()
@@ -196,7 +196,7 @@ public class CompatibleView : EventView
             dialogManager.OpenView(PoolViewType.Personal_View);
         }
 
-        ObdaVel.Public.TimerManager.Instance.Register("Personal_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishPersonalView));
+        TimerManager.Instance.Register("Personal_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishPersonalView));
     }
     void finishPersonalView()
     {
@@ -213,7 +213,7 @@ public class CompatibleView : EventView
             dialogManager.CloseView(PoolViewType.Personal_View);
         }
         openLoginAwardView();
-        ObdaVel.Public.TimerManager.Instance.UnRegister("Personal_View");
+        TimerManager.Instance.UnRegister("Personal_View");
     }
 
     public void openLoginAwardView()
@@ -229,7 +229,7 @@ public class CompatibleView : EventView
             dialogManager.OpenView(PoolViewType.LoginAward_View);
         }
 
-        ObdaVel.Public.TimerManager.Instance.Register("LoginAward_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishLoginAwardView));
+        TimerManager.Instance.Register("LoginAward_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishLoginAwardView));
     }
     /// <summary>
     /// This step has no scene check, but openStoreView checks the scene, so the chain still ends
@@ -243,7 +243,7 @@ public class CompatibleView : EventView
             dialogManager.CloseView(PoolViewType.LoginAward_View);
         }
         openStoreView();
-        ObdaVel.Public.TimerManager.Instance.UnRegister("LoginAward_View");
+        TimerManager.Instance.UnRegister("LoginAward_View");
     }
 
     public void openStoreView()
@@ -259,7 +259,7 @@ public class CompatibleView : EventView
             dialogManager.OpenView(PoolViewType.Store_View);
         }
 
-        ObdaVel.Public.TimerManager.Instance.Register("Store_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishStoreView));
+        TimerManager.Instance.Register("Store_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishStoreView));
     }
 
     void finishStoreView()
@@ -270,7 +270,7 @@ public class CompatibleView : EventView
             dialogManager.CloseView(PoolViewType.Store_View);
         }
         openActivityView();
-        ObdaVel.Public.TimerManager.Instance.UnRegister("Store_View");
+        TimerManager.Instance.UnRegister("Store_View");
     }
 
     public void openActivityView()
@@ -286,7 +286,7 @@ public class CompatibleView : EventView
             dialogManager.OpenView(PoolViewType.Activity_View);
         }
 
-        ObdaVel.Public.TimerManager.Instance.Register("Activity_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishActivityView));
+        TimerManager.Instance.Register("Activity_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishActivityView));
     }
 
     void finishActivityView()
@@ -297,7 +297,7 @@ public class CompatibleView : EventView
             dialogManager.CloseView(PoolViewType.Activity_View);
         }
         openFriendView();
-        ObdaVel.Public.TimerManager.Instance.UnRegister("Activity_View");
+        TimerManager.Instance.UnRegister("Activity_View");
     }
 
     public void openFriendView()
@@ -313,7 +313,7 @@ public class CompatibleView : EventView
             dialogManager.OpenView(PoolViewType.Friend_View);
         }
 
-        ObdaVel.Public.TimerManager.Instance.Register("Friend_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishFriendView));
+        TimerManager.Instance.Register("Friend_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishFriendView));
     }
 
     void finishFriendView()
@@ -324,7 +324,7 @@ public class CompatibleView : EventView
             dialogManager.CloseView(PoolViewType.Friend_View);
         }
         openMessageView();
-        ObdaVel.Public.TimerManager.Instance.UnRegister("Friend_View");
+        TimerManager.Instance.UnRegister("Friend_View");
     }
 
     public void openMessageView()
@@ -340,7 +340,7 @@ public class CompatibleView : EventView
             dialogManager.OpenView(PoolViewType.Message_View);
         }
 
-        ObdaVel.Public.TimerManager.Instance.Register("Message_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishMessageView));
+        TimerManager.Instance.Register("Message_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishMessageView));
     }
 
     void finishMessageView()
@@ -351,7 +351,7 @@ public class CompatibleView : EventView
             dialogManager.CloseView(PoolViewType.Message_View);
         }
         openRoomListView();
-        ObdaVel.Public.TimerManager.Instance.UnRegister("Message_View");
+        TimerManager.Instance.UnRegister("Message_View");
     }
 
     public void openRoomListView()
@@ -367,7 +367,7 @@ public class CompatibleView : EventView
             dialogManager.OpenView(PoolViewType.RoomList_View);
         }
 
-        ObdaVel.Public.TimerManager.Instance.Register("RoomList_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishRoomListView));
+        TimerManager.Instance.Register("RoomList_View", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishRoomListView));
     }
 
     void finishRoomListView()
@@ -379,7 +379,7 @@ public class CompatibleView : EventView
         }
 
         OnClickPlayNow();
-        ObdaVel.Public.TimerManager.Instance.UnRegister("RoomList_View");
+        TimerManager.Instance.UnRegister("RoomList_View");
     }
 
     /// <summary>
@@ -411,22 +411,22 @@ public class CompatibleView : EventView
     public void OnClickReady()
     {
         //进入牌桌延时3秒点击准备
-        ObdaVel.Public.TimerManager.Instance.Register("ClickReady", 3, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishReady));
+        TimerManager.Instance.Register("ClickReady", 3, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishReady));
         //启用返回机制
-        ObdaVel.Public.TimerManager.Instance.Register("Return", 160, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishReturn));
+        TimerManager.Instance.Register("Return", 160, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishReturn));
     }
 
     void finishReady()
     {
         // Three seconds after the ready step, the seat cards start opening.
-        ObdaVel.Public.TimerManager.Instance.Register("ReadyOpenPlayer", 3, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishReadyOpenPlayer));
-        ObdaVel.Public.TimerManager.Instance.UnRegister("ClickReady");
+        TimerManager.Instance.Register("ReadyOpenPlayer", 3, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishReadyOpenPlayer));
+        TimerManager.Instance.UnRegister("ClickReady");
     }
 
     void finishReadyOpenPlayer()
     {
         openPlayerInfoSelfView();
-        ObdaVel.Public.TimerManager.Instance.UnRegister("ReadyOpenPlayer");
+        TimerManager.Instance.UnRegister("ReadyOpenPlayer");
     }
 
     public void openPlayerInfoSelfView()
@@ -446,12 +446,12 @@ public class CompatibleView : EventView
         // Each seat's card opens five seconds after the previous one and closes three seconds
         // later, so six seconds per seat covers the whole run. For example, with 4 seats the last
         // card opens at 15s and closes at 18s, and this timer ends at 24s.
-        ObdaVel.Public.TimerManager.Instance.Register("WaitOpenCommunication", stViews.Length * 6, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(WaitOpenCommunicationView));
+        TimerManager.Instance.Register("WaitOpenCommunication", stViews.Length * 6, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(WaitOpenCommunicationView));
     }
 
     void WaitOpenCommunicationView()
     {
-        ObdaVel.Public.TimerManager.Instance.UnRegister("WaitOpenCommunication");
+        TimerManager.Instance.UnRegister("WaitOpenCommunication");
     }
 
     IEnumerator StartOpenSeatView(int timeCount, SeatView stView)
@@ -486,7 +486,7 @@ public class CompatibleView : EventView
             dialogManager.CloseView(PoolViewType.PlayerInfo_Self_View);
         }
         openPlayerInfoOtherView();
-        ObdaVel.Public.TimerManager.Instance.UnRegister("PlayerInfoSelf");
+        TimerManager.Instance.UnRegister("PlayerInfoSelf");
     }
 
     public void openPlayerInfoOtherView()
@@ -502,7 +502,7 @@ public class CompatibleView : EventView
             dialogManager.OpenView(PoolViewType.PlayerInfo_Other_View);
         }
 
-        ObdaVel.Public.TimerManager.Instance.Register("PlayerInfoOther", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishPlayerInfoOtherView));
+        TimerManager.Instance.Register("PlayerInfoOther", 10, 1.0f, new ObdaVel.Public.CountdownTimer.IntervalCallbackDelegate(timerHandle), new ObdaVel.Public.CountdownTimer.EndCallbackDelegate(finishPlayerInfoOtherView));
     }
 
     void finishPlayerInfoOtherView()
@@ -514,7 +514,7 @@ public class CompatibleView : EventView
         }
 
         openCommunicationView();
-        ObdaVel.Public.TimerManager.Instance.UnRegister("PlayerInfoOther");
+        TimerManager.Instance.UnRegister("PlayerInfoOther");
     }
 
     public void openCommunicationView()
@@ -528,7 +528,7 @@ public class CompatibleView : EventView
         {
             comView.ClosePanel();
         }
-        ObdaVel.Public.TimerManager.Instance.UnRegister("CommunicationView");
+        TimerManager.Instance.UnRegister("CommunicationView");
     }
 
     void finishReturn()

@@ -22,7 +22,7 @@ namespace ObdaVel.Server
         {
             m_state = state;
             m_table = table;
-            table.Hall = this;
+            state.ChipsChanged += NotifyChips;
         }
 
         protected override void OnPacket(NetConn conn, NetPacket p)
@@ -83,7 +83,7 @@ namespace ObdaVel.Server
                     {
                         // Another room of the same blind: the next of the level's nine.
                         GG_GetChangeMatchRoomRequest req = p.Read<GG_GetChangeMatchRoomRequest>();
-                        int n = req.currentRoomId % 100 % 9 + 1;
+                        int n = req.currentRoomId % 10 % 9 + 1;
                         int roomId = NetRooms.RoomOf(req.smallBlind, n);
                         conn.Reply(p, roomId > 0 ? 0 : 1, new GG_GetChangeMatchRoomResponse { roomId = roomId, gameHost = _host() });
                         break;
@@ -110,7 +110,7 @@ namespace ObdaVel.Server
             }
         }
 
-        /// <summary>Tells the player's hall session its new chip count (called by the table after a game).</summary>
+        /// <summary>Tells the player's hall session its new chip count (on ServerState.ChipsChanged: a game's result, a purchase).</summary>
         public void NotifyChips(User user)
         {
             NetConn conn;

@@ -265,19 +265,19 @@ namespace ObdaVel.Server
     }
 
     /// <summary>
-    /// The rooms the hall offers: one blind per level, each level holding rooms
-    /// (level + 1) * 100 + 1 .. + 9. The minimum carry covers a full 80-point loss.
+    /// The rooms: a room id is blind * 10 + n (n = 1..9, the blind's nine tables), so any blind
+    /// the lobby offers has rooms. Blinds lists the ones the hall's room list and auto match use.
+    /// The minimum carry covers a full 80-point loss.
     /// </summary>
     public static class NetRooms
     {
-        public static readonly long[] Blinds = { 10, 50, 100, 500, 1000, 5000 };
+        public static long[] Blinds = { 10, 50, 100, 500, 1000, 5000 };
         public const int MaxScore = 80;
 
         public static long BlindOf(int roomId)
         {
-            int level = roomId / 100 - 1;
-            int n = roomId % 100;
-            return (level >= 0 && level < Blinds.Length && n >= 1 && n <= 9) ? Blinds[level] : 0;
+            int n = roomId % 10;
+            return (roomId > 10 && n >= 1 && n <= 9) ? roomId / 10 : 0;
         }
 
         public static long MinCarry(long blind)
@@ -285,11 +285,10 @@ namespace ObdaVel.Server
             return blind * MaxScore;
         }
 
-        /// <summary>Room n (1..9) of the level with this blind, or 0 when no level has it.</summary>
+        /// <summary>Table n (1..9) of that blind, or 0 for a blind that is not positive.</summary>
         public static int RoomOf(long blind, int n)
         {
-            int level = Array.IndexOf(Blinds, blind);
-            return level < 0 ? 0 : (level + 1) * 100 + n;
+            return (blind > 0 && blind <= int.MaxValue / 10) ? (int)(blind * 10 + n) : 0;
         }
     }
 }

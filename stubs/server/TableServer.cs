@@ -22,9 +22,6 @@ namespace ObdaVel.Server
         private readonly Dictionary<int, RummyTable> m_tables = new Dictionary<int, RummyTable>();
         private Timer m_clock;
 
-        /// <summary>Set by the hall, which passes on chip changes to the player's lobby.</summary>
-        public HallServer Hall;
-
         public TableServer(ServerState state) : base("table", state.TableHost)
         {
             m_state = state;
@@ -112,12 +109,18 @@ namespace ObdaVel.Server
             }
         }
 
-        /// <summary>Stores a player's chips after a game and tells the hall.</summary>
-        internal void ChipsChanged(User user)
+        /// <summary>Books a player's game result on the account (ServerState.AddChips tells the hall).</summary>
+        internal void Settle(User user, long delta)
         {
-            if (Hall != null)
+            m_state.AddChips(user, delta, "rummy room result");
+            if (delta > 0)
             {
-                Hall.NotifyChips(user);
+                user.Wins++;
+                user.MaxWin = Math.Max(user.MaxWin, delta);
+            }
+            else
+            {
+                user.Losses++;
             }
         }
 
@@ -223,7 +226,7 @@ namespace ObdaVel.Server
                     _removeSeat(m_seats[free], true);
                 }
                 seat = new Seat { No = free, UserId = (int)conn.User.Id, Name = name, Chips = conn.User.Chips, User = conn.User };
-                m_seats[free] = seat;
+                _sit(seat);
                 _broadcast(GG_EnumGameCmd.GG_CMD_PLAYER_SITDOWN, new GG_PlayerSitDownRequest { userId = seat.UserId, playerName = Encoding.UTF8.GetBytes(name), seatNumber = free });
             }
             // The connection hears the table's notices from its first room refresh on.
@@ -280,10 +283,23 @@ namespace ObdaVel.Server
                 _drop(seat, seat.Drawn ? DROP_MIDDLE : DROP_FIRST);
             }
             m_seats[seat.No] = null;
+            if (seat.User != null)
+            {
+                seat.User.RoomId = 0;
+                seat.User.RoomBlind = 0;
+            }
             if (tell)
             {
                 _broadcast(GG_EnumGameCmd.GG_CMD_PLAYER_STANDUP, new GG_PlayerStandUpRequest { userId = seat.UserId, standUpReason = seat.Chips < MinCarry ? 2 : 0 });
             }
+        }
+
+        /// <summary>A player takes the seat; the account remembers the room it sits in.</summary>
+        private void _sit(Seat seat)
+        {
+            m_seats[seat.No] = seat;
+            seat.User.RoomId = RoomId;
+            seat.User.RoomBlind = Blind;
         }
 
         /// <summary>Bots keep at least three players at a table that has a player.</summary>
@@ -354,7 +370,7 @@ namespace ObdaVel.Server
                                 _removeSeat(m_seats[no], true);
                             }
                             Seat s = new Seat { No = no, UserId = (int)conn.User.Id, Name = conn.User.Name, Chips = conn.User.Chips, User = conn.User, Conn = conn };
-                            m_seats[no] = s;
+                            _sit(s);
                             _broadcast(GG_EnumGameCmd.GG_CMD_PLAYER_SITDOWN, new GG_PlayerSitDownRequest { userId = s.UserId, playerName = Encoding.UTF8.GetBytes(s.Name ?? ""), seatNumber = no });
                         }
                         return;
@@ -466,7 +482,7 @@ namespace ObdaVel.Server
             switch (m_state)
             {
                 case UNREADY:
-                    if (HumanCount > 0 && m_seats.Count(s => s != null && s.Chips >= MinCarry) >= 2)
+                    if (m_conns.Count > 0 && m_seats.Count(s => s != null && s.Chips >= MinCarry) >= 2)
                     {
                         m_state = READY;
                         m_deadline = now.AddSeconds(WAIT_SEC);
@@ -729,6 +745,7 @@ namespace ObdaVel.Server
         {
             GG_GameOverRequest over = new GG_GameOverRequest { winnerId = winner.UserId, gameoverType = 1 };
             over.winnerCardGroup.AddRange(winner.Groups ?? new List<PB_CardGroup> { _single(winner.Hand) });
+            Dictionary<Seat, long> result = new Dictionary<Seat, long>();
             long won = 0;
             foreach (Seat s in m_round.Where(s => s != winner))
             {
@@ -737,22 +754,24 @@ namespace ObdaVel.Server
                     _validShow(s.Hand, new List<PB_CardGroup> { _single(s.Hand) }, out s.Score);
                 }
                 long loss = _loss(s);
-                s.Chips -= loss;
+                result[s] = -loss;
                 won += loss;
                 GG_LoserInfo loser = new GG_LoserInfo { userId = s.UserId, loseAccount = loss, score = s.Score, isDrop = s.Dropped ? 1 : 0, cardScore = _cardScore(s.Hand) };
                 loser.cardGroup.AddRange(s.Groups ?? new List<PB_CardGroup> { _single(s.Hand) });
                 over.loserInfo.Add(loser);
             }
-            winner.Chips += won;
+            result[winner] = won;
             over.winAccount = won;
             foreach (Seat s in m_round)
             {
-                over.playerChips.Add(new GG_PlayerChips { userId = s.UserId, currentChips = s.Chips });
+                s.Chips += result[s];
                 if (s.User != null)
                 {
-                    s.User.Chips = s.Chips;
-                    m_server.ChipsChanged(s.User);
+                    // Added to the account, which may have changed meanwhile (a purchase).
+                    m_server.Settle(s.User, result[s]);
+                    s.Chips = s.User.Chips;
                 }
+                over.playerChips.Add(new GG_PlayerChips { userId = s.UserId, currentChips = s.Chips });
             }
             m_active = null;
             m_state = BALANCING;

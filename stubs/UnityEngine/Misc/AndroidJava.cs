@@ -20,6 +20,8 @@ namespace UnityEngine
     {
         // Whether the user grants the permissions the game asks for.
         public static bool PermissionGranted { get; set; } = true;
+        // What the billing helpers answer a purchase with: not paid (the store's "billing unavailable").
+        public const int PurchaseUnpaid = 3;
     }
 
     public sealed class AndroidJavaException : Exception
@@ -83,6 +85,19 @@ namespace UnityEngine
                     return new AndroidJavaObject("GooglePlayHelper", false);
                 case "GooglePlayHelper.OpenGooglePlay":
                     return -1;
+                // Billing: no store account on this device, so a purchase never completes as paid.
+                case "com.unity3d.player.UnityPlayerActivity.GetGooglePayHelper":
+                    return new AndroidJavaObject("GooglePayHelper", false);
+                case "com.unity3d.player.UnityPlayerActivity.GetFortumoPayHelper":
+                    return new AndroidJavaObject("FortumoPayHelper", false);
+                case "GooglePayHelper.Init":
+                    return null;
+                case "GooglePayHelper.Purchase":
+                case "FortumoPayHelper.Purchase":
+                    return AndroidDevice.PurchaseUnpaid;
+                // No push service on this device: no registration id.
+                case "com.unity3d.player.UnityPlayerActivity.GetPushRegistrationId":
+                    return "";
                 case "com.unity3d.player.UnityPlayerActivity.GetAppJniHelper":
                     return new AndroidJavaObject("AppJniHelper", false);
                 case "AppJniHelper.IsFacebookAppInstalled":

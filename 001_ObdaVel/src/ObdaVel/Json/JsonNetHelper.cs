@@ -83,7 +83,7 @@ namespace ObdaVel.Json
         /// <param name="data">Data.</param>
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
-        public static uint GetUintFromObj(JObject data, string key, int defaultValue = 0)
+        public static uint GetUintFromObj(JObject data, string key, uint defaultValue = 0)
         {
             return (uint)GetInt64FromObj(data, key, defaultValue);
         }

@@ -94,7 +94,7 @@ namespace ObdaVel.GameCfg
             {
                 jsonFilePath = streamPath;
             }
-            string configStr = Table.CommonTool.ReadTextFromFile(jsonFilePath);
+            string configStr = Gaple.Table.CommonTool.ReadTextFromFile(jsonFilePath);
             JsonData dataDic = JsonMapper.ToObject(configStr);
             // A file that is not a JSON object leaves every field at its default and the domain
             // list empty.

@@ -351,7 +351,7 @@ namespace ObdaVel.LoadRes{
                         }
                         if (null != goPrefab) {
                     _loadedPrefabObj [fullPrefabPath] = goPrefab;
-                            var reslut = CommonTool.GetTimeDeltaMs (this.fTime, "_LoadPrefab(Lobby)", fullPrefabPath);
+                            CommonTool.GetTimeDeltaMs (this.fTime, "_LoadPrefab(Lobby)", fullPrefabPath);
                         }
                     }
 
@@ -452,7 +452,7 @@ namespace ObdaVel.LoadRes{
             // The start time kept here is what the per-prefab and lobby-complete timing logs
             // measure against.
             this.fTime = Time.realtimeSinceStartup;
-            var reslut = CommonTool.GetTimeDeltaMs (0, "_lobbyPrefabLoadStart", "Open");
+            CommonTool.GetTimeDeltaMs (0, "_lobbyPrefabLoadStart", "Open");
 
             if (null == pro.ResList || pro.ResList.Count <= 0) {
                 _lobbyPrefabLoadComplete ();

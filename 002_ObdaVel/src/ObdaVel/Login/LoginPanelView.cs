@@ -44,7 +44,7 @@ namespace ObdaVel.Login
         private ClickListenerEvent.VoidDelegate function;
 
         // request login count
-        private int requestLoginCountTime = 15;
+        private float requestLoginCountTime = 15;
         /// <summary>
         /// 弹出网络错误框时的时间
         /// </summary>
