@@ -72,6 +72,9 @@ namespace UnityHost
         private static void _buildMain()
         {
             GameObject root = _root("MainRoot");
+            root.AddComponent<PropertyInfoHttpService>();
+            root.AddComponent<TimerManager>();
+            root.AddComponent<PrefabWithBlackMaskDictionnary>();
             root.AddComponent<AssetsLodHelper>();
             root.AddComponent<LoadResourcePrefabHelper>();
             root.AddComponent<MainRoot>();
@@ -129,7 +132,7 @@ namespace UnityHost
                     break;
                 case "type":
                     target = words.Length > 2 ? Find(words[1]) : null;
-                    InputField input = target == null ? null : target.GetComponent<InputField>();
+                    InputField input = target == null ? null : target.GetComponents<InputField>().FirstOrDefault();
                     if (input == null)
                     {
                         output.WriteLine("no input field there");
@@ -173,16 +176,16 @@ namespace UnityHost
         private static void _tree(Transform t, string indent, TextWriter output)
         {
             StringBuilder line = new StringBuilder(indent).Append(t.name);
-            Text text = t.GetComponent<Text>();
-            if (text != null && !string.IsNullOrEmpty(text.text))
+            // GetComponents, not GetComponent: on a blank placeholder GetComponent<T> would add a T.
+            foreach (Text text in t.GetComponents<Text>().Where(x => !string.IsNullOrEmpty(x.text)))
             {
                 line.Append("  \"").Append(text.text).Append('"');
             }
-            if (t.GetComponent<Button>() != null)
+            if (t.GetComponents<Button>().Length > 0)
             {
                 line.Append("  [button]");
             }
-            if (t.GetComponent<InputField>() != null)
+            if (t.GetComponents<InputField>().Length > 0)
             {
                 line.Append("  [input]");
             }

@@ -16,6 +16,7 @@ namespace BestHTTP
             if (m_instance == null)
             {
                 GameObject go = new GameObject("HTTP Update Delegator");
+                go.hideFlags = HideFlags.HideInHierarchy;
                 DontDestroyOnLoad(go);
                 m_instance = go.AddComponent<HTTPUpdateDelegator>();
             }

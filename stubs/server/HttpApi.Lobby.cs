@@ -36,7 +36,7 @@ namespace ObdaVel.Server
             On("Activitycenter", "getactivitylist", (u, p, r) => new JObject { ["list"] = new JArray(Activities.Select(a => _activity(Need(u), a))) });
             On("Activitycenter", "getreward", _getActivityReward);
             On("Activitycenter", "getPlayGamesProgress", (u, p, r) => _playProgress(Need(u)));
-            On("Activitycenter", "setisnew", (u, p, r) => Need(u).SeenActivities.Add((int)Num(p, "aid")) || true);
+            On("Activitycenter", "setisnew", (u, p, r) => { Need(u).SeenActivities.Add((int)Num(p, "aid")); return true; });
             On("Activitycenter", "getreddot", (u, p, r) => _claimableSteps(Need(u)));
             On("Message", "getmessage", _getMessages);
             On("Message", "getmessageaward", _getMessageAward);
@@ -56,6 +56,9 @@ namespace ObdaVel.Server
             On("Feedback", "getfeedback", (u, p, r) => new JArray(Need(u).Feedbacks.Select(f => new JObject { ["user_id"] = u.Id, ["feedback_type"] = f.Type, ["feedback_time"] = TimeText(f.Time), ["content"] = f.Content, ["recontent"] = "", ["retime"] = "", ["feedback_image"] = f.Image })));
             On("Feedback", "feedback", _sendFeedback);
             On("Cdkeys", "getReward", _cdKey);
+            On("Activitycenter", "diamond", _diamond);
+            On("Activitycenter", "offline ", _offline);
+            On("Activitycenter", "offline", _offline);
             foreach (string page in new[] { "update", "churnRate", "noviceBehavior", "performance" })
             {
                 On("Statistics", page, (u, p, r) => 1);

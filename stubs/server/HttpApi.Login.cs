@@ -139,9 +139,9 @@ namespace ObdaVel.Server
                 ["messageRed"] = u.Messages.Any(m => m.Type == 1 && (m.Status == 0 || m.AwardStatus == 1)) ? 1 : 0,
                 ["feedbackRed"] = 0,
                 ["firstRechargePackage"] = u.FirstPayRewardTaken ? 2 : 0,
-                ["diamond"] = new JObject { ["switch"] = 0, ["icon"] = "" },
+                ["diamond"] = new JObject { ["switch"] = 1, ["icon"] = "" },
                 ["newGuide"] = u.GuideRewardTaken ? 0 : 1,
-                ["activityOffline"] = 0,
+                ["activityOffline"] = 1,
                 ["RegPackInfo"] = u.InitialRewardTaken ? 0 : 1,
                 ["performanceStatistics"] = 0,
             };

@@ -22,6 +22,10 @@ namespace ObdaVel.Server
         /// <summary>The pay API's folder (host.json's php_api_payment_dir).</summary>
         public const string PayDir = "pay";
 
+        /// <summary>The keys the client sets in StartMainCommand (TFEncrypt.SetEncryptKey / SetPayEncryptKey).</summary>
+        public const string EncryptKey = "ENCRYPT_KEY_PLACEHOLDER";
+        public const string PayEncryptKey = "PAY_ENCRYPT_KEY_PLACEHOLDER";
+
         public const int FLAG_FAILED = 0;
         public const int FLAG_SUCCESS = 1;
 
@@ -120,13 +124,18 @@ namespace ObdaVel.Server
         /// <summary>Answers one call given its raw URL; the reply body as the client receives it.</summary>
         public string Answer(string rawUrl)
         {
+            // host.json's php_backup_host: the disaster-recovery lookup, a plain GET naming this host again.
+            if (rawUrl.Split('?')[0].TrimEnd('/') == "/backup")
+            {
+                return new JObject { ["host"] = Prefix.TrimEnd('/'), ["tips"] = "", ["btnCode"] = 0, ["btnText"] = "", ["url"] = "" }.ToString();
+            }
             Dictionary<string, string> query = _query(rawUrl);
             string module, page, request;
             query.TryGetValue("m", out module);
             query.TryGetValue("a", out page);
             query.TryGetValue("request", out request);
             bool isPay = rawUrl.Contains("/" + PayDir + "/");
-            string key = isPay ? TFEncrypt.makePayEncryptKey() : TFEncrypt.makeEncryptKey();
+            string key = TFEncrypt.MD5Encrypt(isPay ? PayEncryptKey : EncryptKey).Substring(0, 16);
 
             JObject req = JObject.Parse(AES128.Aes128EcbDecrypt(request, key));
             JObject param = req["param"] as JObject ?? new JObject();
@@ -140,7 +149,11 @@ namespace ObdaVel.Server
                 JToken success;
                 try
                 {
-                    success = handler(user, param, req);
+                    // The hall and the table change the same users under this lock.
+                    lock (NetServer.Gate)
+                    {
+                        success = handler(user, param, req);
+                    }
                     reply["flag"] = FLAG_SUCCESS;
                 }
                 catch (ApiError err)

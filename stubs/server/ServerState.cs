@@ -44,6 +44,11 @@ namespace ObdaVel.Server
         public readonly HashSet<string> ClaimedActivitySteps = new HashSet<string>();
         public readonly HashSet<int> SeenActivities = new HashSet<int>();
         public readonly HashSet<string> UsedCdKeys = new HashSet<string>();
+        /// <summary>The offline event's sign-up form (name, tel, city, fb), null until filled.</summary>
+        public JObject OfflineSignUp;
+        /// <summary>Diamond-winner tokens spent, and the exchanges made (what, tokens, when).</summary>
+        public int DiamondSpent;
+        public readonly List<Tuple<string, int, DateTime>> DiamondExchanges = new List<Tuple<string, int, DateTime>>();
         /// <summary>Chip changes made through the API, newest first ("time +n reason").</summary>
         public readonly List<string> ChipLog = new List<string>();
 

@@ -8,6 +8,8 @@
 //     child: a/b                  a child object (path)
 //     child: a/b Full.Type.Name   a child object with that component
 //     size: fieldName N           arrays/lists in fields of that name (of components made for this prefab) get N placeholders
+//     button: a/b Method          a child (or "." for the root) with a Button whose onClick calls the public method Method
+//                                 of the root's component that has it, as a Button wired in the editor does
 //     # comment
 // Editor-set fields (public or [SerializeField], of UnityEngine.Object types, arrays/lists of them) of the components
 // made for placeholder content (named in the text file, or made on demand; not those the code adds itself) that are
@@ -148,7 +150,7 @@ namespace UnityEngine
             }
             foreach (var l in lines)
             {
-                if (l.StartsWith("size:")) continue;
+                if (l.StartsWith("size:") || l.StartsWith("button:")) continue;
                 if (l.StartsWith("child:"))
                 {
                     var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -156,6 +158,14 @@ namespace UnityEngine
                     if (p.Length == 2) AddNamed(child, p[1].Trim(), textFile);
                 }
                 else AddNamed(go, l, textFile);
+            }
+            foreach (var l in lines.Where(l => l.StartsWith("button:")))
+            {
+                var p = l.Substring(7).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                var target = go.m_Components.FirstOrDefault(c => c.GetType().GetMethod(p[1], Type.EmptyTypes) != null);
+                if (p.Length != 2 || target == null) { Debug.LogError(textFile + ": no root component with a method " + l.Substring(7).Trim()); continue; }
+                var holder = p[0] == "." ? go : go.transform.Find(p[0]).gameObject;
+                (holder.FindComponent(typeof(UI.Button)) as UI.Button ?? holder.AddComponent<UI.Button>()).onClick.AddPersistentCall(target, p[1]);
             }
             s_Sizes = new Dictionary<string, int>();
             return go;

@@ -12,6 +12,19 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> m_Listeners = new List<Delegate>();
 
+        // Calls wired in the editor (persistent listeners): a public method of a target object, by name. They are
+        // serialized with the object, so Instantiate points them at the copy; they run before the runtime listeners.
+        [Serializable]
+        internal class PersistentCall { public Object target; public string method; }
+        internal readonly List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        internal void AddPersistentCall(Object target, string method) { m_PersistentCalls.Add(new PersistentCall { target = target, method = method }); }
+        protected void InvokePersistent()
+        {
+            foreach (var p in m_PersistentCalls.ToArray())
+                if (p.target != null) p.target.GetType().GetMethod(p.method, Type.EmptyTypes).Invoke(p.target, null);
+        }
+
         protected void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
         protected void Remove(Delegate d) { int i = m_Listeners.LastIndexOf(d); if (i >= 0) m_Listeners.RemoveAt(i); }
         public void RemoveAllListeners() { m_Listeners.Clear(); }
@@ -26,6 +39,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke()
         {
+            InvokePersistent();
             foreach (var d in Snapshot()) ((UnityAction)d)();
         }
     }
