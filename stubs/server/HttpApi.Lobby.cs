@@ -144,7 +144,7 @@ namespace ObdaVel.Server
                 JObject item = new JObject
                 {
                     ["msg_id"] = m.Id, ["msg_type"] = m.Type, ["msg_status"] = m.Status, ["msg_award_status"] = m.AwardStatus, ["msg_time"] = TimeText(m.Time),
-                    ["msg_icon"] = 0, ["msg_title"] = m.Title, ["msg_content"] = m.Content, ["btn_type"] = 0,
+                    ["msg_icon"] = 0, ["msg_title"] = m.Title, ["msg_content"] = m.Content, ["btn_type"] = m.AwardChips > 0 ? 1 : 0,
                 };
                 if (m.AwardChips > 0)
                 {

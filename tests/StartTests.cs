@@ -1,0 +1,32 @@
+using ObdaVel.Personal;
+using ObdaVel.Public;
+using Xunit;
+
+namespace ObdaVel.Tests
+{
+    [Collection("game")]
+    public class StartTests
+    {
+        private readonly Game m_game;
+
+        public StartTests(Game game)
+        {
+            m_game = game;
+        }
+
+        /// <summary>
+        /// Job 1 and 3: from MainRoot through the Login scene, the guest button logs in against the server stand-in,
+        /// and the Lobby shows the player's name and chips from the login reply.
+        /// </summary>
+        [Fact]
+        public void GuestLoginReachesTheLobbyWithTheServersUser()
+        {
+            UserBaseInfo me = GlobalUserBaseInfo.GetInstance().GetUserInfo();
+            Server.User user = m_game.Server.FindById(me.userID);
+            Assert.NotNull(user);
+            Assert.Equal(user.Name, me.userName);
+            Assert.Equal((ulong)user.Chips, me.userTotalChips);
+            Assert.Equal(user.Name, m_game.Find(Game.LobbyPanel + "/textMyselfName").GetComponent<UnityEngine.UI.Text>().text);
+        }
+    }
+}
