@@ -15,7 +15,7 @@ using Xunit.Sdk;
 namespace ObdaVel.Tests
 {
     /// <summary>
-    /// The whole program as a user meets it: the server stand-in on the ports host.json names, the player's scenes
+    /// The whole program as a user meets it: the server stand-in on this machine (host.json pointed at it), the player's scenes
     /// from MainRoot, a guest login, the Lobby. Booted once; every job test starts and ends in the Lobby.
     /// </summary>
     public class Game : IDisposable
@@ -27,7 +27,8 @@ namespace ObdaVel.Tests
 
         public Game()
         {
-            Server = ServerHost.Start(18080, 18081, 18082);
+            int httpPort = Frames.FreePort();
+            Server = ServerHost.Start(httpPort, Frames.FreePort(), Frames.FreePort());
             string assets = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../Assets"));
             Host.Setup(assets);
             // A fresh data folder (PlayerPrefs, downloads) with the shipped settings, as on a new phone.
@@ -38,6 +39,9 @@ namespace ObdaVel.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(copy));
                 File.Copy(file, copy);
             }
+            // The shipped host.json names the player's ports; this run's servers listen on free ones.
+            string hostJson = Path.Combine(data, "StreamingAssets", "Config", "host.json");
+            File.WriteAllText(hostJson, File.ReadAllText(hostJson).Replace("127.0.0.1:18080", "127.0.0.1:" + httpPort));
             Application.DataDir = data;
             Host.Start();
             Login();
