@@ -80,6 +80,8 @@ namespace UnityHost
             root.AddComponent<MainRoot>();
             root.AddComponent<BundlesLoadConfigView>().SceneName = "Main";
             _object("EventSystem", null).AddComponent<EventSystem>();
+            // The common tips' pool, used from every scene after Login.
+            _object("NonePanelCommonRes", root.transform).AddComponent<SpawnPool>();
             root.SetActive(true);
         }
 
@@ -92,7 +94,6 @@ namespace UnityHost
             panel.Login_Btn = _object("Login_Btn", panel.transform);
             _object("Guest", panel.Login_Btn.transform).AddComponent<Button>().onClick.AddListener(panel.OnClickGuest);
             _object("Facebook", panel.Login_Btn.transform).AddComponent<Button>().onClick.AddListener(panel.OnClickFaceBook);
-            _object("NonePanelCommonRes", root.transform).AddComponent<SpawnPool>();
             root.SetActive(true);
         }
 

@@ -50,6 +50,8 @@ namespace ObdaVel.Server
         /// <summary>Args (or environment): HTTP port (OBDAVEL_HTTP_PORT, 18080), hall (OBDAVEL_HALL_PORT, 18081), table (OBDAVEL_TABLE_PORT, 18082).</summary>
         public static void Main(string[] args)
         {
+            // Each line goes out at once, so a caller reading the pipe sees "server ready" and the log as they happen.
+            Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
             ServerHost.Start(_port(args, 0, "OBDAVEL_HTTP_PORT", 18080), _port(args, 1, "OBDAVEL_HALL_PORT", 18081), _port(args, 2, "OBDAVEL_TABLE_PORT", 18082));
             Console.WriteLine("server ready");
             // Runs until killed or until stdin closes.

@@ -8,8 +8,9 @@
 //     child: a/b                  a child object (path)
 //     child: a/b Full.Type.Name   a child object with that component
 //     size: fieldName N           arrays/lists in fields of that name (of components made for this prefab) get N placeholders
-//     button: a/b Method          a child (or "." for the root) with a Button whose onClick calls the public method Method
-//                                 of the root's component that has it, as a Button wired in the editor does
+//     button: a/b Method [n]      a child (or "." for the root) with a Button whose onClick calls the public method Method
+//                                 of the nearest component on it or above it that has one taking nothing, the button's
+//                                 GameObject, or the int n, as a Button wired in the editor does
 //     # comment
 // Editor-set fields (public or [SerializeField], of UnityEngine.Object types, arrays/lists of them) of the components
 // made for placeholder content (named in the text file, or made on demand; not those the code adds itself) that are
@@ -162,13 +163,31 @@ namespace UnityEngine
             foreach (var l in lines.Where(l => l.StartsWith("button:")))
             {
                 var p = l.Substring(7).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                var target = go.m_Components.FirstOrDefault(c => c.GetType().GetMethod(p[1], Type.EmptyTypes) != null);
-                if (p.Length != 2 || target == null) { Debug.LogError(textFile + ": no root component with a method " + l.Substring(7).Trim()); continue; }
-                var holder = p[0] == "." ? go : go.transform.Find(p[0]).gameObject;
-                (holder.FindComponent(typeof(UI.Button)) as UI.Button ?? holder.AddComponent<UI.Button>()).onClick.AddPersistentCall(target, p[1]);
+                var holder = p.Length < 2 ? null : p[0] == "." ? go : go.transform.Find(p[0]).gameObject;
+                var call = holder == null ? null : PersistentCallFor(holder, p[1], p.Length > 2 ? p[2] : null);
+                if (call == null) { Debug.LogError(textFile + ": no component above the button with a method " + l.Substring(7).Trim()); continue; }
+                (holder.FindComponent(typeof(UI.Button)) as UI.Button ?? holder.AddComponent<UI.Button>()).onClick.AddPersistentCall(call);
             }
             s_Sizes = new Dictionary<string, int>();
             return go;
+        }
+
+        // The nearest component, on the button's object or above it, with a public method of that name that takes
+        // nothing, the button's own GameObject, or the int given after it.
+        static Events.UnityEventBase.PersistentCall PersistentCallFor(GameObject holder, string method, string intArgument)
+        {
+            for (var t = holder.transform; t != null; t = t.parent)
+                foreach (var c in t.gameObject.m_Components)
+                    foreach (var m in c.GetType().GetMethods().Where(x => x.Name == method))
+                    {
+                        var ps = m.GetParameters();
+                        if (ps.Length == 0 && intArgument == null) return new Events.UnityEventBase.PersistentCall { target = c, method = method };
+                        if (ps.Length == 1 && intArgument == null && ps[0].ParameterType == typeof(GameObject))
+                            return new Events.UnityEventBase.PersistentCall { target = c, method = method, objectArgument = holder, hasArgument = true };
+                        if (ps.Length == 1 && intArgument != null && ps[0].ParameterType == typeof(int))
+                            return new Events.UnityEventBase.PersistentCall { target = c, method = method, intArgument = int.Parse(intArgument), hasArgument = true };
+                    }
+            return null;
         }
 
         static void AddNamed(GameObject go, string typeName, string textFile)
@@ -201,40 +220,69 @@ namespace UnityEngine
             try
             {
                 for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-                {
-                    if (t.Namespace != null && t.Namespace.StartsWith("UnityEngine")) continue;
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                        var ft = f.FieldType;
-                        var cur = f.GetValue(c);
-                        if (typeof(Object).IsAssignableFrom(ft))
-                        {
-                            if ((cur as Object) == null) f.SetValue(c, Blank(c.gameObject, ft, f.Name));
-                        }
-                        else if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
-                        {
-                            if (cur == null || ((Array)cur).Length == 0)
-                            {
-                                var a = Array.CreateInstance(ft.GetElementType(), Size(f.Name));
-                                for (int i = 0; i < a.Length; i++) a.SetValue(Blank(c.gameObject, ft.GetElementType(), f.Name + "[" + i + "]"), i);
-                                f.SetValue(c, a);
-                            }
-                        }
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]))
-                        {
-                            if (cur == null || ((IList)cur).Count == 0 && s_Sizes.ContainsKey(f.Name))
-                            {
-                                var l = (IList)(cur ?? Activator.CreateInstance(ft));
-                                for (int i = 0, n = Size(f.Name); i < n; i++) l.Add(Blank(c.gameObject, ft.GetGenericArguments()[0], f.Name + "[" + i + "]"));
-                                f.SetValue(c, l);
-                            }
-                        }
-                    }
-                }
+                    if (t.Namespace == null || !t.Namespace.StartsWith("UnityEngine")) FillFields(c, t, c.gameObject, "", 0);
             }
             finally { s_Filling.RemoveAt(s_Filling.Count - 1); }
         }
+
+        // Serializable plain classes ([Serializable], not engine or System types) are made and filled too, as the
+        // editor serializes them inline; their blanks are named "field.member".
+        static bool IsPlainSerializable(Type t)
+        {
+            return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t)
+                && !(t.Namespace ?? "").StartsWith("System") && !(t.Namespace ?? "").StartsWith("UnityEngine") && t.GetConstructor(Type.EmptyTypes) != null;
+        }
+
+        static object Element(GameObject owner, Type et, string name, int depth)
+        {
+            if (typeof(Object).IsAssignableFrom(et)) return Blank(owner, et, name);
+            var o = Activator.CreateInstance(et);
+            FillFields(o, et, owner, name + ".", depth + 1);
+            return o;
+        }
+
+        static void FillFields(object target, Type t, GameObject owner, string prefix, int depth)
+        {
+            if (depth > 3) return;
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                var ft = f.FieldType;
+                var cur = f.GetValue(target);
+                var name = prefix + f.Name;
+                if (typeof(Object).IsAssignableFrom(ft))
+                {
+                    if ((cur as Object) == null) f.SetValue(target, Blank(owner, ft, name));
+                }
+                else if (IsPlainSerializable(ft))
+                {
+                    if (cur == null) f.SetValue(target, Element(owner, ft, name, depth));
+                    else FillFields(cur, ft, owner, name + ".", depth + 1);
+                }
+                else if (ft.IsArray && (typeof(Object).IsAssignableFrom(ft.GetElementType()) || IsPlainSerializable(ft.GetElementType())))
+                {
+                    if (cur == null || ((Array)cur).Length == 0)
+                    {
+                        // Arrays of plain classes get elements only where "size:" names them (else empty, as Unity leaves them).
+                        bool plain = !typeof(Object).IsAssignableFrom(ft.GetElementType());
+                        var a = Array.CreateInstance(ft.GetElementType(), plain && !s_Sizes.ContainsKey(f.Name) ? 0 : Size(f.Name));
+                        for (int i = 0; i < a.Length; i++) a.SetValue(Element(owner, ft.GetElementType(), name + "[" + i + "]", depth), i);
+                        f.SetValue(target, a);
+                    }
+                }
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)
+                    && (typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]) || IsPlainSerializable(ft.GetGenericArguments()[0])))
+                {
+                    if (cur == null || ((IList)cur).Count == 0 && s_Sizes.ContainsKey(f.Name))
+                    {
+                        var l = (IList)(cur ?? Activator.CreateInstance(ft));
+                        for (int i = 0, n = Size(f.Name); i < n; i++) l.Add(Element(owner, ft.GetGenericArguments()[0], name + "[" + i + "]", depth));
+                        f.SetValue(target, l);
+                    }
+                }
+            }
+        }
+
         static int Size(string field) { int n; return s_Sizes.TryGetValue(field, out n) ? n : PlaceholderArrayLength; }
 
         static Object Blank(GameObject owner, Type type, string name)

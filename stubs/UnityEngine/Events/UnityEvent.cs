@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Events (engine not available here): UnityAction delegates and UnityEvent, whose Invoke calls its listeners in order.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -14,15 +15,20 @@ namespace UnityEngine.Events
 
         // Calls wired in the editor (persistent listeners): a public method of a target object, by name. They are
         // serialized with the object, so Instantiate points them at the copy; they run before the runtime listeners.
+        // A method may take the argument set with it in the editor: an object (e.g. the button's own GameObject) or an int.
         [Serializable]
-        internal class PersistentCall { public Object target; public string method; }
+        internal class PersistentCall { public Object target; public string method; public Object objectArgument; public int intArgument; public bool hasArgument; }
         internal readonly List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-        internal void AddPersistentCall(Object target, string method) { m_PersistentCalls.Add(new PersistentCall { target = target, method = method }); }
+        internal void AddPersistentCall(PersistentCall call) { m_PersistentCalls.Add(call); }
         protected void InvokePersistent()
         {
             foreach (var p in m_PersistentCalls.ToArray())
-                if (p.target != null) p.target.GetType().GetMethod(p.method, Type.EmptyTypes).Invoke(p.target, null);
+            {
+                if (p.target == null) continue;
+                var m = p.target.GetType().GetMethods().First(x => x.Name == p.method && x.GetParameters().Length == (p.hasArgument ? 1 : 0));
+                m.Invoke(p.target, p.hasArgument ? new object[] { m.GetParameters()[0].ParameterType == typeof(int) ? (object)p.intArgument : p.objectArgument } : null);
+            }
         }
 
         protected void Add(Delegate d) { if (d != null) m_Listeners.Add(d); }
