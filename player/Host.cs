@@ -22,7 +22,11 @@ namespace UnityHost
         public static void Setup(string assetsDir)
         {
             string assets = assetsDir ?? Environment.GetEnvironmentVariable("OBDAVEL_ASSETS") ?? _findAssets();
-            Application.DataDir = assets;
+            // The data folder (StreamingAssets, persistent data) is the Assets folder unless OBDAVEL_DATA_DIR names another.
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("OBDAVEL_DATA_DIR")))
+            {
+                Application.DataDir = assets;
+            }
             Resources.Root = Path.Combine(assets, "Resources");
             SceneManager.RegisterSceneBuilder("Main", _buildMain);
             SceneManager.RegisterSceneBuilder("Login", _buildLogin);

@@ -34,6 +34,8 @@ namespace UnityHost
                 }
                 EngineLoop.RunFrame();
             }
+            // The game's network and HTTP threads end with the process.
+            Environment.Exit(0);
             return 0;
         }
     }

@@ -91,8 +91,8 @@ namespace ObdaVel.Tests
         }
 
         // A dropped link: the session reports the close, reconnects one second later (DOTween timer over frames) and
-        // reports a reopen; after the new token login is accepted (DCenterService then calls EnableSendRequest) the
-        // unanswered request goes out again on the new link.
+        // reports a reopen; the new token login's reply is dispatched although the old request still heads the queue, and
+        // once it is accepted (DCenterService then calls EnableSendRequest) that request goes out again on the new link.
         [Fact]
         public void SessionReconnectsAfterTheLinkDropsAndResendsTheUnansweredRequest()
         {
@@ -104,42 +104,43 @@ namespace ObdaVel.Tests
                 Assert.True(Pump(session, () => got.Any(m => m.CmdType == (int)GG_EnumSystemCmd.GG_CMD_SESSION_CLOSE)));
                 int closedAt = Time.frameCount;
                 Assert.True(Pump(session, () => got.Any(m => m.CmdType == (int)GG_EnumSystemCmd.GG_CMD_SESSION_REOPEN)));
-                Assert.InRange(Time.frameCount - closedAt, 30, 60);
+                Assert.InRange(Time.frameCount - closedAt, 30, 75); // the 1 s retry, then the connect
 
-                TcpClient again = Listener.AcceptTcpClient();
-                again.GetStream().ReadTimeout = 5000;
-                session.SendRequestImmediately(TokenLogin, new GG_UserTokenLoginDcenterRequest { userToken = Encoding.Default.GetBytes("token-1") });
-                GameMessage login = Read(again);
-                Assert.Equal(TokenLogin, login.CmdType);
-                Write(again, TokenLogin, Response, login.Header.sequenceid, new GG_UserTokenLoginDcenterResponse());
-                Assert.True(Pump(session, () => got.Any(m => m.CmdType == TokenLogin)));
-                session.EnableSendRequest();
-                GameMessage resent = Read(again);
-                Assert.Equal(SearchRoom, resent.CmdType);
-                Assert.Equal(login.Header.sequenceid + 1, resent.Header.sequenceid);
-                Assert.Equal(42, ((GG_SearchRoomRequest)resent.Msg).roomId);
-                again.Close();
+                using (TcpClient again = m_listener.AcceptTcpClient())
+                {
+                    again.GetStream().ReadTimeout = 5000;
+                    session.SendRequestImmediately(TokenLogin, new GG_UserTokenLoginDcenterRequest { userToken = Encoding.Default.GetBytes("token-1") });
+                    GameMessage login = Read(again);
+                    Assert.Equal(TokenLogin, login.CmdType);
+                    Write(again, TokenLogin, Response, login.Header.sequenceid, new GG_UserTokenLoginDcenterResponse());
+                    Assert.True(Pump(session, () => got.Any(m => m.CmdType == TokenLogin)));
+                    session.EnableSendRequest();
+                    GameMessage resent = Read(again);
+                    Assert.Equal(SearchRoom, resent.CmdType);
+                    Assert.Equal(login.Header.sequenceid + 1, resent.Header.sequenceid);
+                    Assert.Equal(42, ((GG_SearchRoomRequest)resent.Msg).roomId);
+                }
             });
         }
 
-        TcpListener Listener;
+        private TcpListener m_listener;
 
         // As DCenterService.OpenSession: a session whose Dispatcher receives everything, connected to a server on
         // 127.0.0.1 and pumped by Update each frame (MainRoot's Update) until the session-open event.
         void WithSession(Action<GameNetworkSession, List<GameMessage>, TcpClient> body)
         {
-            Listener = new TcpListener(IPAddress.Loopback, Frames.FreePort());
-            Listener.Start();
+            m_listener = new TcpListener(IPAddress.Loopback, Frames.FreePort());
+            m_listener.Start();
             List<GameMessage> got = new List<GameMessage>();
             GameNetworkSession session = GameNetworkSession.createInstance();
             session._sessionName = "TestNetwork";
             session.Dispatcher = msg => { got.Add(msg); return 0; };
             try
             {
-                Assert.Equal(0, session.Connect("127.0.0.1", (ushort)((IPEndPoint)Listener.LocalEndpoint).Port));
+                Assert.Equal(0, session.Connect("127.0.0.1", (ushort)((IPEndPoint)m_listener.LocalEndpoint).Port));
                 Assert.True(Pump(session, () => got.Any(m => m.CmdType == (int)GG_EnumSystemCmd.GG_CMD_SESSION_OPEN)));
                 Assert.True(session.IsConnected);
-                using (TcpClient server = Listener.AcceptTcpClient())
+                using (TcpClient server = m_listener.AcceptTcpClient())
                 {
                     server.GetStream().ReadTimeout = 5000;
                     body(session, got, server);
@@ -148,7 +149,7 @@ namespace ObdaVel.Tests
             finally
             {
                 session.Close();
-                Listener.Stop();
+                m_listener.Stop();
                 Frames.Run(1);
             }
         }

@@ -54,11 +54,8 @@ namespace ObdaVel.Server
             Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
             ServerHost.Start(_port(args, 0, "OBDAVEL_HTTP_PORT", 18080), _port(args, 1, "OBDAVEL_HALL_PORT", 18081), _port(args, 2, "OBDAVEL_TABLE_PORT", 18082));
             Console.WriteLine("server ready");
-            // Runs until killed or until stdin closes.
-            while (Console.In.ReadLine() != null)
-            {
-            }
-            ServerHost.Stop();
+            // Runs until killed.
+            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }
     }
 }

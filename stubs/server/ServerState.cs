@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 
 namespace ObdaVel.Server
 {
-    public class User
+    public partial class User
     {
         public uint Id;
         public int Type;
@@ -97,7 +97,7 @@ namespace ObdaVel.Server
         public bool Paid;
     }
 
-    public class ServerState
+    public partial class ServerState
     {
         // One lock for the whole stand-in: the hall and the table work under NetServer.Gate too.
         private readonly object m_lock = NetServer.Gate;
