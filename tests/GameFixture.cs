@@ -53,6 +53,7 @@ namespace ObdaVel.Tests
             Assert.True(Frames.Until(() => Host.Find(GuestButton) != null), "the login panel's guest button never showed");
             Click(GuestButton);
             Assert.True(Frames.Until(() => Host.Find(LobbyPanel) != null, 20), "the Lobby never showed after the guest login");
+            HallPops.Pass(this);
         }
 
         public GameObject Find(string path)

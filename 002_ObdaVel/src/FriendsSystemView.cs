@@ -14,6 +14,7 @@ public class FriendsSystemView : ObdavelEventView
     public GameObject m_TabBtnFriends;          // 好友页签
     public GameObject m_TabBtnMsg;              // 消息页签
     public GameObject m_BtnClose;               // 关闭界面
+    public GameObject m_BtnDelete;              // 删除模式: 每行显示删除按钮
 
     public GameObject m_SvFriendsList;          // 好友列表 (ListScrollRect + FriendsListFiller)
     public GameObject m_SvMsgList;              // 消息列表 (ListScrollRect + FriendsMsgItemFiller)
@@ -43,6 +44,7 @@ public class FriendsSystemView : ObdavelEventView
         _AddClick(m_TabBtnFriends, delegate { _SelectTab(0); });
         _AddClick(m_TabBtnMsg, delegate { _SelectTab(1); });
         _AddClick(m_BtnClose, CloseFriendsPanel);
+        _AddClick(m_BtnDelete, _ToggleDeleteState);
         OnEnter();
     }
 
@@ -124,6 +126,21 @@ public class FriendsSystemView : ObdavelEventView
         {
             Singleton<FriendsSystemHttpService>.Instance.RequestMessageDatas(3, 0);
         }
+    }
+
+    /// <summary>
+    /// Delete mode of the selected tab's list: its rows are rebuilt with or without their delete button.
+    /// </summary>
+    private void _ToggleDeleteState()
+    {
+        if (0 == m_nTabIndex)
+        {
+            m_friend_model.SetDeleteState(!m_friend_model.GetDeleteState());
+            _RefreshList(m_SvFriendsList);
+            return;
+        }
+        m_friend_msg_model.SetDeleteState(!m_friend_msg_model.GetDeleteState());
+        _RefreshList(m_SvMsgList);
     }
 
     private void _OnRequestTimeout()

@@ -239,7 +239,11 @@ namespace DG.Tweening
         internal static void Step(float dt, float unscaledDt)
         {
             foreach (Tween t in tweens.ToArray())
-                if (t.active && t.owner == null) t.Advance(t.independentUpdate ? unscaledDt : dt);
+            {
+                // Safe mode: a tween whose target went away (its getter or setter throws) is killed, the others go on.
+                try { if (t.active && t.owner == null) t.Advance(t.independentUpdate ? unscaledDt : dt); }
+                catch (Exception e) { t.active = false; Debug.LogWarning("DOTween: a tween's target failed, the tween is killed: " + e.Message); }
+            }
             tweens.RemoveAll(t => !t.active || t.owner != null);
         }
     }

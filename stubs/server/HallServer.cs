@@ -12,7 +12,7 @@ namespace ObdaVel.Server
     /// logs in with its token, then asks for rooms; every match reply names a room and the table
     /// host (ServerState.TableHost, "ip:port").
     /// </summary>
-    public class HallServer : NetServer
+    public partial class HallServer : NetServer
     {
         private readonly ServerState m_state;
         private readonly TableServer m_table;
@@ -23,6 +23,8 @@ namespace ObdaVel.Server
             m_state = state;
             m_table = table;
             state.ChipsChanged += NotifyChips;
+            HookStore(state);
+            HookSocial(state);
         }
 
         protected override void OnPacket(NetConn conn, NetPacket p)
@@ -32,8 +34,10 @@ namespace ObdaVel.Server
             {
                 GG_UserTokenLoginDcenterRequest login = p.Read<GG_UserTokenLoginDcenterRequest>();
                 conn.User = login.userToken == null ? null : m_state.FindByToken(Encoding.UTF8.GetString(login.userToken));
+                m_state.Heard(conn.User, p.Header.cmdtype);
                 if (conn.User != null)
                 {
+                    _signedInElsewhere(conn);
                     m_online[conn.User.Id] = conn;
                 }
                 conn.Reply(p, conn.User != null ? 0 : 1, new GG_UserTokenLoginDcenterResponse());
@@ -44,6 +48,7 @@ namespace ObdaVel.Server
                 conn.Reply(p, 1, new GG_NormalResponse());
                 return;
             }
+            m_state.Heard(conn.User, p.Header.cmdtype);
             switch (cmd)
             {
                 case GG_EnumHallCmd.GG_CMD_GET_ROOM_LIST:

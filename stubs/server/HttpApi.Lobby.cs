@@ -19,12 +19,15 @@ namespace ObdaVel.Server
             /// <summary>Rounds to play for each step, and its chips.</summary>
             public int[] Targets = new int[0];
             public long[] Chips = new long[0];
+            /// <summary>Where a text page's button leads (ActivityGotoCommand's btnCode; 11: the message center).</summary>
+            public int Link;
+            public string LinkLabel = "";
         }
 
         private static readonly Activity[] Activities =
         {
             new Activity { Id = 1, Title = "Play Rummy", Desc = "Play rounds and collect chips.", ShowType = 1, Targets = new[] { 1, 5, 20 }, Chips = new long[] { 1000, 3000, 10000 } },
-            new Activity { Id = 2, Title = "Welcome", Desc = "New tables open every day. Join a game now!", ShowType = 0 },
+            new Activity { Id = 2, Title = "Welcome", Desc = "Your welcome gift waits in the message center.", ShowType = 0, Link = 11, LinkLabel = "Messages" },
         };
 
         private static readonly Dictionary<string, long> CdKeys = new Dictionary<string, long> { { "WELCOME", 10000 }, { "RUMMY2026", 20000 } };
@@ -89,7 +92,7 @@ namespace ObdaVel.Server
                 int state = _stepState(u, a, step);
                 tasks.Add(new JObject
                 {
-                    ["step"] = step, ["btn"] = state == 3 ? 1 : state == 4 ? 13 : 2, ["isaward"] = state, ["stepdesc"] = "Play " + a.Targets[step - 1] + " rounds",
+                    ["step"] = step, ["btn"] = state == 3 ? 1 : state == 4 ? 13 : 2, ["isaward"] = state, ["btndesc"] = state == 3 ? "Receive" : state == 4 ? "Received" : "Play", ["stepdesc"] = "Play " + a.Targets[step - 1] + " rounds",
                     ["target"] = a.Targets[step - 1], ["finish"] = Math.Min(played, a.Targets[step - 1]), ["reward"] = new JObject { ["chips"] = a.Chips[step - 1] },
                 });
             }
@@ -97,7 +100,7 @@ namespace ObdaVel.Server
             return new JObject
             {
                 ["a"] = a.Id, ["b"] = a.ShowType, ["c"] = a.Targets.LastOrDefault(), ["f"] = a.Title, ["g"] = a.Title, ["h"] = a.Desc,
-                ["i"] = a.Targets.Length == 0 ? 2 : 0, ["k"] = u.SeenActivities.Contains(a.Id) ? 0 : 1, ["m"] = played,
+                ["i"] = a.Link, ["l"] = a.LinkLabel, ["k"] = u.SeenActivities.Contains(a.Id) ? 0 : 1, ["m"] = played,
                 ["n"] = tasks.Any(t => (int)t["isaward"] == 3) ? 1 : 0, ["atype"] = a.ShowType, ["task"] = tasks, ["step"] = current,
             };
         }

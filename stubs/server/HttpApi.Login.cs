@@ -95,6 +95,10 @@ namespace ObdaVel.Server
             {
                 throw new ApiError(FLAG_FAILED, "paramerror");
             }
+            if (State.MaintenanceMessage != null)
+            {
+                return new JObject { ["code"] = 1, ["msg"] = State.MaintenanceMessage };
+            }
             User u = State.Login(type, account, Str(p, "user_name"), ServerState.StartChips);
             if (type == 1 && (u.Name == "" || u.Name == Str(p, "user_name")))
             {
@@ -106,7 +110,16 @@ namespace ObdaVel.Server
                 u.Sex = (int)Num(p, "user_sex");
                 u.HeadUrl = Str(p, "head_url");
             }
-            return new JObject { ["code"] = 0, ["msg"] = "", ["baseInfo"] = BaseInfo(u), ["gg_token"] = u.Token };
+            JObject reply = new JObject { ["code"] = 0, ["msg"] = "", ["baseInfo"] = BaseInfo(u), ["gg_token"] = u.Token };
+            if (State.NewVersion != null)
+            {
+                reply["version"] = new JObject
+                {
+                    ["version_name"] = State.NewVersion, ["is_must_update"] = 0,
+                    ["version_content"] = new JObject { ["add_function"] = new JArray(State.NewVersionNotes) },
+                };
+            }
+            return reply;
         }
 
         private JToken _gameInfo(User u, JObject p, JObject request)

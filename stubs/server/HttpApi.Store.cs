@@ -31,18 +31,21 @@ namespace ObdaVel.Server
             new Gift { Id = 3, Name = "Crown", Tab = "Luxury", DayPrice = 5000 },
             new Gift { Id = 4, Name = "Sports car", Tab = "Luxury", DayPrice = 20000 },
         };
-        /// <summary>The days a gift can be bought for, and the price in days of use.</summary>
-        private static readonly int[] GiftDays = { 1, 7, 30 };
-        private static readonly int[] GiftDaysPrice = { 1, 6, 25 };
+        /// <summary>The days a gift can be bought for (-1: for good), and the price in days of use.</summary>
+        private static readonly int[] GiftDays = { 1, 7, 30, -1 };
+        private static readonly int[] GiftDaysPrice = { 1, 6, 25, 100 };
 
         private static readonly Goods[] ChipGoods =
         {
-            new Goods { Id = 1, Merchant = 0, PayType = 0, Price = "0.99", Unit = "USD", Chips = 50000 },
-            new Goods { Id = 2, Merchant = 0, PayType = 0, Price = "4.99", Unit = "USD", Chips = 300000 },
-            new Goods { Id = 3, Merchant = 0, PayType = 0, Price = "9.99", Unit = "USD", Chips = 700000 },
-            new Goods { Id = 11, Merchant = 34, PayType = 1, Price = "30", Unit = "INR", Chips = 30000 },
+            new Goods { Id = 1, Merchant = 0, PayType = 0, Price = "80", Unit = "Rs.", Chips = 50000 },
+            new Goods { Id = 2, Merchant = 0, PayType = 0, Price = "400", Unit = "Rs.", Chips = 300000 },
+            new Goods { Id = 3, Merchant = 0, PayType = 0, Price = "800", Unit = "Rs.", Chips = 700000 },
+            new Goods { Id = 11, Merchant = 34, PayType = 1, Price = "30", Unit = "Rs.", Chips = 30000 },
         };
         private const long FirstPayChips = 100000;
+        /// <summary>The first-pay package's worth in the client's currency (Rs.): its chips, and its gifts (gift id, days, worth).</summary>
+        private const int FirstPayValue = 100;
+        private static readonly Tuple<int, int, int>[] FirstPayGifts = { Tuple.Create(1, 7, 30), Tuple.Create(3, 1, 50) };
         private const int BankruptOfferSeconds = 3600;
         private const int BankruptDiscount = 50;
 
@@ -55,15 +58,32 @@ namespace ObdaVel.Server
             OnPay("getOldChannelList", "goods", (u, p, r) => new JArray(ChipGoods.Select(g => g.Merchant).Distinct().Select(m => new JObject
             {
                 ["pay_id"] = m, ["pay_type"] = ChipGoods.First(g => g.Merchant == m).PayType, ["goods_type"] = 1, ["pay_name"] = m == 0 ? "Google Play" : "SMS",
-                ["image_id"] = m, ["has_discount"] = 0, ["model_type"] = 0, ["ac_code"] = 0, ["ac_code2"] = 0, ["ac_url"] = "",
+                ["image_id"] = MerchantImage(m), ["has_discount"] = 0, ["model_type"] = 0, ["ac_code"] = 0, ["ac_code2"] = 0, ["ac_url"] = "",
             })));
             OnPay("getOldChipsShopList", "goods", (u, p, r) => new JArray(ChipGoods.Select(g => _goods(g, Need(u), 0))));
             OnPay("getOrderInfoByUserIdNew", "order", (u, p, r) => new JArray(State.Orders(Need(u)).Where(o => o.Paid).OrderByDescending(o => o.Time).Select(o => new JObject
             {
-                ["goods_id"] = o.GoodsId, ["goods_price"] = o.Price, ["buy_name"] = o.Chips + " chips", ["buy_discount"] = 0, ["buy_time"] = TimeText(o.Time), ["image_id"] = 0, ["goods_type"] = 1,
+                ["goods_id"] = o.GoodsId, ["goods_price"] = o.Price, ["buy_name"] = o.Chips + " chips", ["buy_discount"] = 0, ["buy_time"] = TimeText(o.Time), ["image_id"] = MerchantImage(MerchantOf(o.GoodsId)), ["goods_type"] = 1,
             })));
             OnPay("insertOldPreOrder", "order", _preOrder);
             OnPay("bankrupt", "bankrupt", _bankrupt);
+        }
+
+        /// <summary>The client's icon id of a merchant: 1 Google Play, 340..390 the Fortumo carriers 34..39.</summary>
+        private static int MerchantImage(int merchant)
+        {
+            return merchant == 0 ? 1 : merchant * 10;
+        }
+
+        public static int MerchantOf(int goodsId)
+        {
+            return ChipGoods.First(g => g.Id == goodsId).Merchant;
+        }
+
+        /// <summary>The goods of the bankrupt offer that holds that goods: its merchant's first two.</summary>
+        public static int[] BankruptOffer(int goodsId)
+        {
+            return ChipGoods.Where(g => g.Merchant == MerchantOf(goodsId)).Take(2).Select(g => g.Id).ToArray();
         }
 
         private JObject _goods(Goods g, User u, int discount)
@@ -71,7 +91,7 @@ namespace ObdaVel.Server
             return new JObject
             {
                 ["goods_id"] = g.Id, ["goods_type"] = 1, ["by_channel"] = 0, ["by_merchant"] = g.Merchant, ["pay_type"] = g.PayType, ["goods_price"] = g.Price,
-                ["buy_discount"] = discount, ["chips_num"] = g.Chips, ["image_id"] = g.Id, ["marketProductID"] = "chips_" + g.Id, ["unit"] = g.Unit,
+                ["buy_discount"] = discount, ["chips_num"] = g.Chips, ["image_id"] = 1000 + Array.IndexOf(ChipGoods, g), ["marketProductID"] = "chips_" + g.Id, ["unit"] = g.Unit,
                 ["is_firstpay"] = State.HasPaid(u) ? 0 : 1, ["serviceId"] = g.PayType == 1 ? "service_" + g.Id : "", ["secret"] = "",
             };
         }
@@ -100,7 +120,7 @@ namespace ObdaVel.Server
                             throw new ApiError(FLAG_FAILED, "nogift");
                         }
                         u.Gifts.ForEach(o => o.Showing = false);
-                        owned.Showing = Num(p, "is_show") != 0;
+                        owned.Showing = Num(p, "is_show") == 1;
                         return 1;
                     }
                 case "sale":
@@ -132,8 +152,9 @@ namespace ObdaVel.Server
             {
                 info["m"] = owned.Showing ? 1 : 0;
                 info["n"] = Unix(owned.BuyTime);
-                info["o"] = Unix(owned.DueTime);
-                info["p"] = (int)(owned.DueTime - DateTime.UtcNow).TotalMinutes;
+                bool forGood = owned.DueTime == DateTime.MaxValue;
+                info["o"] = forGood ? 0 : Unix(owned.DueTime);
+                info["p"] = forGood ? -1 : (int)(owned.DueTime - DateTime.UtcNow).TotalMinutes;
                 info["v"] = owned.Count;
             }
             return info;
@@ -157,17 +178,23 @@ namespace ObdaVel.Server
             OwnedGift bought = null;
             foreach (User owner in to)
             {
-                OwnedGift owned = owner.Gifts.FirstOrDefault(o => o.GiftId == gift.Id);
-                if (owned == null)
-                {
-                    owned = new OwnedGift { GiftId = gift.Id, BuyTime = DateTime.UtcNow, DueTime = DateTime.UtcNow };
-                    owner.Gifts.Add(owned);
-                }
-                owned.Count++;
-                owned.DueTime = owned.DueTime.AddDays(GiftDays[option]);
-                bought = bought ?? owned;
+                bought = bought ?? _giveGift(owner, gift, GiftDays[option]);
             }
             return _giftInfo(gift, bought);
+        }
+
+        /// <summary>One more of that gift in the owner's bag, its time of use longer by the days (-1: for good).</summary>
+        private static OwnedGift _giveGift(User owner, Gift gift, int days)
+        {
+            OwnedGift owned = owner.Gifts.FirstOrDefault(o => o.GiftId == gift.Id);
+            if (owned == null)
+            {
+                owned = new OwnedGift { GiftId = gift.Id, BuyTime = DateTime.UtcNow, DueTime = DateTime.UtcNow };
+                owner.Gifts.Add(owned);
+            }
+            owned.Count++;
+            owned.DueTime = days < 0 || owned.DueTime == DateTime.MaxValue ? DateTime.MaxValue : owned.DueTime.AddDays(days);
+            return owned;
         }
 
         // Package/firstRecharge: the first-pay package; its reward opens once a purchase of the user is paid.
@@ -182,8 +209,9 @@ namespace ObdaVel.Server
                 }
                 return new JObject
                 {
-                    ["value"] = FirstPayChips, ["btn"] = paid ? 1 : 0,
-                    ["goods"] = new JArray(new JObject { ["id"] = 1, ["num"] = FirstPayChips.ToString(), ["value"] = FirstPayChips.ToString(), ["type"] = "1", ["url"] = "", ["ttl"] = "", ["unit"] = "" }),
+                    ["value"] = FirstPayValue + FirstPayGifts.Sum(g => g.Item3), ["btn"] = paid ? 1 : 0,
+                    ["goods"] = new JArray(new[] { new JObject { ["id"] = 0, ["num"] = FirstPayChips.ToString(), ["value"] = FirstPayValue.ToString(), ["type"] = "1", ["url"] = "", ["ttl"] = "", ["unit"] = "" } }
+                        .Concat(FirstPayGifts.Select(g => new JObject { ["id"] = g.Item1, ["num"] = "1", ["value"] = g.Item3.ToString(), ["type"] = "3", ["url"] = "", ["ttl"] = g.Item2.ToString(), ["unit"] = g.Item2 == 1 ? "day" : "days" }))),
                 };
             }
             if (!paid || u.FirstPayRewardTaken)
@@ -192,6 +220,10 @@ namespace ObdaVel.Server
             }
             u.FirstPayRewardTaken = true;
             State.AddChips(u, FirstPayChips, "first pay reward");
+            foreach (Tuple<int, int, int> g in FirstPayGifts)
+            {
+                _giveGift(u, Gifts.First(x => x.Id == g.Item1), g.Item2);
+            }
             return "";
         }
 
@@ -204,7 +236,9 @@ namespace ObdaVel.Server
                 throw new ApiError(FLAG_FAILED, "paramerror");
             }
             long chips = goods.Chips * (100 + Math.Max(0, Num(p, "buy_discount"))) / 100;
-            return new JObject { ["order_id"] = State.AddOrder(Need(u), goods.Id, goods.Price, chips).Id };
+            Order order = State.AddOrder(Need(u), goods.Id, goods.Price, chips);
+            State.SetOrderSource(order, Str(p, "source") == "1" ? "1" : "0");
+            return new JObject { ["order_id"] = order.Id };
         }
 
         // The bankrupt offer: discounted chips for an hour after the user's chips fell below the smallest table's minimum.
@@ -223,7 +257,7 @@ namespace ObdaVel.Server
             JArray list = new JArray(ChipGoods.Select(g => g.Merchant).Distinct().Select(m => new JObject
             {
                 ["pay_id"] = m,
-                ["chips"] = new JArray(ChipGoods.Where(g => g.Merchant == m).Take(2).Select(g => { JObject j = _goods(g, u, BankruptDiscount); j["status"] = State.Orders(u).Any(o => o.Paid && o.GoodsId == g.Id && o.Time >= u.BankruptAt) ? 1 : 0; return j; })),
+                ["chips"] = new JArray(BankruptOffer(ChipGoods.First(g => g.Merchant == m).Id).Select(id => ChipGoods.First(g => g.Id == id)).Select(g => { JObject j = _goods(g, u, BankruptDiscount); j["status"] = State.Orders(u).Any(o => o.Paid && o.GoodsId == g.Id && o.Time >= u.BankruptAt) ? 1 : 0; return j; })),
                 ["range"] = new JArray(0, BankruptDiscount),
             }));
             return new JObject { ["remaining_time"] = Math.Max(0, left), ["list"] = left > 0 ? list : new JArray() };

@@ -108,6 +108,12 @@ namespace ObdaVel.Server
             try
             {
                 body = Answer(ctx.Request.RawUrl);
+                if (body == null)
+                {
+                    // A test's outage: the domain answers as one that is down.
+                    ctx.Response.StatusCode = 503;
+                    body = "";
+                }
             }
             catch (Exception ex)
             {
@@ -121,19 +127,33 @@ namespace ObdaVel.Server
             ctx.Response.Close();
         }
 
-        /// <summary>Answers one call given its raw URL; the reply body as the client receives it.</summary>
+        /// <summary>Answers one call given its raw URL; the reply body as the client receives it (null: HTTP 503, a test's outage).</summary>
         public string Answer(string rawUrl)
         {
             // host.json's php_backup_host: the disaster-recovery lookup, a plain GET naming this host again.
             if (rawUrl.Split('?')[0].TrimEnd('/') == "/backup")
             {
-                return new JObject { ["host"] = Prefix.TrimEnd('/'), ["tips"] = "", ["btnCode"] = 0, ["btnText"] = "", ["url"] = "" }.ToString();
+                Interlocked.Increment(ref State.BackupLookups);
+                Console.WriteLine("[http] backup host lookup");
+                // The recovery host is this server under its own path ("/dr"), so its use shows in the paths the server receives.
+                return new JObject { ["host"] = Prefix + "dr", ["tips"] = "", ["btnCode"] = 0, ["btnText"] = "", ["url"] = "" }.ToString();
             }
             Dictionary<string, string> query = _query(rawUrl);
             string module, page, request;
             query.TryGetValue("m", out module);
             query.TryGetValue("a", out page);
             query.TryGetValue("request", out request);
+            if (module == "Core" && (page == "indexs" || page == "facebooks"))
+            {
+                lock (NetServer.Gate)
+                {
+                    State.LoginPaths.Add(rawUrl.Split('?')[0]);
+                }
+                if (State.DomainsDown && !rawUrl.StartsWith("/dr/"))
+                {
+                    return null;
+                }
+            }
             bool isPay = rawUrl.Contains("/" + PayDir + "/");
             string key = TFEncrypt.MD5Encrypt(isPay ? PayEncryptKey : EncryptKey).Substring(0, 16);
 

@@ -271,7 +271,8 @@ namespace ObdaVel.Server
     /// </summary>
     public static class NetRooms
     {
-        public static long[] Blinds = { 10, 50, 100, 500, 1000, 5000 };
+        // Four stakes for each of the room list's three levels (its twelve entries).
+        public static long[] Blinds = { 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000, 20000, 50000 };
         public const int MaxScore = 80;
 
         public static long BlindOf(int roomId)

@@ -9,6 +9,8 @@ namespace ObdaVel.Server
         public static ServerState State { get; private set; }
         private static HttpApi s_http;
         private static HallServer s_hall;
+        /// <summary>The hall server, for tests that read whom it knows.</summary>
+        public static HallServer Hall { get { return s_hall; } }
         private static TableServer s_table;
 
         public static ServerState Start(int httpPort, int hallPort, int tablePort)

@@ -253,6 +253,7 @@ namespace ObdaVel.Server
                 }
                 order.Paid = true;
                 AddChips(user, order.Chips, "purchase " + order.Id);
+                OrderPaid?.Invoke(user, order);
                 return true;
             }
         }

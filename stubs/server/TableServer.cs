@@ -59,6 +59,7 @@ namespace ObdaVel.Server
             {
                 GG_UserTokenLoginRequest login = p.Read<GG_UserTokenLoginRequest>();
                 conn.User = login.userToken == null ? null : m_state.FindByToken(Encoding.UTF8.GetString(login.userToken));
+                m_state.Heard(conn.User, p.Header.cmdtype);
                 conn.Reply(p, conn.User != null ? 0 : 1, new GG_UserTokenLoginResponse());
                 return;
             }
@@ -67,6 +68,7 @@ namespace ObdaVel.Server
                 conn.Reply(p, 1, new GG_NormalResponse());
                 return;
             }
+            m_state.Heard(conn.User, p.Header.cmdtype);
             if (cmd == GG_EnumGameCmd.GG_CMD_APPLY_ENTER_ROOM)
             {
                 GG_ApplyEnterRoomRequest req = p.Read<GG_ApplyEnterRoomRequest>();
@@ -113,6 +115,7 @@ namespace ObdaVel.Server
         internal void Settle(User user, long delta)
         {
             m_state.AddChips(user, delta, "rummy room result");
+            m_state.AddExp(user, delta > 0 ? ServerState.ExpPerWin : ServerState.ExpPerRound);
             if (delta > 0)
             {
                 user.Wins++;
@@ -123,6 +126,8 @@ namespace ObdaVel.Server
                 user.Losses++;
             }
         }
+
+        internal ServerState State { get { return m_state; } }
 
         internal void Remove(RummyTable table)
         {
@@ -596,9 +601,19 @@ namespace ObdaVel.Server
             {
                 order.Add(s);
             }
+            foreach (Seat s in order.Where(s => s.User != null && m_server.State.NextHands.ContainsKey(s.User.Id)))
+            {
+                // A hand a test asked for: its cards leave the deck first.
+                foreach (GG_PokerCard c in m_server.State.NextHands[s.User.Id])
+                {
+                    s.Hand.Add(m_deck[_indexOf(m_deck, c)]);
+                    m_deck.RemoveAt(_indexOf(m_deck, c));
+                }
+                m_server.State.NextHands.Remove(s.User.Id);
+            }
             for (int i = 0; i < HAND; i++)
             {
-                foreach (Seat s in order)
+                foreach (Seat s in order.Where(s => s.Hand.Count < HAND))
                 {
                     s.Hand.Add(_pop(m_deck));
                 }
@@ -622,6 +637,7 @@ namespace ObdaVel.Server
         private void _activate(Seat seat, DateTime now)
         {
             m_active = seat;
+            m_server.State.TableTurn = (uint)seat.UserId;
             m_state = WAIT_DRAW;
             m_deadline = now.AddSeconds(DRAW_SEC);
             m_actAt = now.AddSeconds(BOT_SEC);
@@ -774,6 +790,7 @@ namespace ObdaVel.Server
                 over.playerChips.Add(new GG_PlayerChips { userId = s.UserId, currentChips = s.Chips });
             }
             m_active = null;
+            m_server.State.TableTurn = 0;
             m_state = BALANCING;
             m_deadline = DateTime.UtcNow.AddSeconds(SCORE_SEC);
             _broadcast(GG_EnumGameCmd.GG_CMD_GAME_OVER, over);

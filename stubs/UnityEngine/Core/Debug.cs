@@ -17,6 +17,8 @@ namespace UnityEngine
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogException(Exception exception)
         {
+            // A handler called through reflection (a persistent button call) is reported by what it threw, as the engine does.
+            while (exception is System.Reflection.TargetInvocationException && exception.InnerException != null) exception = exception.InnerException;
             var text = exception.GetType().FullName + ": " + exception.Message;
             Emit(LogType.Exception, text, exception.StackTrace ?? "");
         }

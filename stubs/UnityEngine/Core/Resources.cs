@@ -11,11 +11,13 @@
 //     button: a/b Method [n]      a child (or "." for the root) with a Button whose onClick calls the public method Method
 //                                 of the nearest component on it or above it that has one taking nothing, the button's
 //                                 GameObject, or the int n, as a Button wired in the editor does
+//     position: a/b x y           a child's local position, as laid out in the editor (where the code reads positions)
 //     # comment
 // Editor-set fields (public or [SerializeField], of UnityEngine.Object types, arrays/lists of them) of the components
 // made for placeholder content (named in the text file, or made on demand; not those the code adds itself) that are
 // still null get blank placeholders: a GameObject/Transform/Component field gets a blank child
-// named after the field (with that component); arrays get PlaceholderArrayLength elements named field[i] (or the
+// named after the field (with that component; a child of that name the text file declares deeper, "child: a/name", when
+// there is one, as the editor links it); arrays get PlaceholderArrayLength elements named field[i] (or the
 // "size:" count), lists too when null (a list the code makes itself is left empty unless "size:" names it);
 // other assets (Sprite, Texture2D, ...) a blank asset. transform.Find (and GetChild) on a placeholder makes a missing
 // child, and GetComponent on such a blank child adds the missing component.
@@ -151,7 +153,7 @@ namespace UnityEngine
             }
             foreach (var l in lines)
             {
-                if (l.StartsWith("size:") || l.StartsWith("button:")) continue;
+                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("position:")) continue;
                 if (l.StartsWith("child:"))
                 {
                     var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -159,6 +161,11 @@ namespace UnityEngine
                     if (p.Length == 2) AddNamed(child, p[1].Trim(), textFile);
                 }
                 else AddNamed(go, l, textFile);
+            }
+            foreach (var l in lines.Where(l => l.StartsWith("position:")))
+            {
+                var p = l.Substring(9).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                go.transform.Find(p[0]).localPosition = new Vector3(float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture), 0);
             }
             foreach (var l in lines.Where(l => l.StartsWith("button:")))
             {
@@ -283,6 +290,17 @@ namespace UnityEngine
             }
         }
 
+        static Transform Declared(Transform t, string name)
+        {
+            for (int i = 0; i < t.childCount; i++)
+            {
+                var c = t.GetChild(i);
+                var found = c.name == name ? c : Declared(c, name);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
         static int Size(string field) { int n; return s_Sizes.TryGetValue(field, out n) ? n : PlaceholderArrayLength; }
 
         static Object Blank(GameObject owner, Type type, string name)
@@ -290,7 +308,8 @@ namespace UnityEngine
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract && type != typeof(Component)) return null;
-                var child = owner.transform.Find(name).gameObject;
+                // A child the prefab's text declares deeper ("child: a/name") is the one the editor linked; else a direct child.
+                var child = (Declared(owner.transform, name) ?? owner.transform.Find(name)).gameObject;
                 if (type == typeof(GameObject)) return child;
                 if (type == typeof(Component) || typeof(Transform).IsAssignableFrom(type)) return child.transform;
                 return child.GetComponent(type);

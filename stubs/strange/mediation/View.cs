@@ -98,6 +98,9 @@ namespace strange.extensions.mediation.impl
             registered[view] = new KeyValuePair<MediationBinder, List<Mediator>>(this, list);
             var iv = view as IView;
             if (iv != null) iv.registeredWithContext = true;
+            // The views under it that have not registered yet (their Start may come later) register with it now, deepest first.
+            foreach (var child in view.GetComponentsInChildren<View>(true).Reverse())
+                if (child != view && !child.registeredWithContext) Map(child);
             injectionBinder.Inject(view, null);
             MediationBinding b;
             if (!bindings.TryGetValue(view.GetType(), out b)) return;

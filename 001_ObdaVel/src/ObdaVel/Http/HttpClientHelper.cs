@@ -928,6 +928,11 @@ namespace ObdaVel.Http
             m_HttpConfig = httpConfig;
         }
 
+        public static void SetCurrentDomain(string domain)
+        {
+            m_HttpConfig.CurrentDomain = domain;
+        }
+
         public static void SetUserInfo(UserInfo userInfo)
         {
             m_UserInfo = userInfo;

@@ -262,6 +262,7 @@ namespace ObdaVel.GameCfg
                 if (_curDomainIndex >= 0 && _curDomainIndex < m_php_domain_urls.Count)
                 {
                     _curDomainString = m_php_domain_urls[_curDomainIndex];
+                    ObdaVel.Http.HttpClientHelper.SetCurrentDomain(_curDomainString);
                 }
             }
             catch (Exception e)
@@ -273,6 +274,7 @@ namespace ObdaVel.GameCfg
         public void SetCurrentDomain(string phpDomain)
         {
             _curDomainString = phpDomain;
+            ObdaVel.Http.HttpClientHelper.SetCurrentDomain(_curDomainString);
         }
 
         public string CurrentDomain

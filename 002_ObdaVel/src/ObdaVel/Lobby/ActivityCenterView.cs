@@ -345,8 +345,7 @@ namespace ObdaVel.Lobby
         }
 
         /// <summary>
-        /// Selecting goes through SetLeftScrollBarValue, which ignores index 0. An event on the
-        /// first tab is therefore not selected here.
+        /// Selecting goes through SetLeftScrollBarValue, which scrolls to the tab and selects it.
         /// </summary>
         public void SetSelectTab(int actId)
         {
@@ -391,7 +390,7 @@ namespace ObdaVel.Lobby
         /// </summary>
         void SetLeftScrollBarValue(int nIndex)
         {
-            if (nIndex > 0 && nIndex < m_datas.Count) {
+            if (nIndex >= 0 && nIndex < m_datas.Count) {
                 if (m_leftScrollBar != null) {
                     int a = nIndex;
                     // With exactly 2 events the divisor is 0 and the step becomes infinity, which

@@ -24,7 +24,7 @@ namespace ObdaVel.Table
             LoadSceneParam _param = new LoadSceneParam();
             _param.strName = "Lobby";
             _param.strReplace = "Rummy";
-            _param.loadMode = LoadSceneMode.Single;
+            _param.loadMode = LoadSceneMode.Additive;
             dispatcher.Dispatch(MainEvent.LOAD_SCENE, _param);
             return true;
         }

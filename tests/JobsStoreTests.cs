@@ -1,0 +1,373 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using ObdaVel.Lobby;
+using ObdaVel.Personal;
+using ObdaVel.Public;
+using ObdaVel.Server;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+namespace ObdaVel.Tests
+{
+    /// <summary>
+    /// Job 9's sequence as a user meets it after a login: each hall pop that opens (register packs, register award,
+    /// sign-in, activities, the reward dialogs they raise) is taken or closed until HallPopViewMgr has shown them all.
+    /// </summary>
+    public static class HallPops
+    {
+        public const string Dynamic = "LobbyRoot/Layer_Root/Layer_Dynamic/";
+        private static readonly string[] s_buttons =
+        {
+            "RegistPacks(Clone)/goRegistPacksBtn", "RegistAward(Clone)/goGetRegistAward", "RegistAward(Clone)/goClose",
+            "SignAward(Clone)/CloseSignAwardPanel", "ActivityCenter(Clone)/m_BtnClose", "CommonAwardDlg(Clone)/goConfirmBtn",
+        };
+
+        public static void Pass(Game game)
+        {
+            Assert.True(Frames.Until(() => game.Find(Game.LobbyPanel) != null && Manager(game) != null), "no lobby");
+            for (int i = 0; i < 40 && !Done(game); i++)
+            {
+                // A user reacts to what shows a moment later.
+                Frames.Until(() => false, 0.5);
+                s_buttons.Select(b => game.Find(Dynamic + b)).FirstOrDefault(b => b != null && PointerInput.Click(b));
+            }
+            Assert.True(Done(game), "the hall pops did not finish");
+        }
+
+        public static HallPopViewMgr Manager(Game game)
+        {
+            return game.Find(Game.LobbyPanel).GetComponent<LobbyMediator>()?.hallPopViewMgr as HallPopViewMgr;
+        }
+
+        /// <summary>Every pop shown and closed (the manager's own bookkeeping), and no pop or reward dialog left.</summary>
+        public static bool Done(Game game)
+        {
+            return Finished(Manager(game)) && s_buttons.All(b => game.Find(Dynamic + b.Split('/')[0]) == null);
+        }
+
+        /// <summary>The manager has shown every pop and none is showing.</summary>
+        public static bool Finished(HallPopViewMgr mgr)
+        {
+            var states = (Dictionary<PopViewId, PopViewState>)typeof(HallPopViewMgr).GetField("m_viewsState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mgr);
+            bool showing = (bool)typeof(HallPopViewMgr).GetField("m_isShowing", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mgr);
+            return states.Count == (int)PopViewId.PopView_Count && states.Values.All(s => s == PopViewState.State_Finished) && !showing;
+        }
+    }
+
+    /// <summary>Runs a class's tests in the order of their names (J09 before J25 ...): some jobs build on what earlier ones stored.</summary>
+    public class ByName : ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
+        }
+    }
+
+    /// <summary>
+    /// Jobs of the store, payment, gifts and the lobby's awards (9, 25-28, 35-41, 44), driven as a user does from the Lobby.
+    /// Billing answers unpaid: only Server.MarkOrderPaid (the test standing in for the payment provider) pays an order.
+    /// </summary>
+    [Collection("game")]
+    [TestCaseOrderer("ObdaVel.Tests.ByName", "ObdaVel.Tests")]
+    public class JobsStoreTests
+    {
+        private const string Dynamic = HallPops.Dynamic;
+        private const string Lobby = Game.LobbyPanel;
+        private const string Store = Dynamic + "StoreSystem(Clone)";
+        private const string GoodsRow = Store + "/m_SmsListRect/content/m_smsItem(Clone)";
+        private readonly Game m_game;
+
+        public JobsStoreTests(Game game)
+        {
+            m_game = game;
+        }
+
+        private ServerState Server { get { return m_game.Server; } }
+        private static UserBaseInfo Me { get { return GlobalUserBaseInfo.GetInstance().GetUserInfo(); } }
+        private User MyUser { get { return Server.FindById(Me.userID); } }
+        private HallPopViewMgr Pops { get { return HallPops.Manager(m_game); } }
+
+        private string Text(string path)
+        {
+            GameObject go = m_game.Find(path);
+            return go == null ? null : go.GetComponents<Text>().Select(t => t.text).FirstOrDefault();
+        }
+
+        private void Wait(Func<bool> condition, string what)
+        {
+            Assert.True(Frames.Until(condition), what);
+        }
+
+        /// <summary>A user's tap: once the thing shows, a moment later (a third of a second).</summary>
+        private void Tap(string path)
+        {
+            Wait(() => m_game.Find(path) != null, "nothing to tap at " + path);
+            Frames.Run(10);
+            m_game.Click(path);
+        }
+
+        /// <summary>Closes what the path names (its close button's path) and waits until its dialog left.</summary>
+        private void Close(string closeButton)
+        {
+            Tap(closeButton);
+            string dialog = closeButton.Substring(0, closeButton.IndexOf("(Clone)") + 7);
+            Wait(() => m_game.Find(dialog) == null, dialog + " stayed open");
+        }
+
+        /// <summary>The chips the server holds for the user, shown in the Lobby too (a notice from the hall).</summary>
+        private void ChipsAre(long chips)
+        {
+            Assert.Equal(chips, MyUser.Chips);
+            Wait(() => Me.userTotalChips == (ulong)chips, "the client's chips never followed the server's");
+        }
+
+        /// <summary>Buys the store's first chip pack (store open): the order it placed, unpaid.</summary>
+        private Order BuyFirstPack()
+        {
+            int orders = Server.Orders(MyUser).Count;
+            Tap(GoodsRow);
+            Wait(() => Server.Orders(MyUser).Count == orders + 1, "no order placed");
+            return Server.Orders(MyUser).Last();
+        }
+
+        /// <summary>Job 9: the guest's first login went through the hall pops (register packs, register award, sign-in;
+        /// the activity pop is skipped on the first register day), each taken and closed.</summary>
+        [Fact]
+        public void J09_HallPopsRanInOrderAndFinished()
+        {
+            Assert.True(HallPops.Finished(Pops));
+            Assert.Equal(1, Pops.m_registModel.GetAwardDay());
+            Assert.Contains(MyUser.ChipLog, l => l.EndsWith("welcome pack"));
+            Assert.Contains(MyUser.ChipLog, l => l.EndsWith("novice award day 1"));
+            Assert.Contains(MyUser.ChipLog, l => l.EndsWith("sign-in award"));
+        }
+
+        /// <summary>Job 25: a chip pack bought in the store places an order that stays unpaid (the device's billing answers
+        /// unpaid): no chips come.</summary>
+        [Fact]
+        public void J25_ChipStoreOrderStaysUnpaid()
+        {
+            long chips = MyUser.Chips;
+            Tap(Lobby + "/goStore");
+            Wait(() => m_game.Find(GoodsRow) != null, "no goods in the store");
+            Assert.Equal("Rs.80", Text(GoodsRow + "/m_sellingPrice"));
+            Assert.Equal("50,000", Text(GoodsRow + "/m_reducedRate"));
+            Order order = BuyFirstPack();
+            Assert.Equal(1, order.GoodsId);
+            Assert.False(order.Paid);
+            Frames.Until(() => false, 1);
+            ChipsAre(chips);
+            Close(Store + "/PlayCloseAnim");
+        }
+
+        /// <summary>Job 26: once the provider pays an order, its chips come and the purchase history lists it.</summary>
+        [Fact]
+        public void J26_PaidOrderIsCreditedAndListedInHistory()
+        {
+            long chips = MyUser.Chips;
+            Tap(Lobby + "/goStore");
+            Order order = BuyFirstPack();
+            Assert.True(Server.MarkOrderPaid(order.Id));
+            ChipsAre(chips + 50000);
+            Tap(Store + "/goHistory");
+            string row = Dynamic + "PurchaseRecord(Clone)/m_ScrollRect/content/m_historyItem(Clone)";
+            Wait(() => m_game.Find(row) != null, "the history lists nothing");
+            Assert.Equal("80", Text(row + "/Text_Price"));
+            Assert.Equal("50000 chips", Text(row + "/Text_Item"));
+            Close(Dynamic + "PurchaseRecord(Clone)/PlayCloseAnim");
+            Close(Store + "/PlayCloseAnim");
+        }
+
+        /// <summary>Job 27: in the store's gift tab the user picks a rose and buys it for good: its price is taken and the
+        /// rose is in the bag.</summary>
+        [Fact]
+        public void J27_GiftStoreBuysAGiftForGood()
+        {
+            long chips = MyUser.Chips;
+            Tap(Lobby + "/goStore");
+            Tap(Store + "/topScoreTabBar/m_pages/Binds[1].goName");
+            string gift = Store + "/GiftStore/gsListCtl/GiftRow/giftStoreRowGroup[0]";
+            Wait(() => Text(gift + "/m_chip") == "100", "the gift list shows no rose at 100");
+            Tap(gift);
+            string popup = Dynamic + "GiftStorePopup(Clone)";
+            Wait(() => m_game.Find(popup + "/m_timeTab") != null && m_game.Find(popup + "/m_timeTab").transform.childCount == 4, "no time options");
+            Frames.Run(10);
+            Assert.True(PointerInput.Click(m_game.Find(popup + "/m_timeTab").transform.GetChild(3).gameObject));
+            Tap(popup + "/goBtnRight");
+            Wait(() => m_game.Find(popup) == null, "the gift popup stayed");
+            Wait(() => MyUser.Gifts.Any(g => g.GiftId == 1 && g.DueTime == DateTime.MaxValue), "no rose for good in the bag");
+            ChipsAre(chips - 100 * 100);
+            Close(Store + "/PlayCloseAnim");
+        }
+
+        /// <summary>Job 28: the bag is loaded at login (a purchase in the lobby's store does not reach it before), so after
+        /// switching account back in, the personal center's bag lists the rose (job 27): it is shown on the player's card,
+        /// then sold.</summary>
+        [Fact]
+        public void J28_BagShowsThenSellsAGift()
+        {
+            User user = MyUser;
+            string popup = Dynamic + "GiftStorePopup(Clone)";
+            string rose = Dynamic + "PersonalCenter(Clone)/MyGoods/ugListCtl/GiftRow/userGiftRowGroup[1]";
+            Tap(Lobby + "/goSetting");
+            Tap(Dynamic + "SettingCenter(Clone)/goSwitchAccount");
+            Wait(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
+            m_game.Login();
+            long chips = user.Chips;
+            Tap(Lobby + "/goPersonalCenter");
+            Tap(rose);
+            Tap(popup + "/goBtnLeft");
+            Wait(() => user.Gifts.Single(g => g.GiftId == 1).Showing, "the rose is not shown");
+            Wait(() => m_game.Find(popup) == null, "the gift popup stayed");
+            Tap(rose);
+            Tap(popup + "/goBtnRight");
+            Tap(Dynamic + "GiftStore_Sell(Clone)/OnClickMaxBtn");
+            Tap(Dynamic + "GiftStore_Sell(Clone)/OnClickSale");
+            Wait(() => !user.Gifts.Any(g => g.GiftId == 1), "the rose was not sold");
+            ChipsAre(chips + 50);
+            Wait(() => m_game.Find(Dynamic + "GiftStore_Sell(Clone)") == null, "the sale popup stayed");
+            Close(Dynamic + "PersonalCenter(Clone)/cancelButton");
+        }
+
+        /// <summary>Job 35: the sign-in pop claimed today's award by itself when it opened.</summary>
+        [Fact]
+        public void J35_SignInAwardClaimedToday()
+        {
+            Assert.Contains(DateTime.UtcNow.Date, MyUser.SignedDays);
+            Assert.Single(MyUser.ChipLog, l => l.EndsWith("sign-in award"));
+            Wait(() => Pops.m_signModel.GetSignAwardData().isAward == 1, "the sign-in model does not know today is signed");
+        }
+
+        /// <summary>Job 36: the login award's chest: taking it credits the step's chips and starts the next step's wait.</summary>
+        [Fact]
+        public void J36_LoginAwardChestGivesChipsAndWaits()
+        {
+            User user = MyUser;
+            long chips = user.Chips;
+            int step = user.LoginAwardStep;
+            Tap(Lobby + "/goLoginAward");
+            Tap(Dynamic + "LoginAward(Clone)/goGetAward");
+            Wait(() => user.LoginAwardStep == step + 1, "the award was not taken");
+            Assert.True(user.LoginAwardReadyAt > DateTime.UtcNow);
+            Wait(() => (Text(Dynamic + "LoginAward(Clone)/textGetAward") ?? "").StartsWith("00:"), "no countdown to the next step");
+            Assert.True(user.Chips > chips);
+            Close(Dynamic + "LoginAward(Clone)/goCancle");
+        }
+
+        /// <summary>Job 37: the register award of the first day was taken in its pop; the model marks the day taken.</summary>
+        [Fact]
+        public void J37_RegisterAwardDayOneTaken()
+        {
+            Assert.Equal(new[] { 1 }, MyUser.RegisterDaysClaimed.ToArray());
+            Assert.Single(MyUser.ChipLog, l => l.Contains("novice award"));
+            Assert.False(Pops.m_registModel.isAward());
+        }
+
+        /// <summary>Job 38: the register packs were taken once; the server offers them no more.</summary>
+        [Fact]
+        public void J38_RegisterPacksTakenOnce()
+        {
+            Assert.True(MyUser.InitialRewardTaken);
+            Assert.Single(MyUser.ChipLog, l => l.EndsWith("welcome pack"));
+        }
+        /// <summary>Job 39: with diamonds from rounds played (a diamond a round; 5 more rounds won), the first exchange item,
+        /// confirmed, trades 5 diamonds for 5000 chips.</summary>
+        [Fact]
+        public void J39_DiamondWinnerExchangesDiamondsForChips()
+        {
+            User user = MyUser;
+            user.Wins += 5;
+            int diamonds = user.Wins + user.Losses - user.DiamondSpent, exchanges = user.DiamondExchanges.Count;
+            long chips = user.Chips;
+            Tap(Lobby + "/goDiamondWinnerIcon");
+            string item = Dynamic + "DiamondWinner(Clone)/goScroll/content/goExchangeItemHorizontalGroup(Clone)0/Item0";
+            Wait(() => Text(Dynamic + "DiamondWinner(Clone)/goNumber") == diamonds.ToString(), "the diamonds from the rounds are not shown");
+            Assert.Equal("5000 chips", Text(item + "/textDesc"));
+            Assert.Equal("5", Text(item + "/textCount"));
+            Tap(item);
+            Wait(() => m_game.Find(Dynamic + "CommonPopUp(Clone)") != null, "no confirmation asked");
+            Frames.Run(10);
+            Assert.True(PointerInput.Click(m_game.Find(Dynamic + "CommonPopUp(Clone)").GetComponent<CommonPopView>().btnRight.gameObject));
+            Wait(() => user.DiamondExchanges.Count == exchanges + 1, "no exchange made");
+            ChipsAre(chips + 5000);
+            Assert.Equal(diamonds - 5, user.Wins + user.Losses - user.DiamondSpent);
+            Wait(() => Text(Dynamic + "Reward_Normal_Success(Clone)/textDesc") != null, "no success pop");
+            Close(Dynamic + "Reward_Normal_Success(Clone)/goConfirm");
+            Close(Dynamic + "DiamondWinner(Clone)/goClose");
+        }
+
+        /// <summary>Job 40: after the first paid purchase (job 26) the first-pay package's three awards can be received:
+        /// its chips and its two gifts.</summary>
+        [Fact]
+        public void J40_FirstPayPackageReceivedAfterFirstPurchase()
+        {
+            User user = MyUser;
+            long chips = user.Chips;
+            Tap(Lobby + "/goFirstPay");
+            string window = Dynamic + "First_Pay(Clone)";
+            Wait(() => Text(window + "/totalValue") == "Rs.180", "the package shows no value");
+            Assert.Equal("1L", Text(window + "/commodities/Commodity_1/Text_Number"));
+            Assert.Equal("7 days", Text(window + "/commodities/Commodity_2/Text_Number"));
+            Assert.NotNull(m_game.Find(window + "/go_receive"));
+            Tap(window + "/ClickBtnInWindow");
+            Wait(() => user.FirstPayRewardTaken, "the package was not received");
+            ChipsAre(chips + 100000);
+            Assert.Contains(user.Gifts, g => g.GiftId == 3);
+            Close(Dynamic + "CommonAwardDlg(Clone)/goConfirmBtn");
+            Close(window + "/ClickCloseBtn");
+        }
+
+        /// <summary>Job 41: a lost game left the player below the smallest table's minimum and the hall told him he is
+        /// bankrupt; the lobby checks that when it starts, so after switching account back in the discount offer opens. Its
+        /// pack is ordered unpaid, and once paid its discounted chips come.</summary>
+        [Fact]
+        public void J41_BankruptOfferOrdersDiscountedChips()
+        {
+            User user = MyUser;
+            string offer = Dynamic + "BankruptDiscount(Clone)";
+            // (the answers to the lobby's own requests come in first: a late one would show the chips from before the loss)
+            Frames.Until(() => false, 1);
+            Server.AddChips(user, 100 - user.Chips, "lost at the table");
+            ChipsAre(100);
+            Tap(Lobby + "/goSetting");
+            Tap(Dynamic + "SettingCenter(Clone)/goSwitchAccount");
+            Wait(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
+            m_game.Login();
+            Wait(() => m_game.Find(offer) != null, "no bankrupt offer");
+            int orders = Server.Orders(user).Count;
+            Tap(offer + "/m_goArrButton_PayItem[0]");
+            Wait(() => Server.Orders(user).Count == orders + 1, "no order placed");
+            Order order = Server.Orders(user).Last();
+            Assert.False(order.Paid);
+            Assert.Equal(75000, order.Chips);
+            ChipsAre(100);
+            Assert.True(Server.MarkOrderPaid(order.Id));
+            ChipsAre(75100);
+            Close(offer + "/ClosePanel");
+        }
+
+        /// <summary>Job 44: a CD key typed in the settings' CD key pop gives its chips once.</summary>
+        [Fact]
+        public void J44_CdKeyGivesItsChipsOnce()
+        {
+            long chips = MyUser.Chips;
+            Tap(Lobby + "/goSetting");
+            Tap(Dynamic + "SettingCenter(Clone)/goCDKey");
+            string pop = Dynamic + "CD_Key_Pop(Clone)";
+            Wait(() => m_game.Find(pop + "/m_IfKey") != null, "no CD key pop");
+            m_game.Find(pop + "/m_IfKey").GetComponent<InputField>().text = "rummy2026";
+            Tap(pop + "/m_BtnVerification");
+            Wait(() => MyUser.UsedCdKeys.Contains("RUMMY2026"), "the key was not taken");
+            ChipsAre(chips + 20000);
+            Close(Dynamic + "CommonAwardDlg(Clone)/goConfirmBtn");
+            Close(pop + "/m_BtnClose");
+            Close(Dynamic + "SettingCenter(Clone)/goCancle");
+        }
+    }
+}
