@@ -323,6 +323,21 @@ namespace ObdaVel.Tests
             Close(window + "/ClickCloseBtn");
         }
 
+        /// <summary>Job 42: the pay-gift window reads its packs from the game's own data file (Resources TestData/PayGiftData,
+        /// shipped with no packs), opens with them and closes again.</summary>
+        [Fact]
+        public void J42_PayGiftShowsThePacksOfItsDataFile()
+        {
+            string window = Dynamic + "PayGift(Clone)";
+            Tap(Lobby + "/goPayGiftIcon");
+            Wait(() => m_game.Find(window) != null, "no pay-gift window");
+            PayGiftView view = m_game.Find(window).GetComponent<PayGiftView>();
+            Wait(() => view.m_GiftActivityController != null, "the window was never mediated");
+            Wait(() => ((PayGiftActivityController)view.m_GiftActivityController).m_model.m_HttpPayGiftData != null, "the packs were never read");
+            Assert.Empty(((PayGiftActivityController)view.m_GiftActivityController).m_model.m_HttpPayGiftData);
+            Close(window + "/goClose");
+        }
+
         /// <summary>Job 41: a lost game left the player below the smallest table's minimum and the hall told him he is
         /// bankrupt; the lobby checks that when it starts, so after switching account back in the discount offer opens. Its
         /// pack is ordered unpaid, and once paid its discounted chips come.</summary>

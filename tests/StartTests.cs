@@ -16,7 +16,8 @@ namespace ObdaVel.Tests
 
         /// <summary>
         /// Job 1 and 3: from MainRoot through the Login scene, the guest button logs in against the server stand-in,
-        /// and the Lobby shows the player's name and chips from the login reply.
+        /// and the Lobby shows the player's name and chips from the login reply. The Lobby's panel is the prefab
+        /// LobbyRoot loads, carrying its view, which the Lobby's context mediates.
         /// </summary>
         [Fact]
         public void GuestLoginReachesTheLobbyWithTheServersUser()
@@ -27,6 +28,7 @@ namespace ObdaVel.Tests
             Assert.Equal(user.Name, me.userName);
             Assert.Equal((ulong)user.Chips, me.userTotalChips);
             Assert.Equal(user.Name, m_game.Find(Game.LobbyPanel + "/textMyselfName").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Same(m_game.Find(Game.LobbyPanel).GetComponent<LobbyView>(), m_game.Find(Game.LobbyPanel).GetComponents<LobbyMediator>()[0].m_view);
         }
     }
 }

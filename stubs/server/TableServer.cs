@@ -563,6 +563,11 @@ namespace ObdaVel.Server
                 {
                     s.Chips = MinCarry * 100;
                 }
+                else if (!s.IsBot)
+                {
+                    // The account's chips as they are now (bought or given since the player sat down).
+                    s.Chips = s.User.Chips;
+                }
                 s.Hand.Clear();
                 s.Groups = null;
                 s.Dropped = s.Declared = s.LoseDeclared = s.Drawn = false;
@@ -573,8 +578,9 @@ namespace ObdaVel.Server
                     m_round.Add(s);
                 }
             }
-            if (m_round.Count < 2)
+            if (m_round.Count < 2 || m_round.All(s => s.IsBot))
             {
+                // Bots do not play a round alone: it waits for a player who can carry the stake.
                 m_state = UNREADY;
                 return;
             }

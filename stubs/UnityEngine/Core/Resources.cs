@@ -12,6 +12,9 @@
 //                                 of the nearest component on it or above it that has one taking nothing, the button's
 //                                 GameObject, or the int n, as a Button wired in the editor does
 //     position: a/b x y           a child's local position, as laid out in the editor (where the code reads positions)
+//     ref: a/b field.path c/d     on a/b (or "."), the field (a dotted path into serialized classes) of the first
+//                                 component that has it points at the object c/d (or its component of the field's type),
+//                                 as one object linked to another in the editor
 //     # comment
 // Editor-set fields (public or [SerializeField], of UnityEngine.Object types, arrays/lists of them) of the components
 // made for placeholder content (named in the text file, or made on demand; not those the code adds itself) that are
@@ -153,7 +156,7 @@ namespace UnityEngine
             }
             foreach (var l in lines)
             {
-                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("position:")) continue;
+                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("position:") || l.StartsWith("ref:")) continue;
                 if (l.StartsWith("child:"))
                 {
                     var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -166,6 +169,12 @@ namespace UnityEngine
             {
                 var p = l.Substring(9).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 go.transform.Find(p[0]).localPosition = new Vector3(float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture), 0);
+            }
+            foreach (var l in lines.Where(l => l.StartsWith("ref:")))
+            {
+                var p = l.Substring(4).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (p.Length != 3 || !Link(p[0] == "." ? go : go.transform.Find(p[0]).gameObject, p[1].Split('.'), p[2] == "." ? go : go.transform.Find(p[2]).gameObject))
+                    Debug.LogError(textFile + ": cannot link " + l.Substring(4).Trim());
             }
             foreach (var l in lines.Where(l => l.StartsWith("button:")))
             {
@@ -195,6 +204,23 @@ namespace UnityEngine
                             return new Events.UnityEventBase.PersistentCall { target = c, method = method, intArgument = int.Parse(intArgument), hasArgument = true };
                     }
             return null;
+        }
+
+        static bool Link(GameObject holder, string[] fields, GameObject target)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            object owner = holder.m_Components.FirstOrDefault(c => c.GetType().GetField(fields[0], all) != null);
+            for (int i = 0; owner != null && i < fields.Length; i++)
+            {
+                var f = owner.GetType().GetField(fields[i], all);
+                if (f == null) return false;
+                if (i < fields.Length - 1) { owner = f.GetValue(owner); continue; }
+                var ft = f.FieldType;
+                object value = ft == typeof(GameObject) ? target : ft == typeof(Transform) ? target.transform : (object)target.GetComponent(ft);
+                f.SetValue(owner, value);
+                return value != null;
+            }
+            return false;
         }
 
         static void AddNamed(GameObject go, string typeName, string textFile)
