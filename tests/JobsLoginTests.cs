@@ -197,6 +197,9 @@ namespace ObdaVel.Tests
         [Fact]
         public void NewVersionNoticeThenLaterContinuesToTheLobby()
         {
+            UpdateVersionInfo info = GlobalUpdateInfo.Instance.GetUpdateUserInfo();
+            UpdateType installedType = info.updateType;
+            string installed = info.Version;
             Logout();
             m_game.Server.NewVersion = "1.1.0";
             m_game.Server.NewVersionNotes = new[] { "New tables" };
@@ -216,6 +219,10 @@ namespace ObdaVel.Tests
             Frames.Run(10);
             PointerInput.Click(view.goLeftBtn);
             Assert.True(Frames.Until(() => m_game.Find(Panel) != null, 20), "the Lobby never showed after closing the notice");
+            // The client keeps the notice's version until it restarts: later tests meet the installed one again.
+            info = GlobalUpdateInfo.Instance.GetUpdateUserInfo();
+            info.updateType = installedType;
+            info.Version = installed;
         }
 
         /// <summary>Job 49: the hall's chips push (2009) crosses from the Main context to the lobby's chips text.</summary>

@@ -207,8 +207,11 @@ namespace ObdaVel.Tests
             Click(d + "/goBgMusic");
             Click(d + "/goSoundEffect");
             Until(() => prefs.GetBgMusicOpen() == music && prefs.GetSoundsEffectOpen() == sound, "the switches never went back");
+            // (a tip still showing from before takes no new one: TipsHelper shows one at a time)
+            Until(() => TipsHelper.Instance.tips == null, "an earlier tip never went");
             Click(d + "/goVersionUpdate");
-            Sees(Dyn + "CommonTips(Clone)/textContent", Language.Instance.getStringWithKey("CommonTips.AlreadyNewrstVersion"));
+            Until(() => TipsHelper.Instance.tips != null, "the version tip never showed");
+            Assert.Equal(Language.Instance.getStringWithKey("CommonTips.AlreadyNewrstVersion"), TipsHelper.Instance.tips.transform.Find("textContent").GetComponent<Text>().text);
             Click(d + "/goSwitchAccount");
             Shows(Game.GuestButton);
             Until(() => !me.Online, "the server never heard the logout");

@@ -98,7 +98,8 @@ namespace UnityEngine
         }
         public T[] GetComponents<T>() { return m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        // The object itself is searched whether active or not; its children only when active unless includeInactive.
+        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponents<T>().Concat(GetComponentsInChildren<T>(includeInactive)).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var res = new List<T>();

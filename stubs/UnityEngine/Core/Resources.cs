@@ -12,7 +12,8 @@
 //                                 of the nearest component on it or above it that has one taking nothing, the button's
 //                                 GameObject, or the int n, as a Button wired in the editor does
 //     position: a/b x y           a child's local position, as laid out in the editor (where the code reads positions)
-//     ref: a/b field.path c/d     on a/b (or "."), the field (a dotted path into serialized classes) of the first
+//     ref: a/b field.path c/d     on a/b (or "."), the field (a dotted path into serialized classes; the last may be field[i],
+//                                 an element of an array or list) of the first
 //                                 component that has it points at the object c/d (or its component of the field's type),
 //                                 as one object linked to another in the editor
 //     # comment
@@ -209,15 +210,19 @@ namespace UnityEngine
         static bool Link(GameObject holder, string[] fields, GameObject target)
         {
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            // The last field may name an element of an array or list made for the prefab: "field[i]".
+            int at = fields[fields.Length - 1].IndexOf('['), index = at < 0 ? -1 : int.Parse(fields[fields.Length - 1].Substring(at + 1).TrimEnd(']'));
+            if (at >= 0) fields[fields.Length - 1] = fields[fields.Length - 1].Substring(0, at);
             object owner = holder.m_Components.FirstOrDefault(c => c.GetType().GetField(fields[0], all) != null);
             for (int i = 0; owner != null && i < fields.Length; i++)
             {
                 var f = owner.GetType().GetField(fields[i], all);
                 if (f == null) return false;
                 if (i < fields.Length - 1) { owner = f.GetValue(owner); continue; }
-                var ft = f.FieldType;
+                var ft = index < 0 ? f.FieldType : f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
                 object value = ft == typeof(GameObject) ? target : ft == typeof(Transform) ? target.transform : (object)target.GetComponent(ft);
-                f.SetValue(owner, value);
+                if (index < 0) f.SetValue(owner, value);
+                else ((IList)f.GetValue(owner))[index] = value;
                 return value != null;
             }
             return false;

@@ -5,11 +5,11 @@ using Xunit;
 namespace ObdaVel.Tests
 {
     [Collection("game")]
-    public class StartTests
+    public class BootTests
     {
         private readonly Game m_game;
 
-        public StartTests(Game game)
+        public BootTests(Game game)
         {
             m_game = game;
         }
