@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ObdaVel.Server;
+using strange.extensions.context.impl;
+using strange.extensions.injector.impl;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityHost;
@@ -54,6 +56,13 @@ namespace ObdaVel.Tests
             Click(GuestButton);
             Assert.True(Frames.Until(() => Host.Find(LobbyPanel) != null, 20), "the Lobby never showed after the guest login");
             HallPops.Pass(this);
+        }
+
+        /// <summary>What the context of the scene root at that path has bound to T (a model, a service).</summary>
+        public static T Model<T>(string root)
+        {
+            ContextView view = Host.Find(root).GetComponents<ContextView>().First();
+            return (T)((InjectionBinder)((MVCSContext)view.context).injectionBinder).GetInstance(typeof(T), null);
         }
 
         public GameObject Find(string path)

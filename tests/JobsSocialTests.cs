@@ -53,11 +53,6 @@ namespace ObdaVel.Tests
             m_game.Find(path).GetComponent<InputField>().text = text;
         }
 
-        private static void Until(Func<bool> condition, string what)
-        {
-            Assert.True(Frames.Until(condition), what);
-        }
-
         /// <summary>Job 29: the friend list shows the server's friend; delete mode removes it; a friend message adds its sender, then goes.</summary>
         [Fact]
         public void J29_Friends_ListDeleteAndMessages()
@@ -73,21 +68,21 @@ namespace ObdaVel.Tests
             Click(Lobby + "goTeman");
             Sees(v + "m_SvFriendsList/content/listItemPrefab(Clone)0/text_Name", "Ravi");
             FriendsSystemView view = m_game.Find(d).GetComponent<FriendsSystemView>();
-            Until(() => view.m_friend_model.GetTotalFriendsState(), "the list never finished loading");
+            Frames.Expect(() => view.m_friend_model.GetTotalFriendsState(), "the list never finished loading");
             Click(v + "m_BtnDelete");
             Click(v + "m_SvFriendsList/content/listItemPrefab(Clone)0/goButton_Delete");
-            Until(() => !me.Friends.Contains(friend.Id) && !friend.Friends.Contains(me.Id), "the server never dropped the friend");
-            Until(() => view.m_friend_model.GetFriendsCount() == 0, "the model still holds the friend");
+            Frames.Expect(() => !me.Friends.Contains(friend.Id) && !friend.Friends.Contains(me.Id), "the server never dropped the friend");
+            Frames.Expect(() => view.m_friend_model.GetFriendsCount() == 0, "the model still holds the friend");
             Shows(v + "m_goNoFriends");
 
             Click(v + "m_TabBtnMsg");
             Sees(v + "m_SvMsgList/content/BtnItem(Clone)0/textContent", "Let's play!");
-            Until(() => view.m_friend_msg_model.GetTotalFriendsMessageState(), "the messages never finished loading");
+            Frames.Expect(() => view.m_friend_msg_model.GetTotalFriendsMessageState(), "the messages never finished loading");
             Click(v + "m_SvMsgList/content/BtnItem(Clone)0/goAddFriendBtn");
-            Until(() => me.Friends.Contains(stranger.Id), "adding the message's sender never reached the server");
+            Frames.Expect(() => me.Friends.Contains(stranger.Id), "adding the message's sender never reached the server");
             Click(v + "m_BtnDelete");
             Click(v + "m_SvMsgList/content/BtnItem(Clone)0/goButton_Delete");
-            Until(() => !me.Messages.Contains(msg) && view.m_friend_msg_model.GetFriendMessagesCount() == 0, "the message was never deleted");
+            Frames.Expect(() => !me.Messages.Contains(msg) && view.m_friend_msg_model.GetFriendMessagesCount() == 0, "the message was never deleted");
             Click(v + "m_BtnClose");
             Shows(d, false);
         }
@@ -99,12 +94,12 @@ namespace ObdaVel.Tests
             string v = Dyn + "Ranking(Clone)/", d = v.TrimEnd('/');
             Click(Lobby + "goRank");
             RankView view = null;
-            Until(() => (view = m_game.Find(d)?.GetComponent<RankView>()) != null && view.m_rank_model?.GetWorldTodayInfo()?.baseList.Count > 0, "no world rank");
+            Frames.Expect(() => (view = m_game.Find(d)?.GetComponent<RankView>()) != null && view.m_rank_model?.GetWorldTodayInfo()?.baseList.Count > 0, "no world rank");
             Click(v + "m_TabBtnTotal");
-            Until(() => view.m_rank_model.GetWorldTotalInfo()?.baseList.Any(r => r.m_nUserId == Me.Id && r.m_nCurChips == (ulong)Me.Chips) == true, "the world total list lacks the player's chips");
+            Frames.Expect(() => view.m_rank_model.GetWorldTotalInfo()?.baseList.Any(r => r.m_nUserId == Me.Id && r.m_nCurChips == (ulong)Me.Chips) == true, "the world total list lacks the player's chips");
             Assert.Equal(m_game.Server.Users().Max(u => u.Chips), (long)view.m_rank_model.GetWorldTotalInfo().baseList[0].m_nCurChips);
             Click(v + "m_LTabBtnFriends");
-            Until(() => view.m_rank_model.GetFriendsTotalInfo()?.baseList.Any(r => r.m_nUserId == Me.Id) == true, "the friends list lacks the player");
+            Frames.Expect(() => view.m_rank_model.GetFriendsTotalInfo()?.baseList.Any(r => r.m_nUserId == Me.Id) == true, "the friends list lacks the player");
             Shows(v + "m_SvFriendsTotalList");
             Click(v + "m_BtnClose");
             Shows(d, false);
@@ -122,9 +117,9 @@ namespace ObdaVel.Tests
             Sees(row + "/m_titleText", "Bonus");
             Click(d + "/goDelete");
             Click(row + "/m_confirmBtn");
-            Until(() => gift.AwardStatus == 2 && me.Chips == chips + 3000 && GlobalUserBaseInfo.GetInstance().GetUserInfo().userTotalChips == (ulong)me.Chips, "the award never arrived");
+            Frames.Expect(() => gift.AwardStatus == 2 && me.Chips == chips + 3000 && GlobalUserBaseInfo.GetInstance().GetUserInfo().userTotalChips == (ulong)me.Chips, "the award never arrived");
             Click(row + "/List/Image_List_Bg/Button_Delete");
-            Until(() => !me.Messages.Contains(gift), "the message was never deleted");
+            Frames.Expect(() => !me.Messages.Contains(gift), "the message was never deleted");
             Click(d + "/m_BtnClose");
             Shows(d, false);
         }
@@ -139,7 +134,7 @@ namespace ObdaVel.Tests
             Shows(win + "/InputMessage");
             Type(win + "/InputMessage", "The table froze");
             Click(win + "/SendButton");
-            Until(() => Me.Feedbacks.Any(f => f.Type == 3 && f.Content == "The table froze"), "the server got no report");
+            Frames.Expect(() => Me.Feedbacks.Any(f => f.Type == 3 && f.Content == "The table froze"), "the server got no report");
             Sees(win + "/Content/myMassageTemplate(Clone)/MassageBubble/Text", "The table froze");
             Click(win + "/CloseFeedbackWindow");
             Click(center + "/cancelButton");
@@ -160,7 +155,7 @@ namespace ObdaVel.Tests
             string d = Dyn + "ActivityCenter(Clone)", stage = d + "/List_Type_Stage/Viewport/Content/";
             Click(Lobby + "goActivityCenter");
             Click(stage + "itemTemplate_0/BtnType/Btn_3");
-            Until(() => me.ClaimedActivitySteps.Contains("1:1") && me.Chips == chips + 1000, "the stage award never arrived");
+            Frames.Expect(() => me.ClaimedActivitySteps.Contains("1:1") && me.Chips == chips + 1000, "the stage award never arrived");
             Shows(stage + "itemTemplate_2/BtnType/Btn_4"); // a received stage moves to the end
             Assert.True(UnityEngine.EventSystems.PointerInput.Click(m_game.Find(d + "/m_LeftContentView").transform.GetChild(1).gameObject));
             Sees(d + "/List_Type_Describe/m_DescText", "Your welcome gift waits in the message center.");
@@ -184,7 +179,7 @@ namespace ObdaVel.Tests
             Type(form + "/InputPhoneNo", "5550123");
             Type(form + "/InputAdress", "Jakarta");
             Click(form + "/goSubmit");
-            Until(() => Me.OfflineSignUp != null, "the form never reached the server");
+            Frames.Expect(() => Me.OfflineSignUp != null, "the form never reached the server");
             Assert.Equal("Ravi Kumar|5550123|Jakarta", (string)Me.OfflineSignUp["name"] + "|" + Me.OfflineSignUp["tel"] + "|" + Me.OfflineSignUp["city"]);
             Shows(form + "/goSubmit", false);
             Click(form + "/btnClose");
@@ -201,20 +196,20 @@ namespace ObdaVel.Tests
             Server.User me = Me;
             Click(Lobby + "goSetting");
             Click(d + "/goBgMusic");
-            Until(() => prefs.GetBgMusicOpen() != music, "music never switched");
+            Frames.Expect(() => prefs.GetBgMusicOpen() != music, "music never switched");
             Click(d + "/goSoundEffect");
-            Until(() => prefs.GetSoundsEffectOpen() != sound, "sound never switched");
+            Frames.Expect(() => prefs.GetSoundsEffectOpen() != sound, "sound never switched");
             Click(d + "/goBgMusic");
             Click(d + "/goSoundEffect");
-            Until(() => prefs.GetBgMusicOpen() == music && prefs.GetSoundsEffectOpen() == sound, "the switches never went back");
+            Frames.Expect(() => prefs.GetBgMusicOpen() == music && prefs.GetSoundsEffectOpen() == sound, "the switches never went back");
             // (a tip still showing from before takes no new one: TipsHelper shows one at a time)
-            Until(() => TipsHelper.Instance.tips == null, "an earlier tip never went");
+            Frames.Expect(() => TipsHelper.Instance.tips == null, "an earlier tip never went");
             Click(d + "/goVersionUpdate");
-            Until(() => TipsHelper.Instance.tips != null, "the version tip never showed");
+            Frames.Expect(() => TipsHelper.Instance.tips != null, "the version tip never showed");
             Assert.Equal(Language.Instance.getStringWithKey("CommonTips.AlreadyNewrstVersion"), TipsHelper.Instance.tips.transform.Find("textContent").GetComponent<Text>().text);
             Click(d + "/goSwitchAccount");
             Shows(Game.GuestButton);
-            Until(() => !me.Online, "the server never heard the logout");
+            Frames.Expect(() => !me.Online, "the server never heard the logout");
             m_game.Login();
             Assert.True(me.Online);
             Assert.Equal(me.Id, GlobalUserBaseInfo.GetInstance().GetUserInfo().userID);
@@ -237,8 +232,8 @@ namespace ObdaVel.Tests
             Click(d + "/avatars[2]");
             Click(d + "/AvatarSelectPanel/btnConfirm");
             Click(d + "/cancelButton");
-            Until(() => me.Name == "Ravi" && me.ImageId == 3, "the server never stored the name and avatar");
-            Until(() => GlobalUserBaseInfo.GetInstance().GetUserInfo().userName == "Ravi", "the model kept the old name");
+            Frames.Expect(() => me.Name == "Ravi" && me.ImageId == 3, "the server never stored the name and avatar");
+            Frames.Expect(() => GlobalUserBaseInfo.GetInstance().GetUserInfo().userName == "Ravi", "the model kept the old name");
             Shows(d, false);
         }
 
@@ -267,7 +262,7 @@ namespace ObdaVel.Tests
             Server.User me = Me;
             int level = me.Level;
             m_game.Server.AddExp(me, Server.ServerState.ExpToReach(level + 1) - me.Exp);
-            Until(() => GlobalUserBaseInfo.GetInstance().GetUpgradeState(), "the hall never told the level");
+            Frames.Expect(() => GlobalUserBaseInfo.GetInstance().GetUpgradeState(), "the hall never told the level");
             Click(Lobby + "goLobby");
             Click(Dyn + "Room_List(Clone)/goTabOneChilds[0]");
             Shows("TableRoot/Layer_Root/Rummy_Layer_Root/Rummy_Panel/ButtonControl/btnMenu");
@@ -280,7 +275,7 @@ namespace ObdaVel.Tests
             }
             Sees(Dyn + "UpgradePop_Up(Clone)/ChipsPanel", FormatUtility.GetFormatOmitChipsNum((ulong)(Server.ServerState.LevelUpChipsPerLevel * (level + 1)), true, 2));
             Assert.Equal(level + 1, me.Level);
-            Until(() => GlobalUserBaseInfo.GetInstance().GetUserInfo().userLevel == level + 1, "the model kept the old level");
+            Frames.Expect(() => GlobalUserBaseInfo.GetInstance().GetUserInfo().userLevel == level + 1, "the model kept the old level");
             Click(Dyn + "UpgradePop_Up(Clone)/btnClose");
             Shows(Dyn + "UpgradePop_Up(Clone)", false);
         }

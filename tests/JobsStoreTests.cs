@@ -99,15 +99,10 @@ namespace ObdaVel.Tests
             return go == null ? null : go.GetComponents<Text>().Select(t => t.text).FirstOrDefault();
         }
 
-        private void Wait(Func<bool> condition, string what)
-        {
-            Assert.True(Frames.Until(condition), what);
-        }
-
         /// <summary>A user's tap: once the thing shows, a moment later (a third of a second).</summary>
         private void Tap(string path)
         {
-            Wait(() => m_game.Find(path) != null, "nothing to tap at " + path);
+            Frames.Expect(() => m_game.Find(path) != null, "nothing to tap at " + path);
             Frames.Run(10);
             m_game.Click(path);
         }
@@ -117,14 +112,14 @@ namespace ObdaVel.Tests
         {
             Tap(closeButton);
             string dialog = closeButton.Substring(0, closeButton.IndexOf("(Clone)") + 7);
-            Wait(() => m_game.Find(dialog) == null, dialog + " stayed open");
+            Frames.Expect(() => m_game.Find(dialog) == null, dialog + " stayed open");
         }
 
         /// <summary>The chips the server holds for the user, shown in the Lobby too (a notice from the hall).</summary>
         private void ChipsAre(long chips)
         {
             Assert.Equal(chips, MyUser.Chips);
-            Wait(() => Me.userTotalChips == (ulong)chips, "the client's chips never followed the server's");
+            Frames.Expect(() => Me.userTotalChips == (ulong)chips, "the client's chips never followed the server's");
         }
 
         /// <summary>Buys the store's first chip pack (store open): the order it placed, unpaid.</summary>
@@ -132,7 +127,7 @@ namespace ObdaVel.Tests
         {
             int orders = Server.Orders(MyUser).Count;
             Tap(GoodsRow);
-            Wait(() => Server.Orders(MyUser).Count == orders + 1, "no order placed");
+            Frames.Expect(() => Server.Orders(MyUser).Count == orders + 1, "no order placed");
             return Server.Orders(MyUser).Last();
         }
 
@@ -155,7 +150,7 @@ namespace ObdaVel.Tests
         {
             long chips = MyUser.Chips;
             Tap(Lobby + "/goStore");
-            Wait(() => m_game.Find(GoodsRow) != null, "no goods in the store");
+            Frames.Expect(() => m_game.Find(GoodsRow) != null, "no goods in the store");
             Assert.Equal("Rs.80", Text(GoodsRow + "/m_sellingPrice"));
             Assert.Equal("50,000", Text(GoodsRow + "/m_reducedRate"));
             Order order = BuyFirstPack();
@@ -177,7 +172,7 @@ namespace ObdaVel.Tests
             ChipsAre(chips + 50000);
             Tap(Store + "/goHistory");
             string row = Dynamic + "PurchaseRecord(Clone)/m_ScrollRect/content/m_historyItem(Clone)";
-            Wait(() => m_game.Find(row) != null, "the history lists nothing");
+            Frames.Expect(() => m_game.Find(row) != null, "the history lists nothing");
             Assert.Equal("80", Text(row + "/Text_Price"));
             Assert.Equal("50000 chips", Text(row + "/Text_Item"));
             Close(Dynamic + "PurchaseRecord(Clone)/PlayCloseAnim");
@@ -193,15 +188,15 @@ namespace ObdaVel.Tests
             Tap(Lobby + "/goStore");
             Tap(Store + "/topScoreTabBar/m_pages/Binds[1].goName");
             string gift = Store + "/GiftStore/gsListCtl/GiftRow/giftStoreRowGroup[0]";
-            Wait(() => Text(gift + "/m_chip") == "100", "the gift list shows no rose at 100");
+            Frames.Expect(() => Text(gift + "/m_chip") == "100", "the gift list shows no rose at 100");
             Tap(gift);
             string popup = Dynamic + "GiftStorePopup(Clone)";
-            Wait(() => m_game.Find(popup + "/m_timeTab") != null && m_game.Find(popup + "/m_timeTab").transform.childCount == 4, "no time options");
+            Frames.Expect(() => m_game.Find(popup + "/m_timeTab") != null && m_game.Find(popup + "/m_timeTab").transform.childCount == 4, "no time options");
             Frames.Run(10);
             Assert.True(PointerInput.Click(m_game.Find(popup + "/m_timeTab").transform.GetChild(3).gameObject));
             Tap(popup + "/goBtnRight");
-            Wait(() => m_game.Find(popup) == null, "the gift popup stayed");
-            Wait(() => MyUser.Gifts.Any(g => g.GiftId == 1 && g.DueTime == DateTime.MaxValue), "no rose for good in the bag");
+            Frames.Expect(() => m_game.Find(popup) == null, "the gift popup stayed");
+            Frames.Expect(() => MyUser.Gifts.Any(g => g.GiftId == 1 && g.DueTime == DateTime.MaxValue), "no rose for good in the bag");
             ChipsAre(chips - 100 * 100);
             Close(Store + "/PlayCloseAnim");
         }
@@ -217,21 +212,21 @@ namespace ObdaVel.Tests
             string rose = Dynamic + "PersonalCenter(Clone)/MyGoods/ugListCtl/GiftRow/userGiftRowGroup[1]";
             Tap(Lobby + "/goSetting");
             Tap(Dynamic + "SettingCenter(Clone)/goSwitchAccount");
-            Wait(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
+            Frames.Expect(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
             m_game.Login();
             long chips = user.Chips;
             Tap(Lobby + "/goPersonalCenter");
             Tap(rose);
             Tap(popup + "/goBtnLeft");
-            Wait(() => user.Gifts.Single(g => g.GiftId == 1).Showing, "the rose is not shown");
-            Wait(() => m_game.Find(popup) == null, "the gift popup stayed");
+            Frames.Expect(() => user.Gifts.Single(g => g.GiftId == 1).Showing, "the rose is not shown");
+            Frames.Expect(() => m_game.Find(popup) == null, "the gift popup stayed");
             Tap(rose);
             Tap(popup + "/goBtnRight");
             Tap(Dynamic + "GiftStore_Sell(Clone)/OnClickMaxBtn");
             Tap(Dynamic + "GiftStore_Sell(Clone)/OnClickSale");
-            Wait(() => !user.Gifts.Any(g => g.GiftId == 1), "the rose was not sold");
+            Frames.Expect(() => !user.Gifts.Any(g => g.GiftId == 1), "the rose was not sold");
             ChipsAre(chips + 50);
-            Wait(() => m_game.Find(Dynamic + "GiftStore_Sell(Clone)") == null, "the sale popup stayed");
+            Frames.Expect(() => m_game.Find(Dynamic + "GiftStore_Sell(Clone)") == null, "the sale popup stayed");
             Close(Dynamic + "PersonalCenter(Clone)/cancelButton");
         }
 
@@ -241,7 +236,7 @@ namespace ObdaVel.Tests
         {
             Assert.Contains(DateTime.UtcNow.Date, MyUser.SignedDays);
             Assert.Single(MyUser.ChipLog, l => l.EndsWith("sign-in award"));
-            Wait(() => Pops.m_signModel.GetSignAwardData().isAward == 1, "the sign-in model does not know today is signed");
+            Frames.Expect(() => Pops.m_signModel.GetSignAwardData().isAward == 1, "the sign-in model does not know today is signed");
         }
 
         /// <summary>Job 36: the login award's chest: taking it credits the step's chips and starts the next step's wait.</summary>
@@ -253,9 +248,9 @@ namespace ObdaVel.Tests
             int step = user.LoginAwardStep;
             Tap(Lobby + "/goLoginAward");
             Tap(Dynamic + "LoginAward(Clone)/goGetAward");
-            Wait(() => user.LoginAwardStep == step + 1, "the award was not taken");
+            Frames.Expect(() => user.LoginAwardStep == step + 1, "the award was not taken");
             Assert.True(user.LoginAwardReadyAt > DateTime.UtcNow);
-            Wait(() => (Text(Dynamic + "LoginAward(Clone)/textGetAward") ?? "").StartsWith("00:"), "no countdown to the next step");
+            Frames.Expect(() => (Text(Dynamic + "LoginAward(Clone)/textGetAward") ?? "").StartsWith("00:"), "no countdown to the next step");
             Assert.True(user.Chips > chips);
             Close(Dynamic + "LoginAward(Clone)/goCancle");
         }
@@ -287,17 +282,17 @@ namespace ObdaVel.Tests
             long chips = user.Chips;
             Tap(Lobby + "/goDiamondWinnerIcon");
             string item = Dynamic + "DiamondWinner(Clone)/goScroll/content/goExchangeItemHorizontalGroup(Clone)0/Item0";
-            Wait(() => Text(Dynamic + "DiamondWinner(Clone)/goNumber") == diamonds.ToString(), "the diamonds from the rounds are not shown");
+            Frames.Expect(() => Text(Dynamic + "DiamondWinner(Clone)/goNumber") == diamonds.ToString(), "the diamonds from the rounds are not shown");
             Assert.Equal("5000 chips", Text(item + "/textDesc"));
             Assert.Equal("5", Text(item + "/textCount"));
             Tap(item);
-            Wait(() => m_game.Find(Dynamic + "CommonPopUp(Clone)") != null, "no confirmation asked");
+            Frames.Expect(() => m_game.Find(Dynamic + "CommonPopUp(Clone)") != null, "no confirmation asked");
             Frames.Run(10);
             Assert.True(PointerInput.Click(m_game.Find(Dynamic + "CommonPopUp(Clone)").GetComponent<CommonPopView>().btnRight.gameObject));
-            Wait(() => user.DiamondExchanges.Count == exchanges + 1, "no exchange made");
+            Frames.Expect(() => user.DiamondExchanges.Count == exchanges + 1, "no exchange made");
             ChipsAre(chips + 5000);
             Assert.Equal(diamonds - 5, user.Wins + user.Losses - user.DiamondSpent);
-            Wait(() => Text(Dynamic + "Reward_Normal_Success(Clone)/textDesc") != null, "no success pop");
+            Frames.Expect(() => Text(Dynamic + "Reward_Normal_Success(Clone)/textDesc") != null, "no success pop");
             Close(Dynamic + "Reward_Normal_Success(Clone)/goConfirm");
             Close(Dynamic + "DiamondWinner(Clone)/goClose");
         }
@@ -311,12 +306,12 @@ namespace ObdaVel.Tests
             long chips = user.Chips;
             Tap(Lobby + "/goFirstPay");
             string window = Dynamic + "First_Pay(Clone)";
-            Wait(() => Text(window + "/totalValue") == "Rs.180", "the package shows no value");
+            Frames.Expect(() => Text(window + "/totalValue") == "Rs.180", "the package shows no value");
             Assert.Equal("1L", Text(window + "/commodities/Commodity_1/Text_Number"));
             Assert.Equal("7 days", Text(window + "/commodities/Commodity_2/Text_Number"));
             Assert.NotNull(m_game.Find(window + "/go_receive"));
             Tap(window + "/ClickBtnInWindow");
-            Wait(() => user.FirstPayRewardTaken, "the package was not received");
+            Frames.Expect(() => user.FirstPayRewardTaken, "the package was not received");
             ChipsAre(chips + 100000);
             Assert.Contains(user.Gifts, g => g.GiftId == 3);
             Close(Dynamic + "CommonAwardDlg(Clone)/goConfirmBtn");
@@ -330,10 +325,10 @@ namespace ObdaVel.Tests
         {
             string window = Dynamic + "PayGift(Clone)";
             Tap(Lobby + "/goPayGiftIcon");
-            Wait(() => m_game.Find(window) != null, "no pay-gift window");
+            Frames.Expect(() => m_game.Find(window) != null, "no pay-gift window");
             PayGiftView view = m_game.Find(window).GetComponent<PayGiftView>();
-            Wait(() => view.m_GiftActivityController != null, "the window was never mediated");
-            Wait(() => ((PayGiftActivityController)view.m_GiftActivityController).m_model.m_HttpPayGiftData != null, "the packs were never read");
+            Frames.Expect(() => view.m_GiftActivityController != null, "the window was never mediated");
+            Frames.Expect(() => ((PayGiftActivityController)view.m_GiftActivityController).m_model.m_HttpPayGiftData != null, "the packs were never read");
             Assert.Empty(((PayGiftActivityController)view.m_GiftActivityController).m_model.m_HttpPayGiftData);
             Close(window + "/goClose");
         }
@@ -352,12 +347,12 @@ namespace ObdaVel.Tests
             ChipsAre(100);
             Tap(Lobby + "/goSetting");
             Tap(Dynamic + "SettingCenter(Clone)/goSwitchAccount");
-            Wait(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
+            Frames.Expect(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
             m_game.Login();
-            Wait(() => m_game.Find(offer) != null, "no bankrupt offer");
+            Frames.Expect(() => m_game.Find(offer) != null, "no bankrupt offer");
             int orders = Server.Orders(user).Count;
             Tap(offer + "/m_goArrButton_PayItem[0]");
-            Wait(() => Server.Orders(user).Count == orders + 1, "no order placed");
+            Frames.Expect(() => Server.Orders(user).Count == orders + 1, "no order placed");
             Order order = Server.Orders(user).Last();
             Assert.False(order.Paid);
             Assert.Equal(75000, order.Chips);
@@ -375,10 +370,10 @@ namespace ObdaVel.Tests
             Tap(Lobby + "/goSetting");
             Tap(Dynamic + "SettingCenter(Clone)/goCDKey");
             string pop = Dynamic + "CD_Key_Pop(Clone)";
-            Wait(() => m_game.Find(pop + "/m_IfKey") != null, "no CD key pop");
+            Frames.Expect(() => m_game.Find(pop + "/m_IfKey") != null, "no CD key pop");
             m_game.Find(pop + "/m_IfKey").GetComponent<InputField>().text = "rummy2026";
             Tap(pop + "/m_BtnVerification");
-            Wait(() => MyUser.UsedCdKeys.Contains("RUMMY2026"), "the key was not taken");
+            Frames.Expect(() => MyUser.UsedCdKeys.Contains("RUMMY2026"), "the key was not taken");
             ChipsAre(chips + 20000);
             Close(Dynamic + "CommonAwardDlg(Clone)/goConfirmBtn");
             Close(pop + "/m_BtnClose");

@@ -10,8 +10,6 @@ using ObdaVel.Poker_Card.Rummy;
 using ObdaVel.Public;
 using ObdaVel.Server;
 using ObdaVel.Table.Rummy;
-using strange.extensions.context.impl;
-using strange.extensions.injector.impl;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -54,15 +52,9 @@ namespace ObdaVel.Tests
 
         private uint Me { get { return GlobalUserBaseInfo.GetInstance().GetUserInfo().userID; } }
 
-        private static T Model<T>(string root)
-        {
-            ContextView view = Host.Find(root).GetComponents<ContextView>().First();
-            return (T)((InjectionBinder)((MVCSContext)view.context).injectionBinder).GetInstance(typeof(T), null);
-        }
+        private static ITableState State { get { return Game.Model<ITableState>("TableRoot"); } }
 
-        private static ITableState State { get { return Model<ITableState>("TableRoot"); } }
-
-        private static ITableCardModel Cards { get { return Model<ITableCardModel>("TableRoot"); } }
+        private static ITableCardModel Cards { get { return Game.Model<ITableCardModel>("TableRoot"); } }
 
         private static bool Shown(string path)
         {
@@ -121,7 +113,7 @@ namespace ObdaVel.Tests
         private void WaitSeated()
         {
             Assert.True(Frames.Until(() => Host.Find(Table) != null && Host.Find("TableRoot/Layer_Root/Rummy_Object_Pool(Clone)") != null && Host.Find("LobbyRoot") == null
-                && State.MyselfSittingState == SittingStateType.Sitting && Model<ISceneStatus>("MainRoot").SceneSwitchComplete.bLoadCompleted, 30), "never seated at the table");
+                && State.MyselfSittingState == SittingStateType.Sitting && Game.Model<ISceneStatus>("MainRoot").SceneSwitchComplete.bLoadCompleted, 30), "never seated at the table");
             // The panel's views start (and get their injections) on the next frames.
             Frames.Run(10);
         }
@@ -195,7 +187,7 @@ namespace ObdaVel.Tests
                 ClickNamed("CommonPopUp(Clone)", "Btns/btnleft");
             }
             Assert.True(Frames.Until(() => Host.Find(Game.LobbyPanel) != null && Host.Find("TableRoot") == null
-                && Model<ISceneStatus>("MainRoot").SceneSwitchComplete.bLoadCompleted, 20), "the Lobby never came back");
+                && Game.Model<ISceneStatus>("MainRoot").SceneSwitchComplete.bLoadCompleted, 20), "the Lobby never came back");
             Assert.NotNull(Host.Find("MainRoot"));
         }
 
@@ -206,18 +198,18 @@ namespace ObdaVel.Tests
         [Fact]
         public void PlayNowMatchesATable()
         {
-            bool guide = Model<IMainEnviromentModel>("MainRoot").HasRummyGuidance;
-            Model<IMainEnviromentModel>("MainRoot").HasRummyGuidance = false;
+            bool guide = Game.Model<IMainEnviromentModel>("MainRoot").HasRummyGuidance;
+            Game.Model<IMainEnviromentModel>("MainRoot").HasRummyGuidance = false;
             int matches = Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_AUTO_MATCH_ROOM);
             m_game.Click(Game.LobbyPanel + "/goPlayNow");
             WaitSeated();
             Assert.Equal(matches + 1, Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_AUTO_MATCH_ROOM));
             // The highest stake whose minimum carry the chips bring.
-            Assert.Equal(Server.FindById(Me).RoomBlind, Model<ITableModel>("TableRoot").GetRoomInfo().Blind);
+            Assert.Equal(Server.FindById(Me).RoomBlind, Game.Model<ITableModel>("TableRoot").GetRoomInfo().Blind);
             Assert.True(Server.FindById(Me).Chips >= Server.FindById(Me).RoomBlind * 80);
             BackToLobby();
             // The tutorial's own test (job 33) may come later and finds the player as the server left them.
-            Model<IMainEnviromentModel>("MainRoot").HasRummyGuidance = guide;
+            Game.Model<IMainEnviromentModel>("MainRoot").HasRummyGuidance = guide;
         }
 
         /// <summary>
@@ -233,8 +225,8 @@ namespace ObdaVel.Tests
             Assert.Equal(before[1] + 1, Heard(GG_EnumGameCmd.GG_CMD_APPLY_ENTER_ROOM));
             Assert.True(Heard(GG_EnumGameCmd.GG_CMD_APPLY_FLUSHROOM) > before[2]);
             Assert.NotNull(Host.Find("TableRoot/Layer_Root/Rummy_Object_Pool(Clone)/RummyPoolManager"));
-            Assert.Equal(Server.FindById(Me).RoomId, Model<ITableModel>("TableRoot").GetRoomInfo().Id);
-            Assert.Equal(0, Model<ITableModel>("TableRoot").GetPosIdByUserId((int)Me));
+            Assert.Equal(Server.FindById(Me).RoomId, Game.Model<ITableModel>("TableRoot").GetRoomInfo().Id);
+            Assert.Equal(0, Game.Model<ITableModel>("TableRoot").GetPosIdByUserId((int)Me));
             // The seat shows the name, shortened with dots when long.
             string shown = TextOf(Table + "/PlayerInfo/tfPlayer[0]/SeatPlayer_0/Seat/textName");
             Assert.NotEmpty(shown);
@@ -363,7 +355,7 @@ namespace ObdaVel.Tests
             ClickNamed("Communication(Clone)", "m_sendBtn");
             Assert.True(Frames.Until(() => Heard(GG_EnumGameCmd.GG_CMD_APPLY_CHAT) == chats + 1), "the chat line never went");
             // The table's echo of the line lands in the chat history as this player's.
-            IChatModel history = Model<IChatModel>("TableRoot");
+            IChatModel history = Game.Model<IChatModel>("TableRoot");
             Assert.True(Frames.Until(() => Enumerable.Range(0, history.GetHistoryCount()).Any(i => history.GetHistoryData(i).m_content == "well played" && history.GetHistoryData(i).m_bIsMyself)), "the line never came back");
             Assert.True(Frames.Until(() => Named("Communication(Clone)") == null, 5), "the chat panel stayed open");
             BackToLobby();
@@ -436,7 +428,7 @@ namespace ObdaVel.Tests
             WaitSeated();
             Assert.Equal(blindMatches + 1, Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_BLIND_MATCH_ROOM));
             Assert.Equal(20, Server.FindById(Me).RoomBlind);
-            Assert.Equal(20, Model<ITableModel>("TableRoot").GetRoomInfo().Blind);
+            Assert.Equal(20, Game.Model<ITableModel>("TableRoot").GetRoomInfo().Blind);
             BackToLobby();
         }
     }

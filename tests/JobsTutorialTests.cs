@@ -5,7 +5,6 @@ using ObdaVel.Main;
 using ObdaVel.Public;
 using ObdaVel.Table.Rummy;
 using strange.extensions.context.impl;
-using strange.extensions.injector.impl;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -27,21 +26,10 @@ namespace ObdaVel.Tests
             m_game = game;
         }
 
-        private static T Model<T>(string root)
-        {
-            ContextView view = Host.Find(root).GetComponents<ContextView>().First();
-            return (T)((InjectionBinder)((MVCSContext)view.context).injectionBinder).GetInstance(typeof(T), null);
-        }
-
-        private static void Until(Func<bool> condition, string what, double seconds = 10)
-        {
-            Assert.True(Frames.Until(condition, seconds), what);
-        }
-
         /// <summary>Taps what the step shows, a moment after it shows.</summary>
         private void Tap(string path)
         {
-            Until(() => Host.Find(path) != null && Host.Find(path).activeInHierarchy, path + " never showed");
+            Frames.Expect(() => Host.Find(path) != null && Host.Find(path).activeInHierarchy, path + " never showed");
             Frames.Until(() => false, 0.3);
             m_game.Click(path);
         }
@@ -56,7 +44,7 @@ namespace ObdaVel.Tests
 
         private static void TapCard(int slot)
         {
-            Until(() => Card(slot) != null, "no card in slot " + slot);
+            Frames.Expect(() => Card(slot) != null, "no card in slot " + slot);
             Frames.Until(() => false, 0.5);
             Assert.True(PointerInput.Click(Card(slot)), "the card in slot " + slot + " took no tap");
         }
@@ -66,7 +54,7 @@ namespace ObdaVel.Tests
         [Fact]
         public void J33_Tutorial_PlaysThroughAndBackToTheLobby()
         {
-            IMainEnviromentModel main = Model<IMainEnviromentModel>("MainRoot");
+            IMainEnviromentModel main = Game.Model<IMainEnviromentModel>("MainRoot");
             Server.User me = m_game.Server.FindById(GlobalUserBaseInfo.GetInstance().GetUserInfo().userID);
             // A new guest: the server's tutorial switch (getswitch newGuide) is on.
             Assert.False(me.GuideRewardTaken);
@@ -76,20 +64,20 @@ namespace ObdaVel.Tests
             {
                 m_game.Click(Game.LobbyPanel + "/goPlayNow");
                 // The tutorial's scene, and its reward paid once by the server (Userinfo/noviceGuide act=getReward): the switch is off.
-                Until(() => Host.Find(Panel.TrimEnd('/')) != null && me.GuideRewardTaken && !main.HasRummyGuidance, "the tutorial never started");
+                Frames.Expect(() => Host.Find(Panel.TrimEnd('/')) != null && me.GuideRewardTaken && !main.HasRummyGuidance, "the tutorial never started");
                 Assert.Equal(chips + 2000, me.Chips);
                 Assert.Null(Host.Find("LobbyRoot"));
 
                 // Draw: the mask offers the deck and the open pile; the pile's card makes the hand 14.
-                Until(() => HandCount == 13 && Tip == Language.Instance.getStringWithKey("Guidance.GetCard"), "no draw step");
+                Frames.Expect(() => HandCount == 13 && Tip == Language.Instance.getStringWithKey("Guidance.GetCard"), "no draw step");
                 Tap(Mask + "btnPokerPool(Clone)");
-                Until(() => HandCount == 14, "the drawn card never joined the hand");
+                Frames.Expect(() => HandCount == 14, "the drawn card never joined the hand");
                 // Sort, then discard the new card: tap it, then the discard button.
                 Tap(Mask + "btnCollating(Clone)");
                 TapCard(13);
                 Tap(Mask + "goDiscardBtn(Clone)");
                 // Group: the two cards the hand points at, then the group button; the opponent plays; declare.
-                Until(() => HandCount == 13 && Tip == Language.Instance.getStringWithKey("Guidance.Group"), "no group step");
+                Frames.Expect(() => HandCount == 13 && Tip == Language.Instance.getStringWithKey("Guidance.Group"), "no group step");
                 TapCard(10);
                 TapCard(12);
                 Tap(Panel + "ButtonControl/goGroupBtn");
@@ -97,9 +85,9 @@ namespace ObdaVel.Tests
 
                 // The result: quit goes back to the Lobby, which shows the reward.
                 Tap("RummyGuidanceRoot/Layer_Root/Layer_Dynamic/FinalReport(Clone)/btnQuitRoom");
-                Until(() => Host.Find(Game.LobbyPanel) != null && Host.Find("RummyGuidanceRoot") == null
-                    && Model<ISceneStatus>("MainRoot").SceneSwitchComplete.bLoadCompleted, "the Lobby never came back", 20);
-                Until(() => GlobalUserBaseInfo.GetInstance().GetUserInfo().userTotalChips == (ulong)me.Chips, "the Lobby never showed the reward");
+                Frames.Expect(() => Host.Find(Game.LobbyPanel) != null && Host.Find("RummyGuidanceRoot") == null
+                    && Game.Model<ISceneStatus>("MainRoot").SceneSwitchComplete.bLoadCompleted, "the Lobby never came back", 20);
+                Frames.Expect(() => GlobalUserBaseInfo.GetInstance().GetUserInfo().userTotalChips == (ulong)me.Chips, "the Lobby never showed the reward");
                 Assert.False(main.HasRummyGuidance);
             }
             finally
@@ -107,7 +95,7 @@ namespace ObdaVel.Tests
                 // A failed run leaves the tutorial for the Lobby all the same.
                 if (Host.Find("RummyGuidanceRoot") != null)
                 {
-                    LobbyControlHelper.RummyGuidanceSceneGotoLobbyScene(Host.Find("RummyGuidanceRoot").GetComponents<ContextView>().First().context.dispatcher, Model<ISceneStatus>("MainRoot"));
+                    LobbyControlHelper.RummyGuidanceSceneGotoLobbyScene(Host.Find("RummyGuidanceRoot").GetComponents<ContextView>().First().context.dispatcher, Game.Model<ISceneStatus>("MainRoot"));
                     Frames.Until(() => Host.Find(Game.LobbyPanel) != null && Host.Find("RummyGuidanceRoot") == null, 20);
                 }
                 HallPops.Pass(m_game);

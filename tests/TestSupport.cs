@@ -29,6 +29,12 @@ namespace ObdaVel.Tests
             return true;
         }
 
+        /// <summary>Runs frames until the condition holds, and fails the test saying what never happened.</summary>
+        public static void Expect(Func<bool> condition, string what, double seconds = 10)
+        {
+            Assert.True(Until(condition, seconds), what);
+        }
+
         public static void Run(int count)
         {
             for (int i = 0; i < count; i++)
