@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -136,14 +137,24 @@ namespace UnityHost
                     output.WriteLine(target == null ? "no such object" : PointerInput.Click(target) ? "clicked " + _path(target.transform) : "nothing took the click");
                     break;
                 case "type":
-                    target = words.Length > 2 ? Find(words[1]) : null;
+                    // No text clears the field; on a Slider the text is the value a finger drags it to.
+                    target = words.Length > 1 ? Find(words[1]) : null;
+                    string typed = words.Length > 2 ? words[2] : string.Empty;
                     InputField input = target == null ? null : target.GetComponents<InputField>().FirstOrDefault();
-                    if (input == null)
+                    Slider slider = target == null ? null : target.GetComponents<Slider>().FirstOrDefault();
+                    float value;
+                    if (input != null)
                     {
-                        output.WriteLine("no input field there");
-                        break;
+                        input.text = typed;
                     }
-                    input.text = words[2];
+                    else if (slider != null && float.TryParse(typed, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                    {
+                        slider.value = value;
+                    }
+                    else
+                    {
+                        output.WriteLine("no input field or slider there");
+                    }
                     break;
                 default:
                     output.WriteLine("commands: tree | click <path> | type <path> <text> | frames <n> | quit");
@@ -152,25 +163,36 @@ namespace UnityHost
             return true;
         }
 
-        /// <summary>The active object at that path ("Root/child/child"), as it stands: nothing is made on the way.</summary>
+        /// <summary>
+        /// The active object at that path ("Root/child/child"), as it stands: nothing is made on the way. A step "name#n"
+        /// is the n-th (from 0) of the active siblings of that name, as `tree` shows it.
+        /// </summary>
         public static GameObject Find(string path)
         {
             string[] parts = path.Split('/');
             Transform current = EngineLoop.RootObjects.Where(g => g.activeSelf && g.name == parts[0]).Select(g => g.transform).FirstOrDefault();
             for (int i = 1; i < parts.Length && current != null; i++)
             {
-                Transform next = null;
-                for (int c = 0; c < current.childCount && next == null; c++)
+                string name = parts[i];
+                int index = 0, hash = name.LastIndexOf('#');
+                if (hash > 0 && int.TryParse(name.Substring(hash + 1), out index))
                 {
-                    Transform child = current.GetChild(c);
-                    if (child.name == parts[i] && child.gameObject.activeSelf)
-                    {
-                        next = child;
-                    }
+                    name = name.Substring(0, hash);
                 }
-                current = next;
+                current = _activeChildren(current).Where(c => c.name == name).Skip(index).FirstOrDefault();
             }
             return current == null ? null : current.gameObject;
+        }
+
+        private static System.Collections.Generic.IEnumerable<Transform> _activeChildren(Transform t)
+        {
+            for (int c = 0; c < t.childCount; c++)
+            {
+                if (t.GetChild(c).gameObject.activeSelf)
+                {
+                    yield return t.GetChild(c);
+                }
+            }
         }
 
         private static string _path(Transform t)
@@ -178,9 +200,10 @@ namespace UnityHost
             return t.parent == null ? t.name : _path(t.parent) + "/" + t.name;
         }
 
-        private static void _tree(Transform t, string indent, TextWriter output)
+        private static void _tree(Transform t, string indent, TextWriter output, int index = 0)
         {
-            StringBuilder line = new StringBuilder(indent).Append(t.name);
+            // The second and later of same-named siblings carry their index, as a path step names them.
+            StringBuilder line = new StringBuilder(indent).Append(t.name).Append(index > 0 ? "#" + index : "");
             // GetComponents, not GetComponent: on a blank placeholder GetComponent<T> would add a T.
             foreach (Text text in t.GetComponents<Text>().Where(x => !string.IsNullOrEmpty(x.text)))
             {
@@ -195,12 +218,10 @@ namespace UnityHost
                 line.Append("  [input]");
             }
             output.WriteLine(line);
-            for (int i = 0; i < t.childCount; i++)
+            Transform[] children = _activeChildren(t).ToArray();
+            for (int i = 0; i < children.Length; i++)
             {
-                if (t.GetChild(i).gameObject.activeSelf)
-                {
-                    _tree(t.GetChild(i), indent + "  ", output);
-                }
+                _tree(children[i], indent + "  ", output, children.Take(i).Count(c => c.name == children[i].name));
             }
         }
     }

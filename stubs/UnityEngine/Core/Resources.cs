@@ -11,6 +11,10 @@
 //     button: a/b Method [n]      a child (or "." for the root) with a Button whose onClick calls the public method Method
 //                                 of the nearest component on it or above it that has one taking nothing, the button's
 //                                 GameObject, or the int n, as a Button wired in the editor does
+//     event: a/b field Method [c/d]  on a/b (or "."), the UnityEvent field of the first component that has it calls the
+//                                 public method Method of the nearest other component on c/d (default a/b) or above it,
+//                                 as a persistent listener wired in the editor (e.g. CommonPanelManager's enterDelegate
+//                                 to a view's OnEnter); one line a listener
 //     position: a/b x y           a child's local position, as laid out in the editor (where the code reads positions)
 //     ref: a/b field.path c/d     on a/b (or "."), the field (a dotted path into serialized classes; the last may be field[i],
 //                                 an element of an array or list) of the first
@@ -157,7 +161,7 @@ namespace UnityEngine
             }
             foreach (var l in lines)
             {
-                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("position:") || l.StartsWith("ref:")) continue;
+                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("event:") || l.StartsWith("position:") || l.StartsWith("ref:")) continue;
                 if (l.StartsWith("child:"))
                 {
                     var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -185,16 +189,27 @@ namespace UnityEngine
                 if (call == null) { Debug.LogError(textFile + ": no component above the button with a method " + l.Substring(7).Trim()); continue; }
                 (holder.FindComponent(typeof(UI.Button)) as UI.Button ?? holder.AddComponent<UI.Button>()).onClick.AddPersistentCall(call);
             }
+            foreach (var l in lines.Where(l => l.StartsWith("event:")))
+            {
+                var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                var holder = p.Length < 3 ? null : p[0] == "." ? go : go.transform.Find(p[0]).gameObject;
+                var owner = holder == null ? null : holder.m_Components.FirstOrDefault(c => typeof(Events.UnityEventBase).IsAssignableFrom(c.GetType().GetField(p[1])?.FieldType ?? typeof(void)));
+                var call = owner == null ? null : PersistentCallFor(p.Length > 3 ? go.transform.Find(p[3]).gameObject : holder, p[2], null, owner);
+                if (call == null) { Debug.LogError(textFile + ": no event and method for " + l.Substring(6).Trim()); continue; }
+                var field = owner.GetType().GetField(p[1]);
+                if (field.GetValue(owner) == null) field.SetValue(owner, Activator.CreateInstance(field.FieldType));
+                ((Events.UnityEventBase)field.GetValue(owner)).AddPersistentCall(call);
+            }
             s_Sizes = new Dictionary<string, int>();
             return go;
         }
 
         // The nearest component, on the button's object or above it, with a public method of that name that takes
         // nothing, the button's own GameObject, or the int given after it.
-        static Events.UnityEventBase.PersistentCall PersistentCallFor(GameObject holder, string method, string intArgument)
+        static Events.UnityEventBase.PersistentCall PersistentCallFor(GameObject holder, string method, string intArgument, Component except = null)
         {
             for (var t = holder.transform; t != null; t = t.parent)
-                foreach (var c in t.gameObject.m_Components)
+                foreach (var c in t.gameObject.m_Components.Where(x => x != except))
                     foreach (var m in c.GetType().GetMethods().Where(x => x.Name == method))
                     {
                         var ps = m.GetParameters();
