@@ -122,6 +122,12 @@ namespace ObdaVel.Tests
             Frames.Expect(() => !me.Messages.Contains(gift), "the message was never deleted");
             Click(d + "/m_BtnClose");
             Shows(d, false);
+            // Opened again (taken from the pool), the center asks the server anew and lists what came meanwhile.
+            m_game.Server.AddMessage(me, 1, "News", "A new table opened.", 0, 0);
+            Click(Lobby + "goMessageCenter");
+            Sees(d + "/m_listScroll/content/NoBtnItem(Clone)/m_titleText", "News");
+            Click(d + "/m_BtnClose");
+            Shows(d, false);
         }
 
         /// <summary>Job 32: a bug report typed in the feedback window reaches the server and shows as the player's bubble.</summary>
@@ -136,6 +142,12 @@ namespace ObdaVel.Tests
             Click(win + "/SendButton");
             Frames.Expect(() => Me.Feedbacks.Any(f => f.Type == 3 && f.Content == "The table froze"), "the server got no report");
             Sees(win + "/Content/myMassageTemplate(Clone)/MassageBubble/Text", "The table froze");
+            Click(win + "/CloseFeedbackWindow");
+            Shows(win, false);
+            // The window taken again from the pool shows the newly chosen kind's title.
+            Click(center + "/OnClickSuggestion");
+            Shows(win + "/title/Suggestion");
+            Shows(win + "/title/Bug", false);
             Click(win + "/CloseFeedbackWindow");
             Click(center + "/cancelButton");
             Shows(win, false);
@@ -184,6 +196,11 @@ namespace ObdaVel.Tests
             Shows(form + "/goSubmit", false);
             Click(form + "/btnClose");
             Shows(form, false);
+            // Opened again, the notice is asked for anew and now offers to check the sent form.
+            Click(Lobby + "goBtnOfflineActivity");
+            Sees(d + "/TextHightLight", Language.Instance.getStringWithKey("OfflineActivity.CheckInfo"));
+            Click(d + "/btnClose");
+            Shows(d, false);
         }
 
         /// <summary>Job 45: music and sound switches flip the saved settings; the version button tells the version is the newest; switch account goes to Login.</summary>
@@ -234,6 +251,12 @@ namespace ObdaVel.Tests
             Click(d + "/cancelButton");
             Frames.Expect(() => me.Name == "Ravi" && me.ImageId == 3, "the server never stored the name and avatar");
             Frames.Expect(() => GlobalUserBaseInfo.GetInstance().GetUserInfo().userName == "Ravi", "the model kept the old name");
+            Shows(d, false);
+            // Opened again, the center asks for the coin record anew and lists the newest line.
+            m_game.Server.AddChips(me, 500, "table win");
+            Click(Lobby + "goPersonalCenter");
+            Sees(d + "/CoinRecordList/CoinRecordTemplate(Clone)/Money_Middle/Text", me.ChipLog[0]);
+            Click(d + "/cancelButton");
             Shows(d, false);
         }
 

@@ -176,6 +176,11 @@ namespace ObdaVel.Tests
             Assert.Equal("80", Text(row + "/Text_Price"));
             Assert.Equal("50000 chips", Text(row + "/Text_Item"));
             Close(Dynamic + "PurchaseRecord(Clone)/PlayCloseAnim");
+            // Opened again (from the pool), the history asks anew and lists the purchase paid meanwhile.
+            Assert.True(Server.MarkOrderPaid(BuyFirstPack().Id));
+            Tap(Store + "/goHistory");
+            Frames.Expect(() => m_game.Find(row + "#1") != null, "the reopened history did not list the new purchase");
+            Close(Dynamic + "PurchaseRecord(Clone)/PlayCloseAnim");
             Close(Store + "/PlayCloseAnim");
         }
 
@@ -252,6 +257,17 @@ namespace ObdaVel.Tests
             Assert.True(user.LoginAwardReadyAt > DateTime.UtcNow);
             Frames.Expect(() => (Text(Dynamic + "LoginAward(Clone)/textGetAward") ?? "").StartsWith("00:"), "no countdown to the next step");
             Assert.True(user.Chips > chips);
+            Close(Dynamic + "LoginAward(Clone)/goCancle");
+            // Once the wait is over (the lobby's five minutes on the client, the server's clock set there), the dialog opened
+            // again (from the pool) counts from the lobby's time and its chest can be taken.
+            lock (ObdaVel.Server.NetServer.Gate)
+            {
+                user.LoginAwardReadyAt = DateTime.UtcNow;
+            }
+            EngineLoop.RunFor(301);
+            Tap(Lobby + "/goLoginAward");
+            Tap(Dynamic + "LoginAward(Clone)/goGetAward");
+            Frames.Expect(() => user.LoginAwardStep == step + 2, "the reopened award was not taken");
             Close(Dynamic + "LoginAward(Clone)/goCancle");
         }
 

@@ -15,6 +15,7 @@
 //                                 public method Method of the nearest other component on c/d (default a/b) or above it,
 //                                 as a persistent listener wired in the editor (e.g. CommonPanelManager's enterDelegate
 //                                 to a view's OnEnter); one line a listener
+//     clip: a/b Name              the Animation on a/b (or ".") has its default clip named Name, as set in the editor
 //     position: a/b x y           a child's local position, as laid out in the editor (where the code reads positions)
 //     ref: a/b field.path c/d     on a/b (or "."), the field (a dotted path into serialized classes; the last may be field[i],
 //                                 an element of an array or list) of the first
@@ -161,7 +162,7 @@ namespace UnityEngine
             }
             foreach (var l in lines)
             {
-                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("event:") || l.StartsWith("position:") || l.StartsWith("ref:")) continue;
+                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("event:") || l.StartsWith("clip:") || l.StartsWith("position:") || l.StartsWith("ref:")) continue;
                 if (l.StartsWith("child:"))
                 {
                     var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -169,6 +170,11 @@ namespace UnityEngine
                     if (p.Length == 2) AddNamed(child, p[1].Trim(), textFile);
                 }
                 else AddNamed(go, l, textFile);
+            }
+            foreach (var l in lines.Where(l => l.StartsWith("clip:")))
+            {
+                var p = l.Substring(5).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                (p[0] == "." ? go : go.transform.Find(p[0]).gameObject).GetComponent<Animation>().m_Clip = new AnimationClip { name = p[1] };
             }
             foreach (var l in lines.Where(l => l.StartsWith("position:")))
             {

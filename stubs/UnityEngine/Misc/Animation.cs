@@ -79,7 +79,7 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour
     {
-        AnimationClip m_Clip;   // the default clip (editor content): a blank one named after the object
+        internal AnimationClip m_Clip;   // the default clip (editor content): a blank one named after the object
         readonly List<AnimationState> m_States = new List<AnimationState>();
         readonly Queue<AnimationState> m_Queued = new Queue<AnimationState>();
         WrapMode m_WrapMode = WrapMode.Default;
