@@ -143,7 +143,7 @@ namespace ObdaVel.Tests
             Assert.True(ServerHost.Hall.IsOnline(Me.userID));
         }
 
-        /// <summary>Job 7: a login reply with code 1 shows the server's maintenance notice; closing it brings the buttons back.</summary>
+        /// <summary>Job 7: a login reply with code 1 shows the server's maintenance notice; its OK button brings the buttons back.</summary>
         [Fact]
         public void MaintenanceReplyShowsTheStopServiceNotice()
         {
@@ -155,8 +155,8 @@ namespace ObdaVel.Tests
                 m_game.Click(Game.GuestButton);
                 CommonPopView pop = Popup();
                 Assert.Equal(notice, pop.textContext.text);
-                // Its button has no text in the shipped language data, so the popup is closed with its close button.
-                PointerInput.Click(pop.goCancleHelpPop);
+                Assert.Equal("OK", pop.text_MiddleBtn.text);
+                PointerInput.Click(pop.btnMiddle.gameObject);
                 Assert.True(Frames.Until(() => m_game.Find(Game.GuestButton) != null && !PopupOpen()));
             }
             finally
