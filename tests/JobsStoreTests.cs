@@ -318,18 +318,27 @@ namespace ObdaVel.Tests
             Close(window + "/ClickCloseBtn");
         }
 
-        /// <summary>Job 42: the pay-gift window reads its packs from the game's own data file (Resources TestData/PayGiftData,
-        /// shipped with no packs), opens with them and closes again.</summary>
+        /// <summary>Job 42: the pay-gift window lists the packs of the game's own data file (Resources TestData/PayGiftData)
+        /// and counts down; its pay-way button opens the pay ways, and its price button orders the shown pack's goods, unpaid.</summary>
         [Fact]
-        public void J42_PayGiftShowsThePacksOfItsDataFile()
+        public void J42_PayGiftListsThePacksAndOrdersUnpaid()
         {
             string window = Dynamic + "PayGift(Clone)";
+            int orders = Server.Orders(MyUser).Count;
             Tap(Lobby + "/goPayGiftIcon");
-            Frames.Expect(() => m_game.Find(window) != null, "no pay-gift window");
-            PayGiftView view = m_game.Find(window).GetComponent<PayGiftView>();
-            Frames.Expect(() => view.m_GiftActivityController != null, "the window was never mediated");
-            Frames.Expect(() => ((PayGiftActivityController)view.m_GiftActivityController).m_model.m_HttpPayGiftData != null, "the packs were never read");
-            Assert.Empty(((PayGiftActivityController)view.m_GiftActivityController).m_model.m_HttpPayGiftData);
+            Frames.Expect(() => m_game.Find(window + "/Plan_PayGift_Left_Button(Clone)") != null, "no packs listed");
+            PayGiftBtnView[] packs = m_game.Find(window).GetComponent<PayGiftView>().Plan_PayGiftBtn.Select(b => b.GetComponent<PayGiftBtnView>()).ToArray();
+            Assert.Equal(new[] { "Big pack", "Flash pack", "Starter pack" }, packs.Select(p => p.Text_2.text).OrderBy(n => n));
+            string seconds = Text(window + "/m_Time/m_arrCountText[2]");
+            Frames.Expect(() => Text(window + "/m_Time/m_arrCountText[2]") != seconds, "the countdown does not run");
+            Assert.Null(m_game.Find(window + "/select_Pay"));
+            Tap(window + "/Button_Pay");
+            Assert.NotNull(m_game.Find(window + "/select_Pay"));
+            Tap(window + "/Button_IDR");
+            Frames.Expect(() => Server.Orders(MyUser).Count == orders + 1, "no order placed");
+            Order order = Server.Orders(MyUser).Last();
+            Assert.Equal(packs.Single(p => p.ISPress).m_payGiftData.m_payment[0].m_produst_id, order.GoodsId.ToString());
+            Assert.False(order.Paid);
             Close(window + "/goClose");
         }
 
