@@ -6,7 +6,6 @@ using strange.extensions.mediation.impl;
 using System.Collections;
 using System.Collections.Generic;
 using ObdaVel.Http;
-using ObdaVel.Utils;
 using ObdaVel.Main;
 using ObdaVel.Table.Rummy;
 using UnityEngine;

@@ -6,7 +6,7 @@ namespace ObdaVel.Main
     {
         public GuideEventType eventType;
         public bool isDoWaitForFree;
-        public ObdaVel.Utils.Callback callback;
+        public ObdaVel.Http.Callback callback;
     }
 
     public class stCSGuideOne
@@ -22,7 +22,7 @@ namespace ObdaVel.Main
     public class stCSGuideData
     {
         public List<stCSGuideOne> CSGuideOnes = new List<stCSGuideOne>();
-        public List<ObdaVel.Utils.Callback> waitForGuideCallbacks = new List<ObdaVel.Utils.Callback>();
-        public List<ObdaVel.Utils.Callback> sequenCallbacks = new List<ObdaVel.Utils.Callback>();
+        public List<ObdaVel.Http.Callback> waitForGuideCallbacks = new List<ObdaVel.Http.Callback>();
+        public List<ObdaVel.Http.Callback> sequenCallbacks = new List<ObdaVel.Http.Callback>();
     }
 }

@@ -11,6 +11,8 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
 using LitJson;
 
+public delegate string GetValFromDic(Dictionary<string, string> order, string key);
+
 namespace ObdaVel.Payment
 {
     /// <summary>
