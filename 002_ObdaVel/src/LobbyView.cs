@@ -732,7 +732,7 @@ public class LobbyView : EventView
             TFDebugLog.Error("Close First pay button failed, goFirstPay = null");
             return;
         }
-        // CLOSE_BUTTON hides the button; MOVING_BUTTON shows it with effect and animation; any
+        // CLOSED_BUTTON hides the button; OPENED_CHANGE shows it with effect and animation; any
         // other value shows it still.
         if (m_firstpay_model.GetSwitchValue() == FirstPaySwitch.CLOSED_BUTTON)
         {

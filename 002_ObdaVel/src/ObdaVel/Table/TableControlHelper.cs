@@ -13,7 +13,7 @@ namespace ObdaVel.Table
     {
         /// <summary>
         /// Returns false and does nothing unless the current scene is the table. Otherwise it asks
-        /// the main context to load the lobby as a single scene, replacing the loaded scenes.
+        /// the main context to load the lobby additively and unload the Rummy scene once loaded.
         /// </summary>
         public static bool TableSceneGotoLobbyScene(IDispatcher dispatcher, ISceneStatus sceneState)
         {
