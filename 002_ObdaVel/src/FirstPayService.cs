@@ -32,8 +32,8 @@ public class FirstPayService : Singleton<FirstPayService>
             var exception_log = e.Message != null ? e.Message : "empty exception msg";
             TFDebugLog.Error("[", GetType(), "]", ":",
                 " request-game-cfg Err. Exception: ", exception_log);
-            // On a synchronous failure a NOT_REFRESH response is dispatched, so listeners always
-            // receive an answer.
+            // On a synchronous failure a REQUST_WRAPPER_EXCEPTION response is dispatched, so
+            // listeners always receive an answer.
             var response_data = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
             dispatcher.Dispatch(FirstPayEvent.CMD_DECODE_REQUEST_FIRSTPAY_REWARD_DATA, response_data);
         }

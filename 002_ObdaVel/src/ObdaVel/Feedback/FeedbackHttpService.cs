@@ -12,7 +12,7 @@ namespace ObdaVel.Feedback
 {
     /// <summary>
     /// Sends feedback HTTP requests and re-raises every result, including local exceptions turned
-    /// into HttpRequestParseFailed, on its own dispatcher.
+    /// into PARSE_JSON_FAILED, on its own dispatcher.
     /// </summary>
     public class FeedbackHttpService : IFeedbackHttpService, IHttpService
     {
@@ -32,7 +32,7 @@ namespace ObdaVel.Feedback
             {
                 string errMsg = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", GetType(), "]", ":", " Query-FeedbackData Err. Exception: ", errMsg);
-                HttpResponseData respData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData respData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(FeedbackEvent.EVENT_RESPONSE_FEEDBACKDATA, respData);
             }
         }
@@ -62,7 +62,7 @@ namespace ObdaVel.Feedback
             {
                 string errMsg = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", GetType(), "]", ":", " Send-FeedbackData Err. Exception: ", errMsg);
-                HttpResponseData respData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData respData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(FeedbackEvent.EVENT_RESPONSE_SEND_FEEDBACK, respData);
             }
             

@@ -11,7 +11,7 @@ namespace ObdaVel.Lobby
 
     /// <summary>
     /// Singleton wrapper for the activity-center HTTP calls. Results come only as events on the
-    /// public dispatcher, including a RESP_EXCEPTION response when the request throws.
+    /// public dispatcher, including a REQUST_WRAPPER_EXCEPTION response when the request throws.
     /// </summary>
     public class ActivityCenterHttpService : Singleton<ActivityCenterHttpService>
     {

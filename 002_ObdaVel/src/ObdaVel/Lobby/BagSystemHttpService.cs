@@ -37,7 +37,7 @@ namespace ObdaVel.Lobby
                 Gaple.TFDebugLog.Exception(e);
                 // A local exception is turned into a parse-error response on the same event, so
                 // callers handle it like a failed reply and never see it thrown.
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(BagSystemNetMsgProxy.BagSystemServiceEvent.EVENT_RETURN_GIFTS_DATA_SERVICE, responseData);
             }
         }
@@ -67,7 +67,7 @@ namespace ObdaVel.Lobby
             catch (Exception e)
             {
                 Gaple.TFDebugLog.Exception(e);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(BagSystemNetMsgProxy.BagSystemServiceEvent.EVENT_RETURN_SHOW_GIFT_SERVICE, responseData);
             }
         }
@@ -93,7 +93,7 @@ namespace ObdaVel.Lobby
             catch (Exception e)
             {
                 Gaple.TFDebugLog.Exception(e);
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(BagSystemNetMsgProxy.BagSystemServiceEvent.EVENT_RETURN_SALE_GIFT_SERVICE, responseData);
             }
         }

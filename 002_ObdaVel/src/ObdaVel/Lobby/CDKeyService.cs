@@ -45,8 +45,8 @@ namespace ObdaVel.Lobby
                 string strError = (null != e.Message) ? e.Message : "empty exception msg";
                 Gaple.TFDebugLog.Error("[", GetType(), "]", ":", "RequestVerificationCDKey Err. Exception: ", strError);
 
-                // A failure building the request is still reported as a SYSTEM_ERROR response, so
-                // listeners hide their loading state.
+                // A failure building the request is still reported as a REQUST_WRAPPER_EXCEPTION
+                // response, so listeners hide their loading state.
                 HttpResponseData tmpResp = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(CDKeyMediator.CDKeyServiceEvent.EVENT_RETURN_CDKEY_VERIFICATION_SERVICE, tmpResp);
                 m_bIsRequesting = false;

@@ -50,7 +50,7 @@ namespace ObdaVel.Lobby
             }
             catch (Exception e)
             {
-                // Failures are reported through the same event with USER_INFO_NOT_EXIST, so
+                // Failures are reported through the same event with REQUST_WRAPPER_EXCEPTION, so
                 // listeners need no separate error path.
                 TFDebugLog.Exception(e);
                 var responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);

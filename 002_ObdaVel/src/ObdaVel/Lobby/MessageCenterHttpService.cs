@@ -50,7 +50,7 @@ namespace ObdaVel.Lobby
 
         /// <summary>
         /// cMsgId must be numeric: Convert.ToInt32 throws on other text, which lands in the catch
-        /// and dispatches a Protocol_Exception reply.
+        /// and dispatches a REQUST_WRAPPER_EXCEPTION reply.
         /// </summary>
         public void RequestAwardData(string cMsgId)
         {

@@ -15,7 +15,8 @@ namespace Obdavel.Lobby
 {
     /// <summary>
     /// Both requests send an empty JSON object to the "Regaward" module. Each reply, or a synthetic
-    /// HTTP_REQ_EXP response if the call throws, is raised on this service's own dispatcher.
+    /// REQUST_WRAPPER_EXCEPTION response if the call throws, is raised on this service's own
+    /// dispatcher.
     /// </summary>
     public class RegistAwardHttpService : IRegistAwardHttpService, IHttpService
     {

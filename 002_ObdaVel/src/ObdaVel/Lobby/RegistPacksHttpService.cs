@@ -13,8 +13,8 @@ using Gaple;
 namespace Obdavel.Lobby
 {
     /// <summary>
-    /// Sends an empty JSON body to "getInitialReward". The reply, or an HTTP_REQ_EXP response on
-    /// exception, is raised as EVENT_RETURN_GET_REGIST_PACKS_RES.
+    /// Sends an empty JSON body to "getInitialReward". The reply, or a REQUST_WRAPPER_EXCEPTION
+    /// response on exception, is raised as EVENT_RETURN_GET_REGIST_PACKS_RES.
     /// </summary>
     public class RegistPacksHttpService : IRegistPacksHttpService, IHttpService
     {

@@ -49,7 +49,8 @@ namespace ObdaVel.Lobby
             catch (Exception ex)
             {
                 // Errors thrown while building or sending the request are turned into a
-                // CLIENT_ERROR response, so the waiting listener still runs and removes itself.
+                // REQUST_WRAPPER_EXCEPTION response, so the waiting listener still runs and removes
+                // itself.
                 string errorMsg = ex.Message != null ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-signin Err. Exception: ", errorMsg);
                 HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);

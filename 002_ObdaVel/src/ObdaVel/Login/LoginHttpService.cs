@@ -70,7 +70,7 @@ namespace ObdaVel.Login
             const string relativeMethod = "indexs";
 
             // Any exception while building or sending the request is turned into a
-            // CODE_CLIENT_ERR_PARSE response on the same event, so listeners always get a reply.
+            // PARSE_JSON_FAILED response on the same event, so listeners always get a reply.
             try
             {
                 string imeiCode = DeviceInfo.DeviceUniqueID;
@@ -106,7 +106,7 @@ namespace ObdaVel.Login
                 string exMsg = (ex.Message != null) ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-visitor-login Err. Exception: ", exMsg);
 
-                HttpResponseData errorData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData errorData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(LoginServiceEvent.EVENT_USER_LOGIN_RESPONSE, errorData);
             }
 
@@ -150,7 +150,7 @@ namespace ObdaVel.Login
                 string exMsg = (ex.Message != null) ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-fb-login Err. Exception: ", exMsg);
 
-                HttpResponseData errorData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData errorData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(LoginServiceEvent.EVENT_USER_LOGIN_RESPONSE, errorData);
             }
 
@@ -178,7 +178,7 @@ namespace ObdaVel.Login
                 string exMsg = (ex.Message != null) ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-game-cfg Err. Exception: ", exMsg);
 
-                HttpResponseData errorData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData errorData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(LoginServiceEvent.EVENT_GAME_CFG_RESPONSE, errorData);
             }
 
@@ -200,7 +200,7 @@ namespace ObdaVel.Login
                 // This log text says game-cfg although the failure is in the switch request.
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-game-cfg Err. Exception: ", exMsg);
 
-                HttpResponseData errorData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData errorData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(LoginServiceEvent.EVENT_GAME_SWITCH_RESPONSE, errorData);
             }
 
@@ -220,7 +220,7 @@ namespace ObdaVel.Login
                 string exMsg = (ex.Message != null) ? ex.Message : "empty exception msg";
                 TFDebugLog.Error("[", this.GetType(), "]", ":", " request-loginAwardInfo Err. Exception: ", exMsg);
 
-                HttpResponseData errorData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData errorData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(LoginServiceEvent.EVENT_GAME_LOGINAWARD_RESPONSE, errorData);
             }
 

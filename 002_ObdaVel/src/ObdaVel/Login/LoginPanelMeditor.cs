@@ -120,7 +120,7 @@ namespace ObdaVel.Login
                 // These codes restore the UI silently with no tip.
                 case (int)LoginErrorCode.SUCCESS:
                 case (int)LoginErrorCode.LOGIN_TIME_OUT_ERRORCODE:
-                case (int)HttpRespCode.REQUST_WRAPPER_EXCEPTION:
+                case (int)HttpRespCode.PARSE_JSON_FAILED:
                     break;
 
                 case (int)HttpRespCode.POST_EXCEPTION:

@@ -62,7 +62,7 @@ namespace ObdaVel.Payment
 
                 // Failures thrown before the request is sent are reported as a timeout, so
                 // listeners see one failure shape.
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.NETWORK_TIMEOUT);
                 dispatcher.Dispatch(StoreHttpEvent.Event_Request_Merchant_List, responseData);
             }
         }
@@ -97,7 +97,7 @@ namespace ObdaVel.Payment
 
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-goods-list Err. Exception: ", msg);
 
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.NETWORK_TIMEOUT);
                 dispatcher.Dispatch(StoreHttpEvent.Event_Request_Goods_List, responseData);
             }
         }
@@ -131,7 +131,7 @@ namespace ObdaVel.Payment
 
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-goods-list Err. Exception: ", msg);
 
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.NETWORK_TIMEOUT);
                 dispatcher.Dispatch(StoreHttpEvent.Event_Request_History_List, responseData);
             }
         }
@@ -210,7 +210,7 @@ namespace ObdaVel.Payment
 
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-preorder-info Err. Exception: ", msg);
 
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.NETWORK_TIMEOUT);
                 dispatcher.Dispatch(PaymentServiceEvent.EVENT_PREORDER_INFO_RESPONSE, responseData);
 
             }

@@ -43,7 +43,7 @@ namespace ObdaVel.Personal
                 TFDebugLog.Error("[", GetType(), "]", ":"
                         , " Query-UserInfo Err. Exception: ", errorMsg);
 
-                HttpResponseData rspData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData rspData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(PersonalServiceEvent.EVENT_USER_BASE_INFO_UPDATE, rspData);
             }
         
@@ -89,7 +89,7 @@ namespace ObdaVel.Personal
                         , " Edit-UserInfo Err. Exception: ", errorMsg);
 
                 // The caller gets a failure event even when the request could not be built.
-                HttpResponseData rspData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData rspData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 this.dispatcher.Dispatch(PersonalServiceEvent.EVENT_SAVE_USER_INFO_RESPONSE, rspData);
             }
         }
@@ -117,7 +117,7 @@ namespace ObdaVel.Personal
                         , " QueryUserCoinsRecord Err. Exception: ", errorMsg);
 
                 // Keeps the coin command from waiting forever when the request throws.
-                HttpResponseData rspData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData rspData = new HttpResponseData(HttpRespCode.PARSE_JSON_FAILED);
                 dispatcher.Dispatch(PersonalServiceEvent.EVENT_GET_USER_COINSRECORD_RESPON, rspData);
             }
         

@@ -37,8 +37,8 @@ namespace ObdaVel.RummyGuidance
             {
                 string msg = null == e.Message ? "empty exception msg" : e.Message;
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-game-cfg Err. Exception: ", msg);
-                // An exception turns into an UNKNOWN response, which the proxy handles as a
-                // failure.
+                // An exception turns into a REQUST_WRAPPER_EXCEPTION response, which the proxy
+                // handles as a failure.
                 HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
                 dispatcher.Dispatch(RummyGuidanceMsgProxy.RummyGuidanceHttpServiceEvent.EVENT_AWARD_AFTER_RUMMY_GUIDANCE, responseData);
 
