@@ -11,6 +11,8 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.impl;
 using LitJson;
 
+public delegate string GetValFromDic(Dictionary<string, string> order, string key);
+
 namespace ObdaVel.Payment
 {
     /// <summary>
@@ -60,7 +62,7 @@ namespace ObdaVel.Payment
 
                 // Failures thrown before the request is sent are reported as a timeout, so
                 // listeners see one failure shape.
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.NETWORK_TIMEOUT);
                 dispatcher.Dispatch(StoreHttpEvent.Event_Request_Merchant_List, responseData);
             }
         }
@@ -95,7 +97,7 @@ namespace ObdaVel.Payment
 
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-goods-list Err. Exception: ", msg);
 
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.NETWORK_TIMEOUT);
                 dispatcher.Dispatch(StoreHttpEvent.Event_Request_Goods_List, responseData);
             }
         }
@@ -129,7 +131,7 @@ namespace ObdaVel.Payment
 
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-goods-list Err. Exception: ", msg);
 
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.NETWORK_TIMEOUT);
                 dispatcher.Dispatch(StoreHttpEvent.Event_Request_History_List, responseData);
             }
         }
@@ -208,7 +210,7 @@ namespace ObdaVel.Payment
 
                 TFDebugLog.Error("[", GetType(), "]", ":", " request-preorder-info Err. Exception: ", msg);
 
-                HttpResponseData responseData = new HttpResponseData(HttpRespCode.REQUST_WRAPPER_EXCEPTION);
+                HttpResponseData responseData = new HttpResponseData(HttpRespCode.NETWORK_TIMEOUT);
                 dispatcher.Dispatch(PaymentServiceEvent.EVENT_PREORDER_INFO_RESPONSE, responseData);
 
             }
