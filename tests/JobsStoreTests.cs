@@ -339,6 +339,7 @@ namespace ObdaVel.Tests
         [Fact]
         public void J41_BankruptOfferOrdersDiscountedChips()
         {
+            using LoggedExceptions thrown = new LoggedExceptions();
             User user = MyUser;
             string offer = Dynamic + "BankruptDiscount(Clone)";
             // (the answers to the lobby's own requests come in first: a late one would show the chips from before the loss)
@@ -350,6 +351,8 @@ namespace ObdaVel.Tests
             Frames.Expect(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
             m_game.Login();
             Frames.Expect(() => m_game.Find(offer) != null, "no bankrupt offer");
+            Frames.Run(10);
+            Assert.Empty(thrown.All);
             int orders = Server.Orders(user).Count;
             Tap(offer + "/m_goArrButton_PayItem[0]");
             Frames.Expect(() => Server.Orders(user).Count == orders + 1, "no order placed");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
@@ -50,6 +51,30 @@ namespace ObdaVel.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+    }
+
+    /// <summary>The exceptions the program logs (a throwing handler or message, as the engine logs it) while this is alive.</summary>
+    public sealed class LoggedExceptions : IDisposable
+    {
+        public readonly List<string> All = new List<string>();
+
+        public LoggedExceptions()
+        {
+            UnityEngine.Debug.MessageLogged += OnLogged;
+        }
+
+        private void OnLogged(string text, string stack, LogType type)
+        {
+            if (type == LogType.Exception)
+            {
+                All.Add(text + "\n" + stack);
+            }
+        }
+
+        public void Dispose()
+        {
+            UnityEngine.Debug.MessageLogged -= OnLogged;
         }
     }
 }

@@ -16,6 +16,9 @@
 //                                 an element of an array or list) of the first
 //                                 component that has it points at the object c/d (or its component of the field's type),
 //                                 as one object linked to another in the editor
+//     value: a/b field.path v     on a/b (or "."), the plain field (int, float, bool, string; a dotted path as in ref:, where
+//                                 any part may be field[i]) of the first component that has it gets the value v, as typed
+//                                 in the editor's inspector
 //     # comment
 // Editor-set fields (public or [SerializeField], of UnityEngine.Object types, arrays/lists of them) of the components
 // made for placeholder content (named in the text file, or made on demand; not those the code adds itself) that are
@@ -164,7 +167,7 @@ namespace UnityEngine
                     var child = go.transform.Find(p[0]).gameObject;
                     if (p.Length == 2) AddNamed(child, p[1].Trim(), textFile);
                 }
-                else AddNamed(go, l, textFile);
+                else if (!l.StartsWith("value:")) AddNamed(go, l, textFile);
             }
             foreach (var l in lines.Where(l => l.StartsWith("position:")))
             {
@@ -176,6 +179,12 @@ namespace UnityEngine
                 var p = l.Substring(4).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (p.Length != 3 || !Link(p[0] == "." ? go : go.transform.Find(p[0]).gameObject, p[1].Split('.'), p[2] == "." ? go : go.transform.Find(p[2]).gameObject))
                     Debug.LogError(textFile + ": cannot link " + l.Substring(4).Trim());
+            }
+            foreach (var l in lines.Where(l => l.StartsWith("value:")))
+            {
+                var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                if (p.Length != 3 || !SetValue(p[0] == "." ? go : go.transform.Find(p[0]).gameObject, p[1].Split('.'), p[2]))
+                    Debug.LogError(textFile + ": cannot set " + l.Substring(6).Trim());
             }
             foreach (var l in lines.Where(l => l.StartsWith("button:")))
             {
@@ -224,6 +233,25 @@ namespace UnityEngine
                 if (index < 0) f.SetValue(owner, value);
                 else ((IList)f.GetValue(owner))[index] = value;
                 return value != null;
+            }
+            return false;
+        }
+
+        static bool SetValue(GameObject holder, string[] fields, string value)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            object owner = holder.m_Components.FirstOrDefault(c => c.GetType().GetField(fields[0].Split('[')[0], all) != null);
+            for (int i = 0; owner != null; i++)
+            {
+                var part = fields[i].Split('[', ']');
+                var f = owner.GetType().GetField(part[0], all);
+                if (f == null) return false;
+                if (i == fields.Length - 1)
+                {
+                    f.SetValue(owner, Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    return true;
+                }
+                owner = part.Length > 1 ? ((IList)f.GetValue(owner))[int.Parse(part[1])] : f.GetValue(owner);
             }
             return false;
         }
