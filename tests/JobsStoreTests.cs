@@ -165,6 +165,7 @@ namespace ObdaVel.Tests
         [Fact]
         public void J26_PaidOrderIsCreditedAndListedInHistory()
         {
+            using LoggedExceptions thrown = new LoggedExceptions();
             long chips = MyUser.Chips;
             Tap(Lobby + "/goStore");
             Order order = BuyFirstPack();
@@ -175,6 +176,7 @@ namespace ObdaVel.Tests
             Frames.Expect(() => m_game.Find(row) != null, "the history lists nothing");
             Assert.Equal("80", Text(row + "/Text_Price"));
             Assert.Equal("50000 chips", Text(row + "/Text_Item"));
+            Assert.Empty(thrown.All);
             Close(Dynamic + "PurchaseRecord(Clone)/PlayCloseAnim");
             Close(Store + "/PlayCloseAnim");
         }

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A scrolling list whose rows come from the ContentFillerOne on the same object. Rows are kept
-/// under content by index; a row is handed back to the filler for reuse while its type stays the
-/// same.
+/// A scrolling list whose rows come from the ContentFillerOne on the same object, built when its
+/// view calls RefreshContent (once the view has the data). Rows are kept under content by index; a
+/// row is handed back to the filler for reuse while its type stays the same.
 /// </summary>
 public class ListScrollRect : MonoBehaviour
 {
@@ -12,11 +12,6 @@ public class ListScrollRect : MonoBehaviour
 
     private readonly List<GameObject> m_items = new List<GameObject>();
     private readonly List<int> m_itemTypes = new List<int>();
-
-    protected virtual void Start()
-    {
-        RefreshContent();
-    }
 
     /// <summary>
     /// Rebuilds the rows from the filler's current count.
