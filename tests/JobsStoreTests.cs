@@ -165,6 +165,7 @@ namespace ObdaVel.Tests
         [Fact]
         public void J26_PaidOrderIsCreditedAndListedInHistory()
         {
+            using LoggedExceptions thrown = new LoggedExceptions();
             long chips = MyUser.Chips;
             Tap(Lobby + "/goStore");
             Order order = BuyFirstPack();
@@ -175,6 +176,7 @@ namespace ObdaVel.Tests
             Frames.Expect(() => m_game.Find(row) != null, "the history lists nothing");
             Assert.Equal("80", Text(row + "/Text_Price"));
             Assert.Equal("50000 chips", Text(row + "/Text_Item"));
+            Assert.Empty(thrown.All);
             Close(Dynamic + "PurchaseRecord(Clone)/PlayCloseAnim");
             // Opened again (from the pool), the history asks anew and lists the purchase paid meanwhile.
             Assert.True(Server.MarkOrderPaid(BuyFirstPack().Id));
@@ -364,6 +366,7 @@ namespace ObdaVel.Tests
         [Fact]
         public void J41_BankruptOfferOrdersDiscountedChips()
         {
+            using LoggedExceptions thrown = new LoggedExceptions();
             User user = MyUser;
             string offer = Dynamic + "BankruptDiscount(Clone)";
             // (the answers to the lobby's own requests come in first: a late one would show the chips from before the loss)
@@ -375,6 +378,8 @@ namespace ObdaVel.Tests
             Frames.Expect(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
             m_game.Login();
             Frames.Expect(() => m_game.Find(offer) != null, "no bankrupt offer");
+            Frames.Run(10);
+            Assert.Empty(thrown.All);
             int orders = Server.Orders(user).Count;
             Tap(offer + "/m_goArrButton_PayItem[0]");
             Frames.Expect(() => Server.Orders(user).Count == orders + 1, "no order placed");
