@@ -165,14 +165,14 @@ namespace UnityEngine
             }
             foreach (var l in lines)
             {
-                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("event:") || l.StartsWith("clip:") || l.StartsWith("position:") || l.StartsWith("ref:")) continue;
+                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("event:") || l.StartsWith("clip:") || l.StartsWith("value:") || l.StartsWith("position:") || l.StartsWith("ref:")) continue;
                 if (l.StartsWith("child:"))
                 {
                     var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
                     var child = go.transform.Find(p[0]).gameObject;
                     if (p.Length == 2) AddNamed(child, p[1].Trim(), textFile);
                 }
-                else if (!l.StartsWith("value:")) AddNamed(go, l, textFile);
+                else AddNamed(go, l, textFile);
             }
             foreach (var l in lines.Where(l => l.StartsWith("clip:")))
             {
