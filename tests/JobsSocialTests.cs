@@ -264,7 +264,8 @@ namespace ObdaVel.Tests
             m_game.Server.AddExp(me, Server.ServerState.ExpToReach(level + 1) - me.Exp);
             Frames.Expect(() => GlobalUserBaseInfo.GetInstance().GetUpgradeState(), "the hall never told the level");
             Click(Lobby + "goLobby");
-            Click(Dyn + "Room_List(Clone)/goTabOneChilds[0]");
+            Click(Dyn + "Room_List(Clone)/goTabOne");
+            Click(Dyn + "Room_List(Clone)/m_arrTabBtnContent[0]/Room1/goTabOneChilds[0]");
             Shows("TableRoot/Layer_Root/Rummy_Layer_Root/Rummy_Panel/ButtonControl/btnMenu");
             Frames.Until(() => false, 2);
             Click("TableRoot/Layer_Root/Rummy_Layer_Root/Rummy_Panel/ButtonControl/btnMenu");

@@ -99,15 +99,23 @@ namespace ObdaVel.Tests
             Assert.True(PointerInput.Click(child == null ? go : go.transform.Find(child).gameObject), "the click on " + name + "/" + child + " reached no handler");
         }
 
-        /// <summary>Job 11's way in: the room list, then the first stake of the first tab; seated once the room is flushed.</summary>
-        private void EnterTable(string slot = "goTabOneChilds[0]")
+        /// <summary>Job 11's way in: the room list, then a stake of the first tab (the first); seated once the room is flushed.</summary>
+        private void EnterTable(int stake = 0)
         {
             m_game.Click(Game.LobbyPanel + "/goLobby");
             // The list's view gets its injections when it starts, a frame after it shows.
             Assert.True(Frames.Until(() => Host.Find(RoomList) != null));
             Frames.Run(3);
-            m_game.Click(RoomList + "/" + slot);
+            ChooseStake(0, stake);
             WaitSeated();
+        }
+
+        /// <summary>The room list's tab, then a stake on it (its entry in the tab's content, beside its texts).</summary>
+        private void ChooseStake(int tab, int stake)
+        {
+            string name = new[] { "One", "Two", "Three" }[tab];
+            m_game.Click(RoomList + "/goTab" + name);
+            m_game.Click(RoomList + "/m_arrTabBtnContent[" + tab + "]/Room" + (stake + 1) + "/goTab" + name + "Childs[" + stake + "]");
         }
 
         private void WaitSeated()
@@ -303,7 +311,7 @@ namespace ObdaVel.Tests
         {
             Func<int, int, GG_PokerCard> c = (color, point) => new GG_PokerCard { color = color, point = point };
             Server.NextHands[Me] = new List<GG_PokerCard> { c(1, 2), c(1, 3), c(1, 4), c(2, 5), c(2, 6), c(2, 7), c(3, 9), c(3, 10), c(3, 11), c(4, 10), c(4, 11), c(4, 12), c(4, 13) };
-            EnterTable("goTabOneChilds[2]");
+            EnterTable(2);
             long chips = Server.FindById(Me).Chips;
             DrawFromDeck();
             Assert.True(Frames.Until(() => Shown(Buttons + "/goDeclare")), "Declare was never offered");
@@ -416,15 +424,20 @@ namespace ObdaVel.Tests
             int lists = Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_ROOM_LIST);
             m_game.Click(Game.LobbyPanel + "/goLobby");
             Assert.True(Frames.Until(() => Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_ROOM_LIST) > lists));
-            Assert.True(Frames.Until(() => Host.Find(RoomList + "/Text_Bet") != null));
-            Assert.StartsWith("Min:", TextOf(RoomList + "/Text_Bet"));
+            // Each stake shows its own minimum carry (80 blinds) beside it.
+            Assert.True(Frames.Until(() => Host.Find(RoomList) != null));
+            Frames.Run(3);
+            m_game.Click(RoomList + "/goTabOne");
+            Assert.Equal("Min:800", TextOf(RoomList + "/m_arrTabBtnContent[0]/Room1/Text_Bet"));
+            Assert.Equal("Min:1,600", TextOf(RoomList + "/m_arrTabBtnContent[0]/Room2/Text_Bet"));
             int blindMatches = Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_BLIND_MATCH_ROOM);
             // The last stake (50000, carry 4M) is out of a new player's reach: a tip, no request, the list stays.
-            m_game.Click(RoomList + "/goTabThreeChilds[3]");
+            ChooseStake(2, 3);
+            Assert.Equal("Min:40L", TextOf(RoomList + "/m_arrTabBtnContent[2]/Room4/Text_Bet"));
             Frames.Run(30);
             Assert.Equal(blindMatches, Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_BLIND_MATCH_ROOM));
             Assert.NotNull(Host.Find(RoomList));
-            m_game.Click(RoomList + "/goTabOneChilds[1]");
+            ChooseStake(0, 1);
             WaitSeated();
             Assert.Equal(blindMatches + 1, Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_BLIND_MATCH_ROOM));
             Assert.Equal(20, Server.FindById(Me).RoomBlind);
