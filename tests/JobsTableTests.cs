@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
 using Gaple.Table;
 using GG_GameCmd;
 using GG_GameMsg;
 using GG_HallCmd;
+using GG_MsgType;
 using ObdaVel.Main;
+using ObdaVel.Network;
 using ObdaVel.Poker_Card.Rummy;
 using ObdaVel.Public;
 using ObdaVel.Server;
@@ -382,14 +386,52 @@ namespace ObdaVel.Tests
             BackToLobby();
         }
 
+        /// <summary>Another player's phone: logs in to the table server with its token and enters this player's room.</summary>
+        private TcpClient SeatAnotherPlayer(User other)
+        {
+            string[] host = Server.TableHost.Split(':');
+            TcpClient phone = new TcpClient(host[0], int.Parse(host[1]));
+            Send(phone, GG_EnumGameCmd.GG_CMD_USER_TOKEN_LOGIN_GAMESVR, 1, new GG_UserTokenLoginRequest { userToken = Encoding.UTF8.GetBytes(other.Token) });
+            Send(phone, GG_EnumGameCmd.GG_CMD_APPLY_ENTER_ROOM, 2, new GG_ApplyEnterRoomRequest { roomId = Server.FindById(Me).RoomId, playerName = Encoding.UTF8.GetBytes(other.Name) });
+            return phone;
+        }
+
+        /// <summary>One request in the RakNet stand-in's frame: [4-byte length][134][packer frame].</summary>
+        private static void Send(TcpClient phone, GG_EnumGameCmd cmd, int sequence, ProtoBuf.IExtensible msg)
+        {
+            byte[] payload = new byte[] { 134 }.Concat(GameNetworkPacker.encode((int)cmd, (int)GG_EnumMsgType.GG_ASYN_REQUEST, 0, sequence, msg)).ToArray();
+            phone.GetStream().Write(BitConverter.GetBytes(payload.Length), 0, 4);
+            phone.GetStream().Write(payload, 0, payload.Length);
+        }
+
         /// <summary>
-        /// Job 23: a seat's head opens that player's info; a prop thrown at them is paid in chips (HTTP) and shown to the table
-        /// (socket); Send gift opens the store. Add friend stays hidden for a bot: the server knows no account for it.
+        /// Job 23: a seat's head opens that player's info: another player's name, id and level, and Add friend, which makes
+        /// them friends on the server. A prop thrown at a bot is paid in chips (HTTP) and shown to the table (socket); Send
+        /// gift opens the store. Add friend stays hidden for a bot: the server knows no account for it.
         /// </summary>
         [Fact]
-        public void PlayerInfoThrowsAPropAtABot()
+        public void PlayerInfoAddsAFriendAndThrowsAPropAtABot()
         {
             EnterTable();
+            User other = Server.Login(1, "table-" + Guid.NewGuid(), "Test User", ServerState.StartChips);
+            using (SeatAnotherPlayer(other))
+            {
+                int seat = -1;
+                Assert.True(Frames.Until(() => (seat = Game.Model<ITableModel>("TableRoot").GetPosIdByUserId((int)other.Id)) > 0), "the other player never sat down");
+                m_game.Click(Table + "/PlayerInfo/tfPlayer[" + seat + "]/SeatPlayer_" + seat + "/Seat/btnHead");
+                string info = Dialogs + "/PlayerInformation_Others(Clone)";
+                Assert.True(Frames.Until(() => Host.Find(info + "/m_nameText") != null && TextOf(info + "/m_nameText") == "Test User"), "the info never showed the other player");
+                Assert.Equal(other.Id.ToString(), TextOf(info + "/m_uidText"));
+                Assert.Equal("Lv.1", TextOf(info + "/m_levelText"));
+                ClickNamed("PlayerInformation_Others(Clone)", "m_addFriendBtn");
+                Assert.True(Frames.Until(() => Server.FindById(Me).Friends.Contains(other.Id)), "the friend was never added");
+                // (the other jobs' tests find the player's friends as they were)
+                lock (NetServer.Gate)
+                {
+                    Server.FindById(Me).Friends.Remove(other.Id);
+                    other.Friends.Remove(Me);
+                }
+            }
             int props = Heard(GG_EnumGameCmd.GG_CMD_APPLY_USE_PROPS);
             m_game.Click(Table + "/PlayerInfo/tfPlayer[1]/SeatPlayer_1/Seat/btnHead");
             Assert.True(Frames.Until(() => Named("PlayerInformation_Others(Clone)") != null), "the player info never opened");
