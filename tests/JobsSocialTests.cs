@@ -98,6 +98,11 @@ namespace ObdaVel.Tests
             Click(v + "m_TabBtnTotal");
             Frames.Expect(() => view.m_rank_model.GetWorldTotalInfo()?.baseList.Any(r => r.m_nUserId == Me.Id && r.m_nCurChips == (ulong)Me.Chips) == true, "the world total list lacks the player's chips");
             Assert.Equal(m_game.Server.Users().Max(u => u.Chips), (long)view.m_rank_model.GetWorldTotalInfo().baseList[0].m_nCurChips);
+            // A row opens that player's info; a tap beside it closes it.
+            Click(v + "m_SvWorldTotalList/content/m_RankItem1st(Clone)0");
+            Sees(Dyn + "Ranking_Player_Information(Clone)/textUserName", FormatUtility.GetOmitedName(view.m_rank_model.GetWorldTotalInfo().baseList[0].m_cUserName));
+            Click(Dyn + "Ranking_Player_Information(Clone)");
+            Shows(Dyn + "Ranking_Player_Information(Clone)", false);
             Click(v + "m_LTabBtnFriends");
             Frames.Expect(() => view.m_rank_model.GetFriendsTotalInfo()?.baseList.Any(r => r.m_nUserId == Me.Id) == true, "the friends list lacks the player");
             Shows(v + "m_SvFriendsTotalList");
