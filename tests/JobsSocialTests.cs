@@ -110,7 +110,8 @@ namespace ObdaVel.Tests
             Shows(d, false);
         }
 
-        /// <summary>Job 31: the system message's award is received (chips on the server), then the message is deleted.</summary>
+        /// <summary>Job 31: deleting a message whose award waits asks first; the award is received (chips on the server), then
+        /// the message is deleted.</summary>
         [Fact]
         public void J31_MessageCenter_ReceiveAwardAndDelete()
         {
@@ -121,6 +122,10 @@ namespace ObdaVel.Tests
             Click(Lobby + "goMessageCenter");
             Sees(row + "/m_titleText", "Bonus");
             Click(d + "/goDelete");
+            Click(row + "/List/Image_List_Bg/Button_Delete");
+            Click(Dyn + "CommonPopUp(Clone)/Btns/goCancleHelpPop");
+            Shows(Dyn + "CommonPopUp(Clone)", false);
+            Assert.Contains(gift, me.Messages);
             Click(row + "/m_confirmBtn");
             Frames.Expect(() => gift.AwardStatus == 2 && me.Chips == chips + 3000 && GlobalUserBaseInfo.GetInstance().GetUserInfo().userTotalChips == (ulong)me.Chips, "the award never arrived");
             Click(row + "/List/Image_List_Bg/Button_Delete");

@@ -16,6 +16,8 @@
 //                                 an element of an array or list) of the first
 //                                 component that has it points at the object c/d (or its component of the field's type),
 //                                 as one object linked to another in the editor
+//     clip: a/b Clip c/d 1|0      the Animation on a/b (or ".") has a clip Clip that turns the object c/d (a path under a/b)
+//                                 on (1) or off (0) as it starts to play, as a clip made in the editor animates an active state
 //     # comment
 // Editor-set fields (public or [SerializeField], of UnityEngine.Object types, arrays/lists of them) of the components
 // made for placeholder content (named in the text file, or made on demand; not those the code adds itself) that are
@@ -157,7 +159,7 @@ namespace UnityEngine
             }
             foreach (var l in lines)
             {
-                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("position:") || l.StartsWith("ref:")) continue;
+                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("position:") || l.StartsWith("ref:") || l.StartsWith("clip:")) continue;
                 if (l.StartsWith("child:"))
                 {
                     var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -176,6 +178,13 @@ namespace UnityEngine
                 var p = l.Substring(4).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 if (p.Length != 3 || !Link(p[0] == "." ? go : go.transform.Find(p[0]).gameObject, p[1].Split('.'), p[2] == "." ? go : go.transform.Find(p[2]).gameObject))
                     Debug.LogError(textFile + ": cannot link " + l.Substring(4).Trim());
+            }
+            foreach (var l in lines.Where(l => l.StartsWith("clip:")))
+            {
+                var p = l.Substring(5).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                var anim = p.Length != 4 ? null : (p[0] == "." ? go : go.transform.Find(p[0]).gameObject).FindComponent(typeof(Animation)) as Animation;
+                if (anim == null) { Debug.LogError(textFile + ": no Animation for " + l.Substring(5).Trim()); continue; }
+                anim.GetClip(p[1]).m_Actives.Add(new KeyValuePair<string, bool>(p[2], p[3] == "1"));
             }
             foreach (var l in lines.Where(l => l.StartsWith("button:")))
             {

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's legacy Animation (engine not available here): clips with events, states with time/speed/wrap mode,
 // advanced by the frame loop; an event calls its function on the object (SendMessage) when play reaches its time.
-// Clips are editor content: a clip the code names that is not there yet is a blank clip (length 0, no curves).
+// Clips are editor content: a clip the code names that is not there yet is a blank clip (length 0, no curves); a prefab
+// text's "clip:" line gives one its curves on objects' active states, which take their values as the clip starts.
 using System;
 using System.Collections.Generic;
 
@@ -18,6 +19,8 @@ namespace UnityEngine
     {
         readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
         internal float m_Length;
+        // Objects (paths under the animated one) the clip turns on or off.
+        internal readonly List<KeyValuePair<string, bool>> m_Actives = new List<KeyValuePair<string, bool>>();
 
         public AnimationClip() { }
 
@@ -167,6 +170,7 @@ namespace UnityEngine
                 float len = st.clip.length;
                 float from = st.m_Time;
                 bool first = !st.m_Started;
+                if (first) foreach (var a in st.clip.m_Actives) transform.Find(a.Key).gameObject.SetActive(a.Value);
                 st.m_Started = true;
                 float to = from + dt * st.speed;
                 var mode = st.Effective;
