@@ -144,7 +144,8 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>Job 25: a chip pack bought in the store places an order that stays unpaid (the device's billing answers
-        /// unpaid): no chips come.</summary>
+        /// unpaid): no chips come. The second pay way, from the pay level (5, as the login tells it) on: the SMS channel
+        /// opens on a tap and its merchant (Fortumo) orders its pack, unpaid too.</summary>
         [Fact]
         public void J25_ChipStoreOrderStaysUnpaid()
         {
@@ -158,6 +159,31 @@ namespace ObdaVel.Tests
             Assert.False(order.Paid);
             Frames.Until(() => false, 1);
             ChipsAre(chips);
+            Close(Store + "/PlayCloseAnim");
+
+            Server.AddExp(MyUser, Math.Max(0, ServerState.ExpToReach(5) - MyUser.Exp));
+            Tap(Lobby + "/goSetting");
+            Tap(Dynamic + "SettingCenter(Clone)/goSwitchAccount");
+            Frames.Expect(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
+            m_game.Login();
+            chips = MyUser.Chips;
+            Tap(Lobby + "/goStore");
+            // (the channel entries share one name: the SMS one is known by its label)
+            Transform sms = null;
+            Frames.Expect(() => (sms = m_game.Find(Store + "/m_channelList")?.GetComponentsInChildren<StoreChannelItem>(false).Select(c => c.transform)
+                .FirstOrDefault(c => c.Find("textNormalPayType").GetComponent<Text>().text == "SMS")) != null, "no SMS channel");
+            Frames.Run(10);
+            Assert.True(PointerInput.Click(sms.Find("m_channel").gameObject));
+            Frames.Run(10);
+            Assert.True(PointerInput.Click(sms.Find("m_merchant/SMS").gameObject));
+            Frames.Expect(() => Text(GoodsRow + "/m_sellingPrice") == "Rs.30", "the SMS merchant's packs never showed");
+            order = BuyFirstPack();
+            Assert.Equal(34, HttpApi.MerchantOf(order.GoodsId));
+            Assert.False(order.Paid);
+            Frames.Until(() => false, 1);
+            ChipsAre(chips);
+            // (back to Google Play, which the other store jobs buy with)
+            Tap(Store + "/m_channelList/ItemContainer(Clone)/m_merchant/Google Play");
             Close(Store + "/PlayCloseAnim");
         }
 
