@@ -298,7 +298,7 @@ namespace ObdaVel.Tests
             Assert.Single(MyUser.ChipLog, l => l.EndsWith("welcome pack"));
         }
         /// <summary>Job 39: with diamonds from rounds played (a diamond a round; 5 more rounds won), the first exchange item,
-        /// confirmed, trades 5 diamonds for 5000 chips.</summary>
+        /// confirmed, trades 5 diamonds for 5000 chips. The records then list it, the help tells the rules; each closes.</summary>
         [Fact]
         public void J39_DiamondWinnerExchangesDiamondsForChips()
         {
@@ -320,6 +320,12 @@ namespace ObdaVel.Tests
             Assert.Equal(diamonds - 5, user.Wins + user.Losses - user.DiamondSpent);
             Frames.Expect(() => Text(Dynamic + "Reward_Normal_Success(Clone)/textDesc") != null, "no success pop");
             Close(Dynamic + "Reward_Normal_Success(Clone)/goConfirm");
+            Tap(Dynamic + "DiamondWinner(Clone)/goRecord");
+            Frames.Expect(() => Text(Dynamic + "RewardRecord(Clone)/scrollRect/content/goExchangeRecoredItem(Clone)0/goTextName") == "5000 chips", "the records lack the exchange");
+            Close(Dynamic + "RewardRecord(Clone)/goClose");
+            Tap(Dynamic + "DiamondWinner(Clone)/goHelp");
+            Frames.Expect(() => (Text(Dynamic + "Diamond_Help(Clone)/goTextDesc") ?? "").StartsWith("Every round you play earns a diamond"), "the help shows no rules");
+            Close(Dynamic + "Diamond_Help(Clone)/goClose");
             Close(Dynamic + "DiamondWinner(Clone)/goClose");
         }
 
