@@ -98,6 +98,11 @@ namespace ObdaVel.Tests
             Click(v + "m_TabBtnTotal");
             Frames.Expect(() => view.m_rank_model.GetWorldTotalInfo()?.baseList.Any(r => r.m_nUserId == Me.Id && r.m_nCurChips == (ulong)Me.Chips) == true, "the world total list lacks the player's chips");
             Assert.Equal(m_game.Server.Users().Max(u => u.Chips), (long)view.m_rank_model.GetWorldTotalInfo().baseList[0].m_nCurChips);
+            // A row opens that player's info; a tap beside it closes it.
+            Click(v + "m_SvWorldTotalList/content/m_RankItem1st(Clone)0");
+            Sees(Dyn + "Ranking_Player_Information(Clone)/textUserName", FormatUtility.GetOmitedName(view.m_rank_model.GetWorldTotalInfo().baseList[0].m_cUserName));
+            Click(Dyn + "Ranking_Player_Information(Clone)");
+            Shows(Dyn + "Ranking_Player_Information(Clone)", false);
             Click(v + "m_LTabBtnFriends");
             Frames.Expect(() => view.m_rank_model.GetFriendsTotalInfo()?.baseList.Any(r => r.m_nUserId == Me.Id) == true, "the friends list lacks the player");
             Shows(v + "m_SvFriendsTotalList");
@@ -105,7 +110,8 @@ namespace ObdaVel.Tests
             Shows(d, false);
         }
 
-        /// <summary>Job 31: the system message's award is received (chips on the server), then the message is deleted.</summary>
+        /// <summary>Job 31: deleting a message whose award waits asks first; the award is received (chips on the server), then
+        /// the message is deleted.</summary>
         [Fact]
         public void J31_MessageCenter_ReceiveAwardAndDelete()
         {
@@ -116,6 +122,10 @@ namespace ObdaVel.Tests
             Click(Lobby + "goMessageCenter");
             Sees(row + "/m_titleText", "Bonus");
             Click(d + "/goDelete");
+            Click(row + "/List/Image_List_Bg/Button_Delete");
+            Click(Dyn + "CommonPopUp(Clone)/Btns/goCancleHelpPop");
+            Shows(Dyn + "CommonPopUp(Clone)", false);
+            Assert.Contains(gift, me.Messages);
             Click(row + "/m_confirmBtn");
             Frames.Expect(() => gift.AwardStatus == 2 && me.Chips == chips + 3000 && GlobalUserBaseInfo.GetInstance().GetUserInfo().userTotalChips == (ulong)me.Chips, "the award never arrived");
             Click(row + "/List/Image_List_Bg/Button_Delete");
@@ -287,7 +297,8 @@ namespace ObdaVel.Tests
             m_game.Server.AddExp(me, Server.ServerState.ExpToReach(level + 1) - me.Exp);
             Frames.Expect(() => GlobalUserBaseInfo.GetInstance().GetUpgradeState(), "the hall never told the level");
             Click(Lobby + "goLobby");
-            Click(Dyn + "Room_List(Clone)/goTabOneChilds[0]");
+            Click(Dyn + "Room_List(Clone)/goTabOne");
+            Click(Dyn + "Room_List(Clone)/m_arrTabBtnContent[0]/Room1/goTabOneChilds[0]");
             Shows("TableRoot/Layer_Root/Rummy_Layer_Root/Rummy_Panel/ButtonControl/btnMenu");
             Frames.Until(() => false, 2);
             Click("TableRoot/Layer_Root/Rummy_Layer_Root/Rummy_Panel/ButtonControl/btnMenu");

@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
 using Gaple.Table;
 using GG_GameCmd;
 using GG_GameMsg;
 using GG_HallCmd;
+using GG_MsgType;
 using ObdaVel.Main;
+using ObdaVel.Network;
 using ObdaVel.Poker_Card.Rummy;
 using ObdaVel.Public;
 using ObdaVel.Server;
@@ -99,15 +103,23 @@ namespace ObdaVel.Tests
             Assert.True(PointerInput.Click(child == null ? go : go.transform.Find(child).gameObject), "the click on " + name + "/" + child + " reached no handler");
         }
 
-        /// <summary>Job 11's way in: the room list, then the first stake of the first tab; seated once the room is flushed.</summary>
-        private void EnterTable(string slot = "goTabOneChilds[0]")
+        /// <summary>Job 11's way in: the room list, then a stake of the first tab (the first); seated once the room is flushed.</summary>
+        private void EnterTable(int stake = 0)
         {
             m_game.Click(Game.LobbyPanel + "/goLobby");
             // The list's view gets its injections when it starts, a frame after it shows.
             Assert.True(Frames.Until(() => Host.Find(RoomList) != null));
             Frames.Run(3);
-            m_game.Click(RoomList + "/" + slot);
+            ChooseStake(0, stake);
             WaitSeated();
+        }
+
+        /// <summary>The room list's tab, then a stake on it (its entry in the tab's content, beside its texts).</summary>
+        private void ChooseStake(int tab, int stake)
+        {
+            string name = new[] { "One", "Two", "Three" }[tab];
+            m_game.Click(RoomList + "/goTab" + name);
+            m_game.Click(RoomList + "/m_arrTabBtnContent[" + tab + "]/Room" + (stake + 1) + "/goTab" + name + "Childs[" + stake + "]");
         }
 
         private void WaitSeated()
@@ -303,7 +315,7 @@ namespace ObdaVel.Tests
         {
             Func<int, int, GG_PokerCard> c = (color, point) => new GG_PokerCard { color = color, point = point };
             Server.NextHands[Me] = new List<GG_PokerCard> { c(1, 2), c(1, 3), c(1, 4), c(2, 5), c(2, 6), c(2, 7), c(3, 9), c(3, 10), c(3, 11), c(4, 10), c(4, 11), c(4, 12), c(4, 13) };
-            EnterTable("goTabOneChilds[2]");
+            EnterTable(2);
             long chips = Server.FindById(Me).Chips;
             DrawFromDeck();
             Assert.True(Frames.Until(() => Shown(Buttons + "/goDeclare")), "Declare was never offered");
@@ -374,14 +386,52 @@ namespace ObdaVel.Tests
             BackToLobby();
         }
 
+        /// <summary>Another player's phone: logs in to the table server with its token and enters this player's room.</summary>
+        private TcpClient SeatAnotherPlayer(User other)
+        {
+            string[] host = Server.TableHost.Split(':');
+            TcpClient phone = new TcpClient(host[0], int.Parse(host[1]));
+            Send(phone, GG_EnumGameCmd.GG_CMD_USER_TOKEN_LOGIN_GAMESVR, 1, new GG_UserTokenLoginRequest { userToken = Encoding.UTF8.GetBytes(other.Token) });
+            Send(phone, GG_EnumGameCmd.GG_CMD_APPLY_ENTER_ROOM, 2, new GG_ApplyEnterRoomRequest { roomId = Server.FindById(Me).RoomId, playerName = Encoding.UTF8.GetBytes(other.Name) });
+            return phone;
+        }
+
+        /// <summary>One request in the RakNet stand-in's frame: [4-byte length][134][packer frame].</summary>
+        private static void Send(TcpClient phone, GG_EnumGameCmd cmd, int sequence, ProtoBuf.IExtensible msg)
+        {
+            byte[] payload = new byte[] { 134 }.Concat(GameNetworkPacker.encode((int)cmd, (int)GG_EnumMsgType.GG_ASYN_REQUEST, 0, sequence, msg)).ToArray();
+            phone.GetStream().Write(BitConverter.GetBytes(payload.Length), 0, 4);
+            phone.GetStream().Write(payload, 0, payload.Length);
+        }
+
         /// <summary>
-        /// Job 23: a seat's head opens that player's info; a prop thrown at them is paid in chips (HTTP) and shown to the table
-        /// (socket); Send gift opens the store. Add friend stays hidden for a bot: the server knows no account for it.
+        /// Job 23: a seat's head opens that player's info: another player's name, id and level, and Add friend, which makes
+        /// them friends on the server. A prop thrown at a bot is paid in chips (HTTP) and shown to the table (socket); Send
+        /// gift opens the store. Add friend stays hidden for a bot: the server knows no account for it.
         /// </summary>
         [Fact]
-        public void PlayerInfoThrowsAPropAtABot()
+        public void PlayerInfoAddsAFriendAndThrowsAPropAtABot()
         {
             EnterTable();
+            User other = Server.Login(1, "table-" + Guid.NewGuid(), "Test User", ServerState.StartChips);
+            using (SeatAnotherPlayer(other))
+            {
+                int seat = -1;
+                Assert.True(Frames.Until(() => (seat = Game.Model<ITableModel>("TableRoot").GetPosIdByUserId((int)other.Id)) > 0), "the other player never sat down");
+                m_game.Click(Table + "/PlayerInfo/tfPlayer[" + seat + "]/SeatPlayer_" + seat + "/Seat/btnHead");
+                string info = Dialogs + "/PlayerInformation_Others(Clone)";
+                Assert.True(Frames.Until(() => Host.Find(info + "/m_nameText") != null && TextOf(info + "/m_nameText") == "Test User"), "the info never showed the other player");
+                Assert.Equal(other.Id.ToString(), TextOf(info + "/m_uidText"));
+                Assert.Equal("Lv.1", TextOf(info + "/m_levelText"));
+                ClickNamed("PlayerInformation_Others(Clone)", "m_addFriendBtn");
+                Assert.True(Frames.Until(() => Server.FindById(Me).Friends.Contains(other.Id)), "the friend was never added");
+                // (the other jobs' tests find the player's friends as they were)
+                lock (NetServer.Gate)
+                {
+                    Server.FindById(Me).Friends.Remove(other.Id);
+                    other.Friends.Remove(Me);
+                }
+            }
             int props = Heard(GG_EnumGameCmd.GG_CMD_APPLY_USE_PROPS);
             m_game.Click(Table + "/PlayerInfo/tfPlayer[1]/SeatPlayer_1/Seat/btnHead");
             Assert.True(Frames.Until(() => Named("PlayerInformation_Others(Clone)") != null), "the player info never opened");
@@ -416,15 +466,20 @@ namespace ObdaVel.Tests
             int lists = Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_ROOM_LIST);
             m_game.Click(Game.LobbyPanel + "/goLobby");
             Assert.True(Frames.Until(() => Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_ROOM_LIST) > lists));
-            Assert.True(Frames.Until(() => Host.Find(RoomList + "/Text_Bet") != null));
-            Assert.StartsWith("Min:", TextOf(RoomList + "/Text_Bet"));
+            // Each stake shows its own minimum carry (80 blinds) beside it.
+            Assert.True(Frames.Until(() => Host.Find(RoomList) != null));
+            Frames.Run(3);
+            m_game.Click(RoomList + "/goTabOne");
+            Assert.Equal("Min:800", TextOf(RoomList + "/m_arrTabBtnContent[0]/Room1/Text_Bet"));
+            Assert.Equal("Min:1,600", TextOf(RoomList + "/m_arrTabBtnContent[0]/Room2/Text_Bet"));
             int blindMatches = Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_BLIND_MATCH_ROOM);
             // The last stake (50000, carry 4M) is out of a new player's reach: a tip, no request, the list stays.
-            m_game.Click(RoomList + "/goTabThreeChilds[3]");
+            ChooseStake(2, 3);
+            Assert.Equal("Min:40L", TextOf(RoomList + "/m_arrTabBtnContent[2]/Room4/Text_Bet"));
             Frames.Run(30);
             Assert.Equal(blindMatches, Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_BLIND_MATCH_ROOM));
             Assert.NotNull(Host.Find(RoomList));
-            m_game.Click(RoomList + "/goTabOneChilds[1]");
+            ChooseStake(0, 1);
             WaitSeated();
             Assert.Equal(blindMatches + 1, Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_BLIND_MATCH_ROOM));
             Assert.Equal(20, Server.FindById(Me).RoomBlind);

@@ -16,6 +16,8 @@
 //                                 as a persistent listener wired in the editor (e.g. CommonPanelManager's enterDelegate
 //                                 to a view's OnEnter); one line a listener
 //     clip: a/b Name              the Animation on a/b (or ".") has its default clip named Name, as set in the editor
+//     clip: a/b Name c/d 1|0      the Animation on a/b has a clip Name that turns the object c/d (a path under a/b) on (1) or
+//                                 off (0) as it starts to play, as a clip made in the editor animates an active state
 //     position: a/b x y           a child's local position, as laid out in the editor (where the code reads positions)
 //     ref: a/b field.path c/d     on a/b (or "."), the field (a dotted path into serialized classes; the last may be field[i],
 //                                 an element of an array or list) of the first
@@ -177,7 +179,10 @@ namespace UnityEngine
             foreach (var l in lines.Where(l => l.StartsWith("clip:")))
             {
                 var p = l.Substring(5).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                (p[0] == "." ? go : go.transform.Find(p[0]).gameObject).GetComponent<Animation>().m_Clip = new AnimationClip { name = p[1] };
+                var anim = p.Length != 2 && p.Length != 4 ? null : (p[0] == "." ? go : go.transform.Find(p[0]).gameObject).FindComponent(typeof(Animation)) as Animation;
+                if (anim == null) { Debug.LogError(textFile + ": no Animation for " + l.Substring(5).Trim()); continue; }
+                if (p.Length == 2) anim.m_Clip = new AnimationClip { name = p[1] };
+                else anim.GetClip(p[1]).m_Actives.Add(new KeyValuePair<string, bool>(p[2], p[3] == "1"));
             }
             foreach (var l in lines.Where(l => l.StartsWith("position:")))
             {
