@@ -405,8 +405,8 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>
-        /// Job 23: a seat's head opens that player's info: another player's name, id and level, and Add friend, which makes
-        /// them friends on the server. A prop thrown at a bot is paid in chips (HTTP) and shown to the table (socket); Send
+        /// Job 23: a seat's head opens that player's info: Send gift sends that player a rose from the store, each time;
+        /// another player's name, id and level, and Add friend, which makes them friends on the server. A prop thrown at a bot is paid in chips (HTTP) and shown to the table (socket); Send
         /// gift opens the store. Add friend stays hidden for a bot: the server knows no account for it.
         /// </summary>
         [Fact]
@@ -418,6 +418,20 @@ namespace ObdaVel.Tests
             {
                 int seat = -1;
                 Assert.True(Frames.Until(() => (seat = Game.Model<ITableModel>("TableRoot").GetPosIdByUserId((int)other.Id)) > 0), "the other player never sat down");
+                // A rose sent to the player three times, each from the head: the gift popup taken again from its pool takes
+                // each send.
+                Frames.Until(() => false, 3);
+                long chips = Server.FindById(Me).Chips;
+                for (int sent = 1; sent <= 3; sent++)
+                {
+                    m_game.Click(Table + "/PlayerInfo/tfPlayer[" + seat + "]/SeatPlayer_" + seat + "/Seat/btnHead");
+                    ClickNamed("PlayerInformation_Others(Clone)", "m_sendGiftBtn");
+                    ClickNamed("StoreSystem(Clone)", "GiftStore/gsListCtl/GiftRow/giftStoreRowGroup[0]");
+                    ClickNamed("GiftStorePopup(Clone)", "goBtnRight");
+                    Assert.True(Frames.Until(() => { lock (NetServer.Gate) return other.Gifts.Sum(g => g.Count) == sent; }), "gift " + sent + " never reached the player");
+                    Assert.True(Frames.Until(() => Named("GiftStorePopup(Clone)") == null && Named("StoreSystem(Clone)") == null), "the gift popup or the store stayed");
+                }
+                Assert.True(Server.FindById(Me).Chips < chips);
                 m_game.Click(Table + "/PlayerInfo/tfPlayer[" + seat + "]/SeatPlayer_" + seat + "/Seat/btnHead");
                 string info = Dialogs + "/PlayerInformation_Others(Clone)";
                 Assert.True(Frames.Until(() => Host.Find(info + "/m_nameText") != null && TextOf(info + "/m_nameText") == "Test User"), "the info never showed the other player");
