@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using Gaple.Table;
 using GG_GameCmd;
 using GG_GameMsg;
 using GG_HallCmd;
+using GG_MsgType;
 using ObdaVel.Main;
 using ObdaVel.Poker_Card.Rummy;
 using ObdaVel.Public;
@@ -150,6 +154,30 @@ namespace ObdaVel.Tests
         private int Heard(GG_EnumGameCmd cmd)
         {
             return Server.HeardCount(Me, cmd);
+        }
+
+        /// <summary>The chips a row of the final report shows won or lost (by seat position).</summary>
+        private static string Gain(int position)
+        {
+            return Named("FinalReport(Clone)").transform.Find("goPlayers[" + position + "]/textChips").GetComponent<Text>().text ?? "";
+        }
+
+        /// <summary>Another account, on a connection of its own, sits at that room until a round is dealt, then goes (closes it).</summary>
+        private void OtherPlayerLeavesARound(int roomId)
+        {
+            User other = Server.Login(1, "other-player", "Other", ServerState.StartChips);
+            string[] host = Server.TableHost.Split(':');
+            using (TcpClient tcp = new TcpClient(host[0], int.Parse(host[1])) { ReceiveTimeout = 20000 })
+            {
+                NetConn conn = new NetConn(tcp);
+                int request = (int)GG_EnumMsgType.GG_ASYN_REQUEST;
+                conn.Send((int)GG_EnumGameCmd.GG_CMD_USER_TOKEN_LOGIN_GAMESVR, request, 0, 1, new GG_UserTokenLoginRequest { userToken = Encoding.UTF8.GetBytes(other.Token) });
+                conn.Send((int)GG_EnumGameCmd.GG_CMD_APPLY_ENTER_ROOM, request, 0, 2, new GG_ApplyEnterRoomRequest { roomId = roomId });
+                conn.Send((int)GG_EnumGameCmd.GG_CMD_APPLY_FLUSHROOM, request, 0, 3, new GG_ApplyFlushRoomRequest());
+                for (NetPacket p = conn.ReadPacket(); p.Header.cmdtype != (int)GG_EnumGameCmd.GG_CMD_DEAL_CARDS; p = conn.ReadPacket())
+                {
+                }
+            }
         }
 
         /// <summary>Draws from the deck on this player's turn; the hand then holds 14 cards.</summary>
@@ -310,30 +338,41 @@ namespace ObdaVel.Tests
             m_game.Click(Buttons + "/goDeclare");
             Assert.True(Frames.Until(() => Heard(GG_EnumGameCmd.GG_CMD_APPLY_DECLARE) > 0 && Named("FinalReport(Clone)") != null, 30), "no final report after the declare");
             Assert.True(Server.FindById(Me).Chips > chips);
+            // The winner's row (this player's seat) shows the gain with a plus, the losers' their loss with a minus.
+            Assert.True(Frames.Until(() => Gain(0).StartsWith("+") && Gain(1).StartsWith("-") && Gain(2).StartsWith("-")), "the report's signs: " + Gain(0) + " " + Gain(1) + " " + Gain(2));
             ClickNamed("FinalReport(Clone)", "btnQuitRoom");
             Assert.True(Frames.Until(() => Host.Find(Game.LobbyPanel) != null && Host.Find("TableRoot") == null, 20), "the final report's Quit never reached the Lobby");
         }
 
-        /// <summary>Job 17 and 20: Drop (confirmed) costs the first-drop score times the blind; then the same button changes the table.</summary>
+        /// <summary>
+        /// Job 17 and 20: Drop (confirmed) costs the first-drop score times the blind; then the same button changes the table,
+        /// to the stake's next one, where another player left a round in play.
+        /// </summary>
         [Fact]
         public void DropCostsTwentyPointsAndThenTheTableChanges()
         {
             EnterTable();
+            int room = Server.FindById(Me).RoomId;
+            Task other = Task.Run(() => OtherPlayerLeavesARound(room + 1));
             WaitInRound();
             long chips = Server.FindById(Me).Chips;
-            int room = Server.FindById(Me).RoomId;
             m_game.Click(Buttons + "/btnDrop");
             ClickNamed("CommonPopUp(Clone)", "Btns/btnleft");
             Assert.True(Frames.Until(() => Heard(GG_EnumGameCmd.GG_CMD_APPLY_DROP) > 0 && Server.FindById(Me).Chips < chips, 20), "the drop was never booked");
             Assert.Equal(chips - 20 * Server.FindById(Me).RoomBlind, Server.FindById(Me).Chips);
             Assert.True(Frames.Until(() => Shown(Buttons + "/btnDrop") && !State.IsMyselfPlaying));
-            Frames.Until(() => Named("FinalReport(Clone)") != null, 3);
-            if (Named("FinalReport(Clone)") != null) ClickNamed("FinalReport(Clone)", "btnNextGame");
+            // Only bots were left in the round: it ends, and the report shows this player's drop as a loss.
+            Assert.True(Frames.Until(() => Named("FinalReport(Clone)") != null && Gain(0) != ""), "no final report after the drop");
+            Assert.Equal("-" + FormatUtility.GetFormatOmitChipsNum((ulong)(20 * Server.FindById(Me).RoomBlind), true, 2), Gain(0));
+            ClickNamed("FinalReport(Clone)", "btnNextGame");
+            Assert.True(other.Wait(TimeSpan.FromSeconds(30)), "the other player's round was never dealt");
             int changes = Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_CHANGE_MATCH_ROOM);
             m_game.Click(Buttons + "/btnDrop");
             Assert.True(Frames.Until(() => Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_CHANGE_MATCH_ROOM) == changes + 1), "no change of table was asked");
             WaitSeated();
-            Assert.True(Frames.Until(() => Server.FindById(Me).RoomId != 0 && Server.FindById(Me).RoomId != room));
+            Assert.True(Frames.Until(() => Server.FindById(Me).RoomId == room + 1));
+            // The table the change found has a round whose only player left: it still comes to a round dealt to this player.
+            WaitInRound();
             BackToLobby();
         }
 

@@ -254,7 +254,7 @@ namespace ObdaVel.Server
             }
         }
 
-        /// <summary>The connection ended: a player in a round stays seated and is played for until they come back.</summary>
+        /// <summary>The connection ended: a player in a round stays seated and is played for until they come back (or the table closes the round for players waiting at it).</summary>
         public void Disconnected(NetConn conn)
         {
             m_conns.Remove(conn);
@@ -509,6 +509,12 @@ namespace ObdaVel.Server
                 case WAIT_DRAW:
                 case WAIT_POST:
                     {
+                        if (m_seats.Any(x => x != null && x.Conn != null) && !m_round.Any(x => !x.Dropped && x.Conn != null))
+                        {
+                            // Players wait at the table but none of the round's is left at it: the bots do not play it out.
+                            _gameOver(_lowest());
+                            break;
+                        }
                         Seat s = m_active;
                         bool auto = s.IsBot || s.Trustee;
                         if (!auto && now >= m_deadline)
@@ -778,7 +784,8 @@ namespace ObdaVel.Server
                 long loss = _loss(s);
                 result[s] = -loss;
                 won += loss;
-                GG_LoserInfo loser = new GG_LoserInfo { userId = s.UserId, loseAccount = loss, score = s.Score, isDrop = s.Dropped ? 1 : 0, cardScore = _cardScore(s.Hand) };
+                // The client shows loseAccount as the change of the loser's chips: a loss is negative.
+                GG_LoserInfo loser = new GG_LoserInfo { userId = s.UserId, loseAccount = -loss, score = s.Score, isDrop = s.Dropped ? 1 : 0, cardScore = _cardScore(s.Hand) };
                 loser.cardGroup.AddRange(s.Groups ?? new List<PB_CardGroup> { _single(s.Hand) });
                 over.loserInfo.Add(loser);
             }
