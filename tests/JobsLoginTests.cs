@@ -149,7 +149,8 @@ namespace ObdaVel.Tests
         {
             Logout();
             const string notice = "Down for maintenance until 10:00";
-            m_game.Server.MaintenanceMessage = notice;
+            // As the server's start takes it (its fourth argument); the fixture's server runs already.
+            ObdaVel.Server.Program.Settings(m_game.Server, new[] { "", "", "", notice });
             try
             {
                 m_game.Click(Game.GuestButton);
@@ -201,8 +202,8 @@ namespace ObdaVel.Tests
             UpdateType installedType = info.updateType;
             string installed = info.Version;
             Logout();
-            m_game.Server.NewVersion = "1.1.0";
-            m_game.Server.NewVersionNotes = new[] { "New tables" };
+            // As the server's start takes them (its fifth and sixth arguments); the fixture's server runs already.
+            ObdaVel.Server.Program.Settings(m_game.Server, new[] { "", "", "", "", "1.1.0", "New tables" });
             VersionUpdateView view = null;
             try
             {

@@ -49,12 +49,30 @@ namespace ObdaVel.Server
             return int.TryParse(Environment.GetEnvironmentVariable(env), out port) ? port : fallback;
         }
 
-        /// <summary>Args (or environment): HTTP port (OBDAVEL_HTTP_PORT, 18080), hall (OBDAVEL_HALL_PORT, 18081), table (OBDAVEL_TABLE_PORT, 18082).</summary>
+        private static string _text(string[] args, int index, string env)
+        {
+            string text = args.Length > index && args[index] != "" ? args[index] : Environment.GetEnvironmentVariable(env);
+            return string.IsNullOrEmpty(text) ? null : text;
+        }
+
+        /// <summary>
+        /// The settings after the ports (args 3-5, or environment), each when set: the maintenance message account logins answer
+        /// with (OBDAVEL_MAINTENANCE), the new version the login reply announces (OBDAVEL_NEW_VERSION) and its notes, separated
+        /// by "|" (OBDAVEL_NEW_VERSION_NOTES).
+        /// </summary>
+        public static void Settings(ServerState state, string[] args)
+        {
+            state.MaintenanceMessage = _text(args, 3, "OBDAVEL_MAINTENANCE");
+            state.NewVersion = _text(args, 4, "OBDAVEL_NEW_VERSION");
+            state.NewVersionNotes = (_text(args, 5, "OBDAVEL_NEW_VERSION_NOTES") ?? "").Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        /// <summary>Args (or environment): HTTP port (OBDAVEL_HTTP_PORT, 18080), hall (OBDAVEL_HALL_PORT, 18081), table (OBDAVEL_TABLE_PORT, 18082), then the Settings.</summary>
         public static void Main(string[] args)
         {
             // Each line goes out at once, so a caller reading the pipe sees "server ready" and the log as they happen.
             Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-            ServerHost.Start(_port(args, 0, "OBDAVEL_HTTP_PORT", 18080), _port(args, 1, "OBDAVEL_HALL_PORT", 18081), _port(args, 2, "OBDAVEL_TABLE_PORT", 18082));
+            Settings(ServerHost.Start(_port(args, 0, "OBDAVEL_HTTP_PORT", 18080), _port(args, 1, "OBDAVEL_HALL_PORT", 18081), _port(args, 2, "OBDAVEL_TABLE_PORT", 18082)), args);
             Console.WriteLine("server ready");
             // Runs until killed.
             System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);

@@ -1,4 +1,4 @@
-// Part of the game's server stand-in: what the login path received, and the test-only switches for its failure paths.
+// Part of the game's server stand-in: what the login path received, and the switches for its failure paths.
 using System.Collections.Generic;
 
 namespace ObdaVel.Server
@@ -14,9 +14,9 @@ namespace ObdaVel.Server
 
         /// <summary>Test-only (set only by a test's own call): while set, account logins through the host.json domains answer HTTP 503, as domains that are down; the recovery host ("/dr") still answers.</summary>
         public bool DomainsDown;
-        /// <summary>Test-only: while set, account logins answer code 1 (server maintenance) with this message.</summary>
+        /// <summary>Set at the server's start (Program.Settings) or by a test: while set, account logins answer code 1 (server maintenance) with this message.</summary>
         public string MaintenanceMessage;
-        /// <summary>Test-only: while set, the login reply announces this version (version_name) with these notes, as an optional update.</summary>
+        /// <summary>Set at the server's start (Program.Settings) or by a test: while set, the login reply announces this version (version_name) with these notes, as an optional update.</summary>
         public string NewVersion;
         public string[] NewVersionNotes = new string[0];
     }
