@@ -228,11 +228,18 @@ namespace ObdaVel.Tests
             Type(d + "/userNameInput", "Ravi");
             Click(d + "/sex_NameEditorPanel/btnConfirm");
             Sees(d + "/userName", "Ravi");
+            // The picker opens on the user's own avatar (an id of the client's avatars); another one is picked.
+            string thrown = null;
+            Action<string, string, LogType> log = (text, stack, type) => thrown = type == LogType.Exception ? text : thrown;
+            Debug.MessageLogged += log;
             Click(d + "/userAvatarCamera");
-            Click(d + "/avatars[2]");
+            Debug.MessageLogged -= log;
+            Assert.Null(thrown);
+            int picked = me.ImageId % Server.ServerState.Avatars + 1;
+            Click(d + "/avatars[" + (picked - 1) + "]");
             Click(d + "/AvatarSelectPanel/btnConfirm");
             Click(d + "/cancelButton");
-            Frames.Expect(() => me.Name == "Ravi" && me.ImageId == 3, "the server never stored the name and avatar");
+            Frames.Expect(() => me.Name == "Ravi" && me.ImageId == picked, "the server never stored the name and avatar");
             Frames.Expect(() => GlobalUserBaseInfo.GetInstance().GetUserInfo().userName == "Ravi", "the model kept the old name");
             Shows(d, false);
         }

@@ -115,6 +115,8 @@ namespace ObdaVel.Server
         public event Action<User> ChipsChanged;
 
         public const long StartChips = 20000;
+        /// <summary>The client's own avatars (image ids 1..Avatars, the personal center's picker); a new user gets one of them.</summary>
+        public const int Avatars = 9;
 
         /// <summary>Total experience a user needs to reach a level.</summary>
         public static long ExpToReach(int level)
@@ -177,6 +179,7 @@ namespace ObdaVel.Server
                 {
                     user = new User { Id = m_nextUserId++, Type = type, Account = account, Name = name, Chips = startChips, Created = DateTime.UtcNow };
                     user.Token = Guid.NewGuid().ToString("N");
+                    user.ImageId = (int)(user.Id % Avatars) + 1;
                     m_users[user.Id] = user;
                     AddMessage(user, 1, "Welcome", "Welcome to the table! Here is a gift to start with.", 5000, 0);
                 }
