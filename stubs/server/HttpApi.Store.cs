@@ -41,6 +41,7 @@ namespace ObdaVel.Server
             new Goods { Id = 2, Merchant = 0, PayType = 0, Price = "400", Unit = "Rs.", Chips = 300000 },
             new Goods { Id = 3, Merchant = 0, PayType = 0, Price = "800", Unit = "Rs.", Chips = 700000 },
             new Goods { Id = 11, Merchant = 34, PayType = 1, Price = "30", Unit = "Rs.", Chips = 30000 },
+            new Goods { Id = 12, Merchant = 34, PayType = 1, Price = "60", Unit = "Rs.", Chips = 65000 },
         };
         private const long FirstPayChips = 100000;
         /// <summary>The first-pay package's worth in the client's currency (Rs.): its chips, and its gifts (gift id, days, worth).</summary>
