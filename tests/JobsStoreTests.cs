@@ -420,8 +420,7 @@ namespace ObdaVel.Tests
             Assert.Equal(75000, order.Chips);
             ChipsAre(100);
             // The merchant list's second entry, SMS: its own two packs take the buttons, and one is ordered unpaid too.
-            Frames.Run(10);
-            Assert.True(PointerInput.Click(m_game.Find(offer + "/tfContent").transform.GetChild(1).gameObject));
+            Tap(offer + "/tfContent/BankruptMerchantItem(Clone)#1");
             Frames.Expect(() => Text(offer + "/m_goArrButton_PayItem[0]/textChipsBeforeDiscount") == "30,000", "the SMS packs never showed");
             Assert.Equal("65,000", Text(offer + "/m_goArrButton_PayItem[1]/textChipsBeforeDiscount"));
             Tap(offer + "/m_goArrButton_PayItem[1]");

@@ -192,13 +192,16 @@ namespace UnityEngine
             foreach (var l in lines.Where(l => l.StartsWith("ref:")))
             {
                 var p = l.Substring(4).Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                if (p.Length != 3 || !Link(p[0] == "." ? go : go.transform.Find(p[0]).gameObject, p[1].Split('.'), p[2] == "." ? go : go.transform.Find(p[2]).gameObject))
+                var target = p.Length != 3 ? null : p[2] == "." ? go : go.transform.Find(p[2]).gameObject;
+                if (target == null || !Assign(p[0] == "." ? go : go.transform.Find(p[0]).gameObject, p[1].Split('.'),
+                        ft => ft == typeof(GameObject) ? target : ft == typeof(Transform) ? target.transform : (object)target.GetComponent(ft)))
                     Debug.LogError(textFile + ": cannot link " + l.Substring(4).Trim());
             }
             foreach (var l in lines.Where(l => l.StartsWith("value:")))
             {
                 var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
-                if (p.Length != 3 || !SetValue(p[0] == "." ? go : go.transform.Find(p[0]).gameObject, p[1].Split('.'), p[2]))
+                if (p.Length != 3 || !Assign(p[0] == "." ? go : go.transform.Find(p[0]).gameObject, p[1].Split('.'),
+                        ft => Convert.ChangeType(p[2], ft, System.Globalization.CultureInfo.InvariantCulture)))
                     Debug.LogError(textFile + ": cannot set " + l.Substring(6).Trim());
             }
             foreach (var l in lines.Where(l => l.StartsWith("button:")))
@@ -242,28 +245,10 @@ namespace UnityEngine
             return null;
         }
 
-        static bool Link(GameObject holder, string[] fields, GameObject target)
-        {
-            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            // The last field may name an element of an array or list made for the prefab: "field[i]".
-            int at = fields[fields.Length - 1].IndexOf('['), index = at < 0 ? -1 : int.Parse(fields[fields.Length - 1].Substring(at + 1).TrimEnd(']'));
-            if (at >= 0) fields[fields.Length - 1] = fields[fields.Length - 1].Substring(0, at);
-            object owner = holder.m_Components.FirstOrDefault(c => c.GetType().GetField(fields[0], all) != null);
-            for (int i = 0; owner != null && i < fields.Length; i++)
-            {
-                var f = owner.GetType().GetField(fields[i], all);
-                if (f == null) return false;
-                if (i < fields.Length - 1) { owner = f.GetValue(owner); continue; }
-                var ft = index < 0 ? f.FieldType : f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
-                object value = ft == typeof(GameObject) ? target : ft == typeof(Transform) ? target.transform : (object)target.GetComponent(ft);
-                if (index < 0) f.SetValue(owner, value);
-                else ((IList)f.GetValue(owner))[index] = value;
-                return value != null;
-            }
-            return false;
-        }
-
-        static bool SetValue(GameObject holder, string[] fields, string value)
+        // The field at a dotted path into serialized classes (any part may be field[i], an element of an array or list made
+        // for the prefab), on the first component of holder that has its first field, gets what value gives for the field's
+        // (or element's) type; false where the path or the value is missing.
+        static bool Assign(GameObject holder, string[] fields, Func<Type, object> value)
         {
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             object owner = holder.m_Components.FirstOrDefault(c => c.GetType().GetField(fields[0].Split('[')[0], all) != null);
@@ -272,12 +257,12 @@ namespace UnityEngine
                 var part = fields[i].Split('[', ']');
                 var f = owner.GetType().GetField(part[0], all);
                 if (f == null) return false;
-                if (i == fields.Length - 1)
-                {
-                    f.SetValue(owner, Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
-                    return true;
-                }
-                owner = part.Length > 1 ? ((IList)f.GetValue(owner))[int.Parse(part[1])] : f.GetValue(owner);
+                if (i < fields.Length - 1) { owner = part.Length > 1 ? ((IList)f.GetValue(owner))[int.Parse(part[1])] : f.GetValue(owner); continue; }
+                var ft = part.Length == 1 ? f.FieldType : f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                var v = value(ft);
+                if (part.Length == 1) f.SetValue(owner, v);
+                else ((IList)f.GetValue(owner))[int.Parse(part[1])] = v;
+                return v != null;
             }
             return false;
         }
