@@ -434,7 +434,7 @@ namespace ObdaVel.Tests
         /// <summary>
         /// Job 23: a seat's head opens that player's info: Send gift sends that player a rose from the store, each time;
         /// another player's name, id and level, and Add friend, which makes them friends on the server. A prop thrown at a bot
-        /// is paid in chips (HTTP) and shown to the table (socket); Send gift opens the store. Add friend stays hidden for a bot: the server knows no account for it.
+        /// is paid in chips (HTTP) and shown to the table (socket); Send gift opens the store. A bot's info shows its name and the chips its seat shows.
         /// </summary>
         [Fact]
         public void PlayerInfoAddsAFriendAndThrowsAPropAtABot()
@@ -475,8 +475,9 @@ namespace ObdaVel.Tests
             }
             int props = Heard(GG_EnumGameCmd.GG_CMD_APPLY_USE_PROPS);
             m_game.Click(Table + "/PlayerInfo/tfPlayer[1]/SeatPlayer_1/Seat/btnHead");
-            Assert.True(Frames.Until(() => Named("PlayerInformation_Others(Clone)") != null), "the player info never opened");
-            Assert.Null(Host.Find(Dialogs + "/PlayerInformation_Others(Clone)/m_addFriendBtn"));
+            string bot = Dialogs + "/PlayerInformation_Others(Clone)", botSeat = Table + "/PlayerInfo/tfPlayer[1]/SeatPlayer_1/Seat";
+            Assert.True(Frames.Until(() => Host.Find(bot + "/m_nameText") != null && TextOf(bot + "/m_nameText") == TextOf(botSeat + "/textName")), "the bot's info never showed");
+            Assert.Equal(TextOf(botSeat + "/textChips"), TextOf(bot + "/m_chipText"));
             ClickNamed("PlayerInformation_Others(Clone)", "m_arrPropBtns[0]");
             Assert.True(Frames.Until(() => Heard(GG_EnumGameCmd.GG_CMD_APPLY_USE_PROPS) == props + 1), "the prop never went");
             Assert.True(Frames.Until(() => Server.FindById(Me).ChipLog.Take(5).Any(l => l.EndsWith("table prop"))), "the prop was never paid");

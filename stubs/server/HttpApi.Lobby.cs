@@ -51,7 +51,7 @@ namespace ObdaVel.Server
             On("Userinfo", "getuserinfo", (u, p, r) => BaseInfo(Need(u)));
             On("Userinfo", "edituserinfo", _editUser);
             On("Dashboard", "getdashboard", (u, p, r) => new JArray(Need(u).ChipLog.Take(PageSize)));
-            On("Userinfo", "getuserinfoAll", (u, p, r) => new JArray(((p["player_ids"] as JArray) ?? new JArray()).Select(id => State.FindById((uint)Num(new JObject { ["id"] = id }, "id"))).Where(f => f != null).Select(f => _playerCard(f, Need(u)))));
+            On("Userinfo", "getuserinfoAll", (u, p, r) => new JArray(((p["player_ids"] as JArray) ?? new JArray()).Select(id => (uint)Num(new JObject { ["id"] = id }, "id")).Select(id => State.FindById(id) ?? State.SeatedBot(Need(u).RoomId, id)).Where(f => f != null).Select(f => _playerCard(f, Need(u)))));
             On("Userinfo", "getuserstatus", (u, p, r) => new JObject { ["online_status"] = Status(Need(u)), ["game_host"] = State.TableHost, ["playing_room_id"] = u.RoomId });
             On("Userinfo", "onuserlogout", (u, p, r) => { Need(u).Online = false; return 1; });
             On("Userinfo", "noviceGuide", _noviceGuide);

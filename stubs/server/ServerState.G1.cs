@@ -1,4 +1,5 @@
-// Part of the game's server stand-in: what the hall and the table heard, and the table's turn, as the tests read them.
+// Part of the game's server stand-in: what the hall and the table heard, and the table's turn, as the tests read them;
+// the table's bots, as the API answers for them.
 using System.Collections.Generic;
 using System.Linq;
 using GG_GameMsg;
@@ -11,6 +12,9 @@ namespace ObdaVel.Server
 
         /// <summary>The player (or bot seat id) whose turn it is at the table that moved last; 0 between rounds.</summary>
         public uint TableTurn;
+
+        /// <summary>A bot seated at that room's table, as an account (its seat's id, name and chips; set by the table); null when none.</summary>
+        public System.Func<int, uint, User> SeatedBot = (room, id) => null;
 
         /// <summary>For tests only: the 13 cards the next deal gives that player, taken out of the deck first.</summary>
         public readonly Dictionary<uint, List<GG_PokerCard>> NextHands = new Dictionary<uint, List<GG_PokerCard>>();

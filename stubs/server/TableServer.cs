@@ -25,6 +25,7 @@ namespace ObdaVel.Server
         public TableServer(ServerState state) : base("table", state.TableHost)
         {
             m_state = state;
+            m_state.SeatedBot = (room, id) => m_tables.ContainsKey(room) ? m_tables[room].Bot(id) : null;
             m_clock = new Timer(_ => _tick(), null, 200, 200);
         }
 
@@ -197,6 +198,13 @@ namespace ObdaVel.Server
             m_server = server;
             RoomId = roomId;
             Blind = blind;
+        }
+
+        /// <summary>A bot seated here, as an account of its seat's id, name and chips; null when none.</summary>
+        public User Bot(uint id)
+        {
+            Seat bot = m_seats.FirstOrDefault(s => s != null && s.IsBot && s.UserId == id);
+            return bot == null ? null : new User { Id = id, Name = bot.Name, Chips = bot.Chips };
         }
 
         public int HumanCount { get { return m_seats.Count(s => s != null && !s.IsBot); } }
