@@ -186,6 +186,33 @@ namespace ObdaVel.Tests
             }
         }
 
+        /// <summary>Another player's phone at the table: on its first turn it draws and declares the hand it was dealt (four sequences, the last of four).</summary>
+        private static void DeclaresOnItsFirstTurn(TcpClient phone, User other, List<GG_PokerCard> hand)
+        {
+            phone.ReceiveTimeout = 60000;
+            NetConn conn = new NetConn(phone);
+            int request = (int)GG_EnumMsgType.GG_ASYN_REQUEST;
+            conn.Send((int)GG_EnumGameCmd.GG_CMD_APPLY_FLUSHROOM, request, 0, 3, new GG_ApplyFlushRoomRequest());
+            for (NetPacket p = conn.ReadPacket(); p.Header.cmdtype != (int)GG_EnumGameCmd.GG_CMD_PLAYER_DECLARE; p = conn.ReadPacket())
+            {
+                if (p.Header.cmdtype == (int)GG_EnumGameCmd.GG_CMD_ACTIVE_PLAYER && p.Read<GG_ActivePlayerRequest>().userId == other.Id)
+                {
+                    conn.Send((int)GG_EnumGameCmd.GG_CMD_APPLY_DIG_CARD, request, 0, 4, new GG_ApplyDigCardRequest());
+                }
+                else if (p.Header.cmdtype == (int)GG_EnumGameCmd.GG_CMD_PLAYER_DIG_CARD && p.Read<GG_PlayerDigCardRequest>().userId == other.Id)
+                {
+                    GG_ApplyDeclareRequest declare = new GG_ApplyDeclareRequest { declareCard = p.Read<GG_PlayerDigCardRequest>().card };
+                    for (int i = 0; i < 12; i += 3)
+                    {
+                        PB_CardGroup group = new PB_CardGroup();
+                        group.cards.AddRange(hand.Skip(i).Take(i == 9 ? 4 : 3));
+                        declare.cardGroup.Add(group);
+                    }
+                    conn.Send((int)GG_EnumGameCmd.GG_CMD_APPLY_DECLARE, request, 0, 5, declare);
+                }
+            }
+        }
+
         /// <summary>Draws from the deck on this player's turn; the hand then holds 14 cards.</summary>
         private void DrawFromDeck()
         {
@@ -329,14 +356,17 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>
-        /// Job 16 and 22: a hand that shows right (three pure sequences and a set) and any drawn card: Declare wins the round;
-        /// the final report shows, the winner is paid, and its Quit button goes back to the Lobby.
+        /// Job 16 and 22: a hand that shows right (four pure sequences) and any drawn card: Declare wins the round;
+        /// the final report shows, the winner is paid. In the next round another player declares on their first turn (before
+        /// this player's): this player, losing, is offered Declare for the declare time and sends it when they tap it;
+        /// the final report's Quit button goes back to the Lobby.
         /// </summary>
         [Fact]
         public void DeclareWithAValidShowWinsTheRound()
         {
             Func<int, int, GG_PokerCard> c = (color, point) => new GG_PokerCard { color = color, point = point };
-            Server.NextHands[Me] = new List<GG_PokerCard> { c(1, 2), c(1, 3), c(1, 4), c(2, 5), c(2, 6), c(2, 7), c(3, 9), c(3, 10), c(3, 11), c(4, 10), c(4, 11), c(4, 12), c(4, 13) };
+            List<GG_PokerCard> show = new List<GG_PokerCard> { c(1, 2), c(1, 3), c(1, 4), c(2, 5), c(2, 6), c(2, 7), c(3, 9), c(3, 10), c(3, 11), c(4, 10), c(4, 11), c(4, 12), c(4, 13) };
+            Server.NextHands[Me] = show;
             EnterTable(2);
             long chips = Server.FindById(Me).Chips;
             DrawFromDeck();
@@ -346,6 +376,20 @@ namespace ObdaVel.Tests
             Assert.True(Server.FindById(Me).Chips > chips);
             // The winner's row (this player's seat) shows the gain with a plus, the losers' their loss with a minus.
             Assert.True(Frames.Until(() => Gain(0).StartsWith("+") && Gain(1).StartsWith("-") && Gain(2).StartsWith("-")), "the report's signs: " + Gain(0) + " " + Gain(1) + " " + Gain(2));
+            User other = Server.Login(1, "declare-" + Guid.NewGuid(), "Winner", ServerState.StartChips);
+            Server.NextHands[other.Id] = show;
+            int loses = Heard(GG_EnumGameCmd.GG_CMD_APPLY_LOSE_DECLARE);
+            using (TcpClient phone = SeatAnotherPlayer(other))
+            {
+                Task declared = Task.Run(() => DeclaresOnItsFirstTurn(phone, other, show));
+                ClickNamed("FinalReport(Clone)", "btnNextGame");
+                Assert.True(Frames.Until(() => declared.IsCompleted && Shown(Buttons + "/goDeclare"), 60), "Declare was never offered to the loser" + Seen());
+                // Three seconds of the declare time (frames), and nothing sent yet.
+                Frames.Run(90);
+                Assert.Equal(loses, Heard(GG_EnumGameCmd.GG_CMD_APPLY_LOSE_DECLARE));
+                m_game.Click(Buttons + "/goDeclare");
+                Assert.True(Frames.Until(() => Heard(GG_EnumGameCmd.GG_CMD_APPLY_LOSE_DECLARE) == loses + 1 && Named("FinalReport(Clone)") != null, 30), "the loser's declare never went");
+            }
             ClickNamed("FinalReport(Clone)", "btnQuitRoom");
             Assert.True(Frames.Until(() => Host.Find(Game.LobbyPanel) != null && Host.Find("TableRoot") == null, 20), "the final report's Quit never reached the Lobby");
         }
