@@ -172,7 +172,7 @@ namespace ObdaVel.Server
         // Player status (GG_PlayerInfo.EnumPlayerStatus) and the trustee bit.
         private const int ST_WAIT_NEXT = 1, ST_UNREADY = 2, ST_PLAYING = 3, ST_DROP = 4, ST_DECLARE = 5, ST_TRUSTEE = 0x80;
         private const int SEATS = 5, HAND = 13, DROP_FIRST = 20, DROP_MIDDLE = 40;
-        private const int DRAW_SEC = 15, POST_SEC = 15, SCORE_SEC = 8, DECLARE_SEC = 15, WAIT_SEC = 5, DEAL_SEC = 4, BOT_SEC = 1, AWAY_SEC = 30;
+        private const int DRAW_SEC = 15, POST_SEC = 15, SCORE_SEC = 8, DECLARE_SEC = 15, DECLARE_LATE_SEC = 5, WAIT_SEC = 5, DEAL_SEC = 4, BOT_SEC = 1, AWAY_SEC = 30;
 
         private readonly TableServer m_server;
         private readonly Random m_random = new Random();
@@ -746,7 +746,9 @@ namespace ObdaVel.Server
             seat.Groups = groups;
             m_winner = seat;
             m_state = DECLARING;
-            m_deadline = DateTime.UtcNow.AddSeconds(DECLARE_SEC);
+            // A loser's client counts the declare time from when its screen shows the declare (after the winner's
+            // animations) and then sends the loser's declare itself: the table shows the cards for them a little later.
+            m_deadline = DateTime.UtcNow.AddSeconds(DECLARE_SEC + DECLARE_LATE_SEC);
             GG_PlayerDeclareRequest notice = new GG_PlayerDeclareRequest { userId = seat.UserId, declareCard = card };
             notice.cardGroup.AddRange(groups);
             _broadcast(GG_EnumGameCmd.GG_CMD_PLAYER_DECLARE, notice);
