@@ -19,6 +19,7 @@ namespace ObdaVel.Tests
     {
         private const string Panel = "RummyGuidanceRoot/Layer_Root/Rummy_Layer_Root/Rummy_Guidance_Panel/";
         private const string Mask = Panel + "GuidanceMask/";
+        private const string Dialogs = "RummyGuidanceRoot/Layer_Root/Layer_Dynamic/";
         private readonly Game m_game;
 
         public JobsTutorialTests(Game game)
@@ -70,6 +71,12 @@ namespace ObdaVel.Tests
 
                 // Draw: the mask offers the deck and the open pile; the pile's card makes the hand 14.
                 Frames.Expect(() => HandCount == 13 && Tip == Language.Instance.getStringWithKey("Guidance.GetCard"), "no draw step");
+                // The table's own buttons, as on a real table: the chat panel opens, the store opens and closes.
+                m_game.Click(Panel + "ButtonControl/btnChat");
+                Frames.Expect(() => Host.Find(Dialogs + "Communication(Clone)") != null, "the chat panel never opened");
+                m_game.Click(Panel + "ButtonControl/btnShop");
+                Tap(Dialogs + "StoreSystem(Clone)/PlayCloseAnim");
+                Frames.Expect(() => Host.Find(Dialogs + "StoreSystem(Clone)") == null, "the store stayed open");
                 Tap(Mask + "btnPokerPool(Clone)");
                 Frames.Expect(() => HandCount == 14, "the drawn card never joined the hand");
                 // Sort, then discard the new card: tap it, then the discard button.
