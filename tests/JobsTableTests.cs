@@ -382,14 +382,17 @@ namespace ObdaVel.Tests
             BackToLobby();
         }
 
-        /// <summary>Job 18: the chat panel sends an emoticon and a typed line; the line comes back into the chat history.</summary>
+        /// <summary>
+        /// Job 18: the chat panel sends an emoticon, a typed line and a quick phrase from its tab; the history tab lists the
+        /// lines said at the table, this player's and another player's; a tap beside the panel closes it.
+        /// </summary>
         [Fact]
         public void ChatSendsATextAndAnEmoticon()
         {
             EnterTable();
             int chats = Heard(GG_EnumGameCmd.GG_CMD_APPLY_CHAT), faces = Heard(GG_EnumGameCmd.GG_CMD_APPLY_FACESHOW);
             m_game.Click(Buttons + "/btnChat");
-            ClickNamed("Communication(Clone)", "m_arrEmotions[1]");
+            ClickNamed("Communication(Clone)", "m_emotionLayer/m_arrEmotions[1]");
             Assert.True(Frames.Until(() => Heard(GG_EnumGameCmd.GG_CMD_APPLY_FACESHOW) == faces + 1), "the emoticon never went");
             // Sending an emoticon closes the panel; it opens again for the line.
             Assert.True(Frames.Until(() => Named("Communication(Clone)") == null, 5));
@@ -403,6 +406,25 @@ namespace ObdaVel.Tests
             IChatModel history = Game.Model<IChatModel>("TableRoot");
             Assert.True(Frames.Until(() => Enumerable.Range(0, history.GetHistoryCount()).Any(i => history.GetHistoryData(i).m_content == "well played" && history.GetHistoryData(i).m_bIsMyself)), "the line never came back");
             Assert.True(Frames.Until(() => Named("Communication(Clone)") == null, 5), "the chat panel stayed open");
+            m_game.Click(Buttons + "/btnChat");
+            ClickNamed("Communication(Clone)", "m_arrBtns[1]");
+            m_game.Click(Dialogs + "/Communication(Clone)/m_chatLayer/content/QuickLanguage(Clone)#1");
+            Assert.True(Frames.Until(() => Heard(GG_EnumGameCmd.GG_CMD_APPLY_CHAT) == chats + 2), "the quick phrase never went");
+            User other = Server.Login(1, "chat-" + Guid.NewGuid(), "Other Player", ServerState.StartChips);
+            using (TcpClient phone = SeatAnotherPlayer(other))
+            {
+                Assert.True(Frames.Until(() => Game.Model<ITableModel>("TableRoot").GetPosIdByUserId((int)other.Id) > 0), "the other player never sat down");
+                new NetConn(phone).Send((int)GG_EnumGameCmd.GG_CMD_APPLY_CHAT, (int)GG_EnumMsgType.GG_ASYN_REQUEST, 0, 3, new GG_ApplyChatRequest { chatContent = Encoding.UTF8.GetBytes("good game") });
+                Assert.True(Frames.Until(() => Enumerable.Range(0, history.GetHistoryCount()).Any(i => history.GetHistoryData(i).m_content == "good game" && !history.GetHistoryData(i).m_bIsMyself)), "the other player's line never came");
+                m_game.Click(Buttons + "/btnChat");
+                ClickNamed("Communication(Clone)", "m_arrBtns[2]");
+                string rows = Dialogs + "/Communication(Clone)/m_historyLayer/m_historyScrollRect/content/";
+                Assert.True(Frames.Until(() => Host.Find(rows + "OtherPlayerPrefab(Clone)") != null), "the history lists no other player's line");
+                Assert.Equal(new[] { "well played", "Good luck!" }, new[] { TextOf(rows + "MyselfPrefab(Clone)/Content"), TextOf(rows + "MyselfPrefab(Clone)#1/Content") });
+                Assert.EndsWith("Other Player:    </color>good game", TextOf(rows + "OtherPlayerPrefab(Clone)/Content"));
+                ClickNamed("Communication(Clone)");
+                Assert.True(Frames.Until(() => Named("Communication(Clone)") == null, 5), "a tap beside the chat panel left it open");
+            }
             BackToLobby();
         }
 

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// A scrolling list whose rows come from the ContentFillerOne on the same object, built when its
-/// view calls RefreshContent (once the view has the data). Rows are kept under content by index; a
-/// row is handed back to the filler for reuse while its type stays the same.
+/// view calls RefreshContent (once the view has the data) or when it is shown. Rows are kept under
+/// content by index; a row is handed back to the filler for reuse while its type stays the same.
 /// </summary>
 public class ListScrollRect : MonoBehaviour
 {
@@ -12,6 +12,18 @@ public class ListScrollRect : MonoBehaviour
 
     private readonly List<GameObject> m_items = new List<GameObject>();
     private readonly List<int> m_itemTypes = new List<int>();
+
+    /// <summary>
+    /// Shown again (its layer turned on) once its filler has its context, the list lays out its rows itself.
+    /// </summary>
+    private void OnEnable()
+    {
+        ContentFillerOne filler = GetComponent<ContentFillerOne>();
+        if (null != filler && filler.registeredWithContext)
+        {
+            RefreshContent();
+        }
+    }
 
     /// <summary>
     /// Rebuilds the rows from the filler's current count.
