@@ -53,7 +53,7 @@ namespace ObdaVel.Tests
             m_game.Find(path).GetComponent<InputField>().text = text;
         }
 
-        /// <summary>Job 29: the friend list shows the server's friend; delete mode removes it; a friend message adds its sender, then goes.</summary>
+        /// <summary>Job 29: the friend list shows the server's friend; delete mode removes it; a friend message adds its sender and goes.</summary>
         [Fact]
         public void J29_Friends_ListDeleteAndMessages()
         {
@@ -80,9 +80,8 @@ namespace ObdaVel.Tests
             Frames.Expect(() => view.m_friend_msg_model.GetTotalFriendsMessageState(), "the messages never finished loading");
             Click(v + "m_SvMsgList/content/BtnItem(Clone)0/goAddFriendBtn");
             Frames.Expect(() => me.Friends.Contains(stranger.Id), "adding the message's sender never reached the server");
-            Click(v + "m_BtnDelete");
-            Click(v + "m_SvMsgList/content/BtnItem(Clone)0/goButton_Delete");
-            Frames.Expect(() => !me.Messages.Contains(msg) && view.m_friend_msg_model.GetFriendMessagesCount() == 0, "the message was never deleted");
+            Frames.Expect(() => !me.Messages.Contains(msg) && view.m_friend_msg_model.GetFriendMessagesCount() == 0, "the message stayed once its sender was added");
+            Shows(v + "m_goNoMsg");
             Click(v + "m_BtnClose");
             Shows(d, false);
         }

@@ -190,11 +190,13 @@ public class FriendsSystemView : ObdavelEventView
     }
 
     /// <summary>
-    /// A friend was added from a message: the message rows are rebuilt so their add button goes.
+    /// A friend was added from a message: the message rows hear it, and the row that asked deletes its message.
     /// </summary>
     public void RefreshAfterAddFriend()
     {
-        _RefreshList(m_SvMsgList);
+        if (null != m_SvMsgList)
+            foreach (FriendMsgItem item in m_SvMsgList.GetComponentsInChildren<FriendMsgItem>(true))
+                item.AddFriendSuccessCallBack();
     }
 
     public void UpdateAfterDelFriendMsg(string msgId)
