@@ -393,8 +393,7 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>Job 41: a lost game left the player below the smallest table's minimum and the hall told him he is
-        /// bankrupt; the lobby checks that when it starts, so after switching account back in the discount offer opens. Its
-        /// pack is ordered unpaid, and once paid its discounted chips come.</summary>
+        /// bankrupt; in the lobby the discount offer opens. Its pack is ordered unpaid, and once paid its discounted chips come.</summary>
         [Fact]
         public void J41_BankruptOfferOrdersDiscountedChips()
         {
@@ -405,10 +404,6 @@ namespace ObdaVel.Tests
             Frames.Until(() => false, 1);
             Server.AddChips(user, 100 - user.Chips, "lost at the table");
             ChipsAre(100);
-            Tap(Lobby + "/goSetting");
-            Tap(Dynamic + "SettingCenter(Clone)/goSwitchAccount");
-            Frames.Expect(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
-            m_game.Login();
             Frames.Expect(() => m_game.Find(offer) != null, "no bankrupt offer");
             Frames.Run(10);
             Assert.Empty(thrown.All);

@@ -110,6 +110,7 @@ namespace ObdaVel.Main
             injectionBinder.Bind<ILogoutHelper>().To<LogoutHelper>().ToSingleton().CrossContext();
             crossContextBridge.Bind (MainEvent.CMD_USER_LVL_UPGRADE);
             crossContextBridge.Bind (MainEvent.CMD_USER_BANKRUPT);
+            crossContextBridge.Bind (LobbyEvent.CMD_SHOW_BANKRUPT_TIP);
             crossContextBridge.Bind (DataHttpEvent.EVENT_ENTER_TABLE_RECORD);
             crossContextBridge.Bind (PersonalCenterEvent.CMD_SET_USERNAME_SEX_AVATAR);
             crossContextBridge.Bind(PersonalCenterEvent.CMD_REQUEST_USER_INFO);
