@@ -208,7 +208,7 @@ namespace ObdaVel.Server
             }
             u.Friends.Add(f.Id);
             f.Friends.Add(u.Id);
-            State.AddMessage(f, 3, "New friend", u.Name + " added you as a friend.", 0, u.Id);
+            State.AddMessage(f, 3, u.Name, u.Name + " added you as a friend.", 0, u.Id);
             return f.Id;
         }
 
