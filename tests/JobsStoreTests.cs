@@ -131,8 +131,8 @@ namespace ObdaVel.Tests
             return Server.Orders(MyUser).Last();
         }
 
-        /// <summary>Job 9: the guest's first login went through the hall pops (register packs, register award, sign-in;
-        /// the activity pop is skipped on the first register day), each taken and closed.</summary>
+        /// <summary>Job 9: the guest's first login went through the hall pops (register packs, register award; the sign-in
+        /// stays closed while the register award runs, and the activity pop is skipped on its first day), each taken and closed.</summary>
         [Fact]
         public void J09_HallPopsRanInOrderAndFinished()
         {
@@ -140,7 +140,7 @@ namespace ObdaVel.Tests
             Assert.Equal(1, Pops.m_registModel.GetAwardDay());
             Assert.Contains(MyUser.ChipLog, l => l.EndsWith("welcome pack"));
             Assert.Contains(MyUser.ChipLog, l => l.EndsWith("novice award day 1"));
-            Assert.Contains(MyUser.ChipLog, l => l.EndsWith("sign-in award"));
+            Assert.DoesNotContain(MyUser.ChipLog, l => l.EndsWith("sign-in award"));
         }
 
         /// <summary>Job 25: a chip pack bought in the store places an order that stays unpaid (the device's billing answers
@@ -263,12 +263,26 @@ namespace ObdaVel.Tests
             Close(Dynamic + "PersonalCenter(Clone)/cancelButton");
         }
 
-        /// <summary>Job 35: the sign-in pop claimed today's award by itself when it opened.</summary>
+        /// <summary>Job 35: once the register award ended (a week on; job 9: not before), back in after switching account, the
+        /// sign-in pop claims today's award by itself when it opens.</summary>
         [Fact]
-        public void J35_SignInAwardClaimedToday()
+        public void J35_SignInAwardClaimedOnceTheRegisterAwardEnded()
         {
-            Assert.Contains(DateTime.UtcNow.Date, MyUser.SignedDays);
-            Assert.Single(MyUser.ChipLog, l => l.EndsWith("sign-in award"));
+            User user = MyUser;
+            lock (ObdaVel.Server.NetServer.Gate)
+            {
+                user.Created = user.Created.AddDays(-7);
+            }
+            Tap(Lobby + "/goSetting");
+            Tap(Dynamic + "SettingCenter(Clone)/goSwitchAccount");
+            Frames.Expect(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
+            m_game.Login();
+            lock (ObdaVel.Server.NetServer.Gate)
+            {
+                user.Created = user.Created.AddDays(7);
+            }
+            Assert.Contains(DateTime.UtcNow.Date, user.SignedDays);
+            Assert.Single(user.ChipLog, l => l.EndsWith("sign-in award"));
             Frames.Expect(() => Pops.m_signModel.GetSignAwardData().isAward == 1, "the sign-in model does not know today is signed");
         }
 

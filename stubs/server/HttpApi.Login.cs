@@ -187,7 +187,8 @@ namespace ObdaVel.Server
             return award;
         }
 
-        // The daily sign-in: a 7-day cycle counted from the day the user was made.
+        // The daily sign-in: a 7-day cycle counted from the day the user was made; not open (isaward 1) while the novice
+        // award runs, as the client shows that one in its place.
         private JObject _sign(User u)
         {
             int week = (u.Day - u.Created.Date).Days % 7;
@@ -199,13 +200,13 @@ namespace ObdaVel.Server
                 bonus[SignSeriesDays[i].ToString()] = new JArray(1, 1, SignSeriesChips[i]);
             }
             JObject config = new JObject { ["week"] = new JArray(SignDailyChips.Select(c => new JArray(1, 1, c))), ["series"] = bonus };
-            return new JObject { ["week"] = week, ["series"] = series, ["config"] = config, ["isaward"] = u.SignedDays.Contains(u.Day) ? 1 : 0 };
+            return new JObject { ["week"] = week, ["series"] = series, ["config"] = config, ["isaward"] = u.SignedDays.Contains(u.Day) || _registerDay(u) != 0 ? 1 : 0 };
         }
 
         private JToken _getSignAward(User u, JObject p, JObject request)
         {
             Need(u);
-            if (u.SignedDays.Contains(u.Day))
+            if ((int)_sign(u)["isaward"] == 1)
             {
                 throw new ApiError(FLAG_FAILED, "signed");
             }
