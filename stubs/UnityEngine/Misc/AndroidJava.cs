@@ -6,7 +6,7 @@
 //                                                        AndroidDevice.PermissionGranted, else "-1" to go.fail
 //   activity.GetPermissionInstance().checkPermission(receiver, code, perms)  "code&true" / "code&false" at once
 //   activity.GetAppMemoryInfo().getMemoryInfo()          "<total>MB-<available>MB-<used by this process>MB"
-//   activity.GetGooglePlayHelper().OpenGooglePlay(id, url)  -1: no store app on this device
+//   activity.GetGooglePlayHelper().OpenGooglePlay(id, url)  opens url (the store page) as the store app does; 0
 //   activity.GetAppJniHelper().IsFacebookAppInstalled()  false; OpenFaceBookApp(url, id) opens url in the browser
 //   activity.GetAssetsManagerInstance().LoadFileFromSa(p)  the bytes of streamingAssetsPath/p, null when missing
 // Anything else throws AndroidJavaException (java.lang.NoSuchMethodError), as a missing Java method does.
@@ -84,7 +84,8 @@ namespace UnityEngine
                 case "com.unity3d.player.UnityPlayerActivity.GetGooglePlayHelper":
                     return new AndroidJavaObject("GooglePlayHelper", false);
                 case "GooglePlayHelper.OpenGooglePlay":
-                    return -1;
+                    Application.OpenURL(Arg(args, 1));
+                    return 0;
                 // Billing: no store account on this device, so a purchase never completes as paid.
                 case "com.unity3d.player.UnityPlayerActivity.GetGooglePayHelper":
                     return new AndroidJavaObject("GooglePayHelper", false);
