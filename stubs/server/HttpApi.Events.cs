@@ -40,7 +40,7 @@ namespace ObdaVel.Server
                                 ["rules"] = new JArray(NetRooms.Blinds.Select(b => new JObject { ["blind"] = b.ToString(), ["add"] = 1 })),
                             });
                         }
-                        return new JObject { ["time"] = "", ["titleUrl"] = "", ["tokenIcon"] = "", ["tokenName"] = "Diamonds", ["openCarousel"] = 1, ["list"] = levels };
+                        return new JObject { ["time"] = "", ["titleUrl"] = "", ["tokenIcon"] = "", ["tokenName"] = "Diamond", ["openCarousel"] = 1, ["list"] = levels };
                     }
                 case "carousel":
                     return new JObject { ["list"] = new JArray(State.Users().SelectMany(x => x.DiamondExchanges.Select(e => new { x.Name, e })).OrderByDescending(x => x.e.Item3).Take(10).Select(x => x.Name + " got " + x.e.Item1)) };
