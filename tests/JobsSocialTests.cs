@@ -69,6 +69,18 @@ namespace ObdaVel.Tests
             Sees(v + "m_SvFriendsList/content/listItemPrefab(Clone)0/text_Name", "Ravi");
             FriendsSystemView view = m_game.Find(d).GetComponent<FriendsSystemView>();
             Frames.Expect(() => view.m_friend_model.GetTotalFriendsState(), "the list never finished loading");
+            // The friend's row opens his info; its gift opens the gift store for him: the rose bought there is his.
+            string pop = Dyn + "FriendsInfoPop(Clone)", store = Dyn + "StoreSystem(Clone)", gift = store + "/GiftStore/gsListCtl/GiftRow/giftStoreRowGroup[0]";
+            Click(v + "m_SvFriendsList/content/listItemPrefab(Clone)0/goButtonClick");
+            Sees(pop + "/textUserName", "Ravi");
+            Click(pop + "/OnClickGiftBtn");
+            Sees(gift + "/m_chip", "100");
+            Click(gift);
+            Click(Dyn + "GiftStorePopup(Clone)/goBtnRight");
+            Frames.Expect(() => friend.Gifts.Any(g => g.GiftId == 1), "the rose never went to the friend");
+            Click(store + "/PlayCloseAnim");
+            Click(pop);
+            Shows(pop, false);
             Click(v + "m_BtnDelete");
             Click(v + "m_SvFriendsList/content/listItemPrefab(Clone)0/goButton_Delete");
             Frames.Expect(() => !me.Friends.Contains(friend.Id) && !friend.Friends.Contains(me.Id), "the server never dropped the friend");
