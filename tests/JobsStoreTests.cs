@@ -235,8 +235,8 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>Job 28: the bag is loaded at login (a purchase in the lobby's store does not reach it before), so after
-        /// switching account back in, the personal center's bag lists the rose (job 27): it is shown on the player's card,
-        /// then sold.</summary>
+        /// switching account back in, the personal center's bag lists the rose (job 27, and a second one): it is shown on the
+        /// player's card, then one is sold, its amount typed on the keypad.</summary>
         [Fact]
         public void J28_BagShowsThenSellsAGift()
         {
@@ -246,6 +246,10 @@ namespace ObdaVel.Tests
             Tap(Lobby + "/goSetting");
             Tap(Dynamic + "SettingCenter(Clone)/goSwitchAccount");
             Frames.Expect(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
+            lock (NetServer.Gate)
+            {
+                user.Gifts.Single(g => g.GiftId == 1).Count++;
+            }
             m_game.Login();
             long chips = user.Chips;
             Tap(Lobby + "/goPersonalCenter");
@@ -255,11 +259,21 @@ namespace ObdaVel.Tests
             Frames.Expect(() => m_game.Find(popup) == null, "the gift popup stayed");
             Tap(rose);
             Tap(popup + "/goBtnRight");
-            Tap(Dynamic + "GiftStore_Sell(Clone)/OnClickMaxBtn");
-            Tap(Dynamic + "GiftStore_Sell(Clone)/OnClickSale");
-            Frames.Expect(() => !user.Gifts.Any(g => g.GiftId == 1), "the rose was not sold");
+            // The amount typed on the keypad: one of the two roses (it opens with both); its enter closes it.
+            string sell = Dynamic + "GiftStore_Sell(Clone)", keypad = Dynamic + "KeyPad(Clone)";
+            Frames.Expect(() => Text(sell + "/goTextInput") == "2", "the sale window does not offer both roses");
+            Tap(sell + "/OnClickInput");
+            Tap(keypad + "/m_arrBtns[1]");
+            Assert.Equal("1", Text(sell + "/goTextInput"));
+            Assert.Equal("50", Text(sell + "/goTextPriceNumber"));
+            Close(keypad + "/OnClickEnterBtn");
+            Tap(sell + "/OnClickSale");
+            Frames.Expect(() => user.Gifts.Single(g => g.GiftId == 1).Count == 1, "one rose was not sold");
             ChipsAre(chips + 50);
-            Frames.Expect(() => m_game.Find(Dynamic + "GiftStore_Sell(Clone)") == null, "the sale popup stayed");
+            Frames.Expect(() => m_game.Find(sell) == null, "the sale popup stayed");
+            // The bag's chip store button opens the store over it.
+            Tap(Dynamic + "PersonalCenter(Clone)/MyGoods/OnClickChipStoreBtn");
+            Close(Store + "/PlayCloseAnim");
             Close(Dynamic + "PersonalCenter(Clone)/cancelButton");
         }
 
