@@ -383,7 +383,7 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>Job 42: the pay-gift window lists the packs of the game's own data file (Resources TestData/PayGiftData)
-        /// and counts down; its pay-way button opens the pay ways, and its price button orders the shown pack's goods, unpaid.</summary>
+        /// and counts down; its pay-way button opens the pay ways (one is chosen), and its price button orders the shown pack's goods, unpaid.</summary>
         [Fact]
         public void J42_PayGiftListsThePacksAndOrdersUnpaid()
         {
@@ -398,6 +398,9 @@ namespace ObdaVel.Tests
             Assert.Null(m_game.Find(window + "/select_Pay"));
             Tap(window + "/Button_Pay");
             Assert.NotNull(m_game.Find(window + "/select_Pay"));
+            // The pack's pay way chosen from the pay ways' list: the list folds and the pay-way button's arrow turns back.
+            Tap(window + "/select_Pay/Plan_payment_Btn(Clone)");
+            Frames.Expect(() => m_game.Find(window + "/select_Pay") == null && m_game.Find(window + "/Button_Pay/Image_Arrow_Down") == null, "the pay way was not chosen");
             Tap(window + "/Button_IDR");
             Frames.Expect(() => Server.Orders(MyUser).Count == orders + 1, "no order placed");
             Order order = Server.Orders(MyUser).Last();
@@ -408,7 +411,7 @@ namespace ObdaVel.Tests
 
         /// <summary>Job 41: a lost game left the player below the smallest table's minimum and the hall told him he is
         /// bankrupt; the lobby checks that when it starts, so after switching account back in the discount offer opens. Its
-        /// pack is ordered unpaid, and once paid its discounted chips come.</summary>
+        /// pack shows its price and is ordered unpaid, and once paid its discounted chips come.</summary>
         [Fact]
         public void J41_BankruptOfferOrdersDiscountedChips()
         {
@@ -427,6 +430,7 @@ namespace ObdaVel.Tests
             Frames.Run(10);
             Assert.Empty(thrown.All);
             int orders = Server.Orders(user).Count;
+            Assert.Equal("Rs.80", Text(offer + "/m_goArrButton_PayItem[0]/goPrice/Text"));
             Tap(offer + "/m_goArrButton_PayItem[0]");
             Frames.Expect(() => Server.Orders(user).Count == orders + 1, "no order placed");
             Order order = Server.Orders(user).Last();
