@@ -437,7 +437,11 @@ namespace ObdaVel.Tests
             Assert.False(order.Paid);
             Assert.Equal(75000, order.Chips);
             ChipsAre(100);
-            // The merchant list's second entry, SMS: its own two packs take the buttons, and one is ordered unpaid too.
+            // The merchant button opens the merchants' list; its second entry, SMS: its own two packs take the buttons, and one
+            // is ordered unpaid too.
+            Assert.Null(m_game.Find(offer + "/m_goPayMerchantChoose"));
+            Tap(offer + "/OnClickMerchantSelectBtn");
+            Assert.NotNull(m_game.Find(offer + "/m_goPayMerchantChoose"));
             Tap(offer + "/tfContent/BankruptMerchantItem(Clone)#1");
             Frames.Expect(() => Text(offer + "/m_goArrButton_PayItem[0]/textChipsBeforeDiscount") == "30,000", "the SMS packs never showed");
             Assert.Equal("65,000", Text(offer + "/m_goArrButton_PayItem[1]/textChipsBeforeDiscount"));
