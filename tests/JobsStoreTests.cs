@@ -235,8 +235,8 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>Job 28: the bag is loaded at login (a purchase in the lobby's store does not reach it before), so after
-        /// switching account back in, the personal center's bag lists the rose (job 27): it is shown on the player's card,
-        /// then sold.</summary>
+        /// switching account back in, the personal center's bag lists the rose (job 27, and a second one): it is shown on the
+        /// player's card, then one is sold, its amount typed on the keypad.</summary>
         [Fact]
         public void J28_BagShowsThenSellsAGift()
         {
@@ -246,6 +246,10 @@ namespace ObdaVel.Tests
             Tap(Lobby + "/goSetting");
             Tap(Dynamic + "SettingCenter(Clone)/goSwitchAccount");
             Frames.Expect(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
+            lock (NetServer.Gate)
+            {
+                user.Gifts.Single(g => g.GiftId == 1).Count++;
+            }
             m_game.Login();
             long chips = user.Chips;
             Tap(Lobby + "/goPersonalCenter");
@@ -255,11 +259,21 @@ namespace ObdaVel.Tests
             Frames.Expect(() => m_game.Find(popup) == null, "the gift popup stayed");
             Tap(rose);
             Tap(popup + "/goBtnRight");
-            Tap(Dynamic + "GiftStore_Sell(Clone)/OnClickMaxBtn");
-            Tap(Dynamic + "GiftStore_Sell(Clone)/OnClickSale");
-            Frames.Expect(() => !user.Gifts.Any(g => g.GiftId == 1), "the rose was not sold");
+            // The amount typed on the keypad: one of the two roses (it opens with both); its enter closes it.
+            string sell = Dynamic + "GiftStore_Sell(Clone)", keypad = Dynamic + "KeyPad(Clone)";
+            Frames.Expect(() => Text(sell + "/goTextInput") == "2", "the sale window does not offer both roses");
+            Tap(sell + "/OnClickInput");
+            Tap(keypad + "/m_arrBtns[1]");
+            Assert.Equal("1", Text(sell + "/goTextInput"));
+            Assert.Equal("50", Text(sell + "/goTextPriceNumber"));
+            Close(keypad + "/OnClickEnterBtn");
+            Tap(sell + "/OnClickSale");
+            Frames.Expect(() => user.Gifts.Single(g => g.GiftId == 1).Count == 1, "one rose was not sold");
             ChipsAre(chips + 50);
-            Frames.Expect(() => m_game.Find(Dynamic + "GiftStore_Sell(Clone)") == null, "the sale popup stayed");
+            Frames.Expect(() => m_game.Find(sell) == null, "the sale popup stayed");
+            // The bag's chip store button opens the store over it.
+            Tap(Dynamic + "PersonalCenter(Clone)/MyGoods/OnClickChipStoreBtn");
+            Close(Store + "/PlayCloseAnim");
             Close(Dynamic + "PersonalCenter(Clone)/cancelButton");
         }
 
@@ -383,7 +397,7 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>Job 42: the pay-gift window lists the packs of the game's own data file (Resources TestData/PayGiftData)
-        /// and counts down; its pay-way button opens the pay ways, and its price button orders the shown pack's goods, unpaid.</summary>
+        /// and counts down; its pay-way button opens the pay ways (one is chosen), and its price button orders the shown pack's goods, unpaid.</summary>
         [Fact]
         public void J42_PayGiftListsThePacksAndOrdersUnpaid()
         {
@@ -398,6 +412,9 @@ namespace ObdaVel.Tests
             Assert.Null(m_game.Find(window + "/select_Pay"));
             Tap(window + "/Button_Pay");
             Assert.NotNull(m_game.Find(window + "/select_Pay"));
+            // The pack's pay way chosen from the pay ways' list: the list folds and the pay-way button's arrow turns back.
+            Tap(window + "/select_Pay/Plan_payment_Btn(Clone)");
+            Frames.Expect(() => m_game.Find(window + "/select_Pay") == null && m_game.Find(window + "/Button_Pay/Image_Arrow_Down") == null, "the pay way was not chosen");
             Tap(window + "/Button_IDR");
             Frames.Expect(() => Server.Orders(MyUser).Count == orders + 1, "no order placed");
             Order order = Server.Orders(MyUser).Last();
@@ -407,7 +424,8 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>Job 41: a lost game left the player below the smallest table's minimum and the hall told him he is
-        /// bankrupt; in the lobby the discount offer opens. Its pack is ordered unpaid, and once paid its discounted chips come.</summary>
+        /// bankrupt; in the lobby the discount offer opens. Its pack shows its price and is ordered unpaid, and once paid its
+        /// discounted chips come.</summary>
         [Fact]
         public void J41_BankruptOfferOrdersDiscountedChips()
         {
@@ -422,13 +440,18 @@ namespace ObdaVel.Tests
             Frames.Run(10);
             Assert.Empty(thrown.All);
             int orders = Server.Orders(user).Count;
+            Assert.Equal("Rs.80", Text(offer + "/m_goArrButton_PayItem[0]/goPrice/Text"));
             Tap(offer + "/m_goArrButton_PayItem[0]");
             Frames.Expect(() => Server.Orders(user).Count == orders + 1, "no order placed");
             Order order = Server.Orders(user).Last();
             Assert.False(order.Paid);
             Assert.Equal(75000, order.Chips);
             ChipsAre(100);
-            // The merchant list's second entry, SMS: its own two packs take the buttons, and one is ordered unpaid too.
+            // The merchant button opens the merchants' list; its second entry, SMS: its own two packs take the buttons, and one
+            // is ordered unpaid too.
+            Assert.Null(m_game.Find(offer + "/m_goPayMerchantChoose"));
+            Tap(offer + "/OnClickMerchantSelectBtn");
+            Assert.NotNull(m_game.Find(offer + "/m_goPayMerchantChoose"));
             Tap(offer + "/tfContent/BankruptMerchantItem(Clone)#1");
             Frames.Expect(() => Text(offer + "/m_goArrButton_PayItem[0]/textChipsBeforeDiscount") == "30,000", "the SMS packs never showed");
             Assert.Equal("65,000", Text(offer + "/m_goArrButton_PayItem[1]/textChipsBeforeDiscount"));
