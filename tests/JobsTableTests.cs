@@ -544,6 +544,10 @@ namespace ObdaVel.Tests
             string bot = Dialogs + "/PlayerInformation_Others(Clone)", botSeat = Table + "/PlayerInfo/tfPlayer[1]/SeatPlayer_1/Seat";
             Assert.True(Frames.Until(() => Host.Find(bot + "/m_nameText") != null && TextOf(bot + "/m_nameText") == TextOf(botSeat + "/textName")), "the bot's info never showed");
             Assert.Equal(TextOf(botSeat + "/textChips"), TextOf(bot + "/m_chipText"));
+            // A tap beside the dialog closes it.
+            m_game.Click(bot);
+            Assert.True(Frames.Until(() => Named("PlayerInformation_Others(Clone)") == null), "a tap beside the info left it open");
+            m_game.Click(Table + "/PlayerInfo/tfPlayer[1]/SeatPlayer_1/Seat/btnHead");
             ClickNamed("PlayerInformation_Others(Clone)", "m_arrPropBtns[0]");
             Assert.True(Frames.Until(() => Heard(GG_EnumGameCmd.GG_CMD_APPLY_USE_PROPS) == props + 1), "the prop never went");
             Assert.True(Frames.Until(() => Server.FindById(Me).ChipLog.Take(5).Any(l => l.EndsWith("table prop"))), "the prop was never paid");
@@ -561,6 +565,10 @@ namespace ObdaVel.Tests
         public void ChestOpensTheLoginAward()
         {
             EnterTable();
+            m_game.Click(Buttons + "/aniChestBox");
+            // A tap beside the list closes it.
+            ClickNamed("ChestList(Clone)");
+            Assert.True(Frames.Until(() => Named("ChestList(Clone)") == null), "a tap beside the chest list left it open");
             m_game.Click(Buttons + "/aniChestBox");
             ClickNamed("ChestList(Clone)", "OnClickLoginAwardBtn");
             Assert.True(Frames.Until(() => Named("LoginAward(Clone)") != null), "the login award never opened");
