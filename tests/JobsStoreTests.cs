@@ -309,8 +309,8 @@ namespace ObdaVel.Tests
             int step = user.LoginAwardStep;
             Tap(Lobby + "/goLoginAward");
             Tap(Dynamic + "LoginAward(Clone)/goGetAward");
-            Frames.Expect(() => user.LoginAwardStep == step + 1, "the award was not taken");
-            Assert.True(user.LoginAwardReadyAt > DateTime.UtcNow);
+            // (read under the server's lock: it sets the step, then the next step's time)
+            Frames.Expect(() => { lock (ObdaVel.Server.NetServer.Gate) return user.LoginAwardStep == step + 1 && user.LoginAwardReadyAt > DateTime.UtcNow; }, "the award was not taken, or no wait for the next step");
             Frames.Expect(() => (Text(Dynamic + "LoginAward(Clone)/textGetAward") ?? "").StartsWith("00:"), "no countdown to the next step");
             Assert.True(user.Chips > chips);
             Close(Dynamic + "LoginAward(Clone)/goCancle");
