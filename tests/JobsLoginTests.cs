@@ -115,7 +115,7 @@ namespace ObdaVel.Tests
                     lock (screen) Assert.DoesNotContain("clicked", screen.ToString());
 
                     Assert.True(Frames.Until(() => m_game.Find(Game.GuestButton) != null, 20), "this session was not sent back to Login");
-                    Assert.Contains(me, m_game.Server.SignedInElsewhere);
+                    Assert.True(Frames.OnServer(() => m_game.Server.SignedInElsewhere.Contains(me)));
                     Assert.Equal(Language.Instance.getStringWithKey("CommonPopView.commonAccountLoginRepeatTips"), Popup().textContext.text);
                     PointerInput.Click(Popup().goCancleHelpPop);
                     Assert.True(Frames.Until(() => !PopupOpen()));

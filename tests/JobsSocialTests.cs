@@ -122,25 +122,38 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>Job 31: deleting a message whose award waits asks first; the award is received (chips on the server), then
-        /// the message is deleted.</summary>
+        /// the message is deleted: its row goes at once, and with the last one the empty layer shows.</summary>
         [Fact]
         public void J31_MessageCenter_ReceiveAwardAndDelete()
         {
             Server.User me = Me;
-            Server.Message gift = m_game.Server.AddMessage(me, 1, "Bonus", "A gift from the table.", 3000, 0);
-            long chips = me.Chips;
+            Server.Message gift;
+            long chips;
+            lock (Server.NetServer.Gate)
+            {
+                me.Messages.Clear();
+                gift = m_game.Server.AddMessage(me, 1, "Bonus", "A gift from the table.", 3000, 0);
+                chips = me.Chips;
+            }
             string d = Dyn + "MessageCenter(Clone)", row = d + "/m_listScroll/content/BtnItem(Clone)";
             Click(Lobby + "goMessageCenter");
             Sees(row + "/m_titleText", "Bonus");
+            ObdaVel.Lobby.MessageCenterItem item = m_game.Find(row).GetComponent<ObdaVel.Lobby.MessageCenterItem>();
             Click(d + "/goDelete");
             Click(row + "/List/Image_List_Bg/Button_Delete");
             Click(Dyn + "CommonPopUp(Clone)/Btns/goCancleHelpPop");
             Shows(Dyn + "CommonPopUp(Clone)", false);
-            Assert.Contains(gift, me.Messages);
+            lock (Server.NetServer.Gate)
+            {
+                Assert.Contains(gift, me.Messages);
+            }
             Click(row + "/m_confirmBtn");
-            Frames.Expect(() => gift.AwardStatus == 2 && me.Chips == chips + 3000 && GlobalUserBaseInfo.GetInstance().GetUserInfo().userTotalChips == (ulong)me.Chips, "the award never arrived");
+            // The client's own message loses its award once it has the reply; only then does Delete go without asking.
+            Frames.Expect(() => gift.AwardStatus == 2 && me.Chips == chips + 3000 && item.m_data.m_nMsgAwardStatus == 0, "the award never arrived");
             Click(row + "/List/Image_List_Bg/Button_Delete");
             Frames.Expect(() => !me.Messages.Contains(gift), "the message was never deleted");
+            Shows(row, false);
+            Shows(d + "/m_defaultLayer");
             Click(d + "/m_BtnClose");
             Shows(d, false);
             // Opened again (taken from the pool), the center asks the server anew and lists what came meanwhile.
@@ -261,7 +274,7 @@ namespace ObdaVel.Tests
             Server.User me = Me;
             Click(Lobby + "goPersonalCenter");
             Sees(d + "/userID", me.Id.ToString());
-            Sees(d + "/CoinRecordList/CoinRecordTemplate(Clone)/Money_Middle/Text", me.ChipLog[0]);
+            Sees(d + "/CoinRecordList/CoinRecordTemplate(Clone)/Money_Middle/Text", Frames.OnServer(() => me.ChipLog[0]));
             Click(d + "/editorButtom");
             Type(d + "/userNameInput", "Ravi");
             Click(d + "/sex_NameEditorPanel/btnConfirm");
@@ -283,7 +296,7 @@ namespace ObdaVel.Tests
             // Opened again, the center asks for the coin record anew and lists the newest line.
             m_game.Server.AddChips(me, 500, "table win");
             Click(Lobby + "goPersonalCenter");
-            Sees(d + "/CoinRecordList/CoinRecordTemplate(Clone)/Money_Middle/Text", me.ChipLog[0]);
+            Sees(d + "/CoinRecordList/CoinRecordTemplate(Clone)/Money_Middle/Text", Frames.OnServer(() => me.ChipLog[0]));
             Click(d + "/cancelButton");
             Shows(d, false);
         }
@@ -311,8 +324,12 @@ namespace ObdaVel.Tests
         public void J48_LevelUpPop_AfterATable()
         {
             Server.User me = Me;
-            int level = me.Level;
-            m_game.Server.AddExp(me, Server.ServerState.ExpToReach(level + 1) - me.Exp);
+            int level;
+            lock (Server.NetServer.Gate)
+            {
+                level = me.Level;
+                m_game.Server.AddExp(me, Server.ServerState.ExpToReach(level + 1) - me.Exp);
+            }
             Frames.Expect(() => GlobalUserBaseInfo.GetInstance().GetUpgradeState(), "the hall never told the level");
             Click(Lobby + "goLobby");
             Click(Dyn + "Room_List(Clone)/goTabOne");
@@ -321,12 +338,14 @@ namespace ObdaVel.Tests
             Frames.Until(() => false, 2);
             Click("TableRoot/Layer_Root/Rummy_Layer_Root/Rummy_Panel/ButtonControl/btnMenu");
             Click("TableRoot/Layer_Root/Layer_Dynamic/MenuList(Clone)/goList[0]");
-            if (Frames.Until(() => m_game.Find("TableRoot/Layer_Root/Layer_Dynamic/CommonPopUp(Clone)") != null || m_game.Find("TableRoot") == null, 3) && m_game.Find("TableRoot") != null)
+            // A round under way asks to confirm the drop first.
+            if (Frames.Until(() => m_game.Find("TableRoot/Layer_Root/Layer_Dynamic/CommonPopUp(Clone)") != null || m_game.Find("TableRoot") == null) && m_game.Find("TableRoot") != null)
             {
                 Click("TableRoot/Layer_Root/Layer_Dynamic/CommonPopUp(Clone)/Btns/btnleft");
             }
+            Frames.Expect(() => m_game.Find(Game.LobbyPanel) != null && m_game.Find("TableRoot") == null, "the Lobby never came back", 20);
             Sees(Dyn + "UpgradePop_Up(Clone)/ChipsPanel", FormatUtility.GetFormatOmitChipsNum((ulong)(Server.ServerState.LevelUpChipsPerLevel * (level + 1)), true, 2));
-            Assert.Equal(level + 1, me.Level);
+            Assert.Equal(level + 1, Frames.OnServer(() => me.Level));
             Frames.Expect(() => GlobalUserBaseInfo.GetInstance().GetUserInfo().userLevel == level + 1, "the model kept the old level");
             Click(Dyn + "UpgradePop_Up(Clone)/btnClose");
             Shows(Dyn + "UpgradePop_Up(Clone)", false);

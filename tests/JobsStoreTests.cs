@@ -295,8 +295,8 @@ namespace ObdaVel.Tests
             {
                 user.Created = user.Created.AddDays(7);
             }
-            Assert.Contains(DateTime.UtcNow.Date, user.SignedDays);
-            Assert.Single(user.ChipLog, l => l.EndsWith("sign-in award"));
+            Assert.True(Frames.OnServer(() => user.SignedDays.Contains(DateTime.UtcNow.Date)));
+            Assert.Equal(1, Frames.OnServer(() => user.ChipLog.Count(l => l.EndsWith("sign-in award"))));
             Frames.Expect(() => Pops.m_signModel.GetSignAwardData().isAward == 1, "the sign-in model does not know today is signed");
         }
 
@@ -310,7 +310,7 @@ namespace ObdaVel.Tests
             Tap(Lobby + "/goLoginAward");
             Tap(Dynamic + "LoginAward(Clone)/goGetAward");
             // (read under the server's lock: it sets the step, then the next step's time)
-            Frames.Expect(() => { lock (ObdaVel.Server.NetServer.Gate) return user.LoginAwardStep == step + 1 && user.LoginAwardReadyAt > DateTime.UtcNow; }, "the award was not taken, or no wait for the next step");
+            Frames.Expect(() => user.LoginAwardStep == step + 1 && user.LoginAwardReadyAt > DateTime.UtcNow, "the award was not taken, or no wait for the next step");
             Frames.Expect(() => (Text(Dynamic + "LoginAward(Clone)/textGetAward") ?? "").StartsWith("00:"), "no countdown to the next step");
             Assert.True(user.Chips > chips);
             Close(Dynamic + "LoginAward(Clone)/goCancle");
@@ -349,9 +349,15 @@ namespace ObdaVel.Tests
         public void J39_DiamondWinnerExchangesDiamondsForChips()
         {
             User user = MyUser;
-            user.Wins += 5;
-            int diamonds = user.Wins + user.Losses - user.DiamondSpent, exchanges = user.DiamondExchanges.Count;
-            long chips = user.Chips;
+            int diamonds, exchanges;
+            long chips;
+            lock (NetServer.Gate)
+            {
+                user.Wins += 5;
+                diamonds = user.Wins + user.Losses - user.DiamondSpent;
+                exchanges = user.DiamondExchanges.Count;
+                chips = user.Chips;
+            }
             Tap(Lobby + "/goDiamondWinnerIcon");
             string item = Dynamic + "DiamondWinner(Clone)/goScroll/content/goExchangeItemHorizontalGroup(Clone)0/Item0";
             Frames.Expect(() => Text(Dynamic + "DiamondWinner(Clone)/goNumber") == diamonds.ToString(), "the diamonds from the rounds are not shown");
@@ -391,7 +397,7 @@ namespace ObdaVel.Tests
             Tap(window + "/ClickBtnInWindow");
             Frames.Expect(() => user.FirstPayRewardTaken, "the package was not received");
             ChipsAre(chips + 100000);
-            Assert.Contains(user.Gifts, g => g.GiftId == 3);
+            Assert.True(Frames.OnServer(() => user.Gifts.Any(g => g.GiftId == 3)));
             Close(Dynamic + "CommonAwardDlg(Clone)/goConfirmBtn");
             Close(window + "/ClickCloseBtn");
         }
@@ -434,7 +440,10 @@ namespace ObdaVel.Tests
             string offer = Dynamic + "BankruptDiscount(Clone)";
             // (the answers to the lobby's own requests come in first: a late one would show the chips from before the loss)
             Frames.Until(() => false, 1);
-            Server.AddChips(user, 100 - user.Chips, "lost at the table");
+            lock (NetServer.Gate)
+            {
+                Server.AddChips(user, 100 - user.Chips, "lost at the table");
+            }
             ChipsAre(100);
             Frames.Expect(() => m_game.Find(offer) != null, "no bankrupt offer");
             Frames.Run(10);
@@ -452,7 +461,7 @@ namespace ObdaVel.Tests
             Assert.Null(m_game.Find(offer + "/m_goPayMerchantChoose"));
             Tap(offer + "/OnClickMerchantSelectBtn");
             Assert.NotNull(m_game.Find(offer + "/m_goPayMerchantChoose"));
-            Tap(offer + "/tfContent/BankruptMerchantItem(Clone)#1");
+            Tap(offer + "/m_goPayMerchantChoose/tfContent/BankruptMerchantItem(Clone)#1");
             Frames.Expect(() => Text(offer + "/m_goArrButton_PayItem[0]/textChipsBeforeDiscount") == "30,000", "the SMS packs never showed");
             Assert.Equal("65,000", Text(offer + "/m_goArrButton_PayItem[1]/textChipsBeforeDiscount"));
             Tap(offer + "/m_goArrButton_PayItem[1]");

@@ -46,9 +46,17 @@ namespace ObdaVel.Tests
             }
             // Other jobs' tests leave the shared player poor (bankrupt); the table's jobs need a stake's carry.
             Server.User user = Server.FindById(Me);
-            if (user.Chips < ServerState.StartChips)
+            bool poor;
+            lock (NetServer.Gate)
             {
-                Server.AddChips(user, ServerState.StartChips - user.Chips, "test top-up");
+                poor = user.Chips < ServerState.StartChips;
+                if (poor)
+                {
+                    Server.AddChips(user, ServerState.StartChips - user.Chips, "test top-up");
+                }
+            }
+            if (poor)
+            {
                 Assert.True(Frames.Until(() => GlobalUserBaseInfo.GetInstance().GetUserInfo().userTotalChips == (ulong)ServerState.StartChips), "the chips never reached the client");
             }
         }
@@ -242,7 +250,7 @@ namespace ObdaVel.Tests
         {
             m_game.Click(Buttons + "/btnMenu");
             ClickNamed("MenuList(Clone)", "goList[0]");
-            Frames.Until(() => Named("CommonPopUp(Clone)") != null || Host.Find("TableRoot") == null, 3);
+            Frames.Until(() => Named("CommonPopUp(Clone)") != null || Host.Find("TableRoot") == null);
             if (Named("CommonPopUp(Clone)") != null)
             {
                 ClickNamed("CommonPopUp(Clone)", "Btns/btnleft");
@@ -414,6 +422,10 @@ namespace ObdaVel.Tests
             // Only bots were left in the round: it ends, and the report shows this player's drop as a loss.
             Assert.True(Frames.Until(() => Named("FinalReport(Clone)") != null && Gain(0) != ""), "no final report after the drop");
             Assert.Equal("-" + FormatUtility.GetFormatOmitChipsNum((ulong)(20 * Server.FindById(Me).RoomBlind), true, 2), Gain(0));
+            // The seat showed the loss under its drop mask, which took it away when the round was over.
+            Func<Text> loss = () => Host.Find(Table + "/PlayerInfo/tfPlayer[0]/SeatPlayer_0/Seat").GetComponent<SeatView>().goTextDropChips;
+            Assert.StartsWith("-", loss().text);
+            Assert.True(Frames.Until(() => !loss().gameObject.activeInHierarchy), "the loss stayed on the seat");
             ClickNamed("FinalReport(Clone)", "btnNextGame");
             Assert.True(other.Wait(TimeSpan.FromSeconds(30)), "the other player's round was never dealt");
             int changes = Server.HeardCount(Me, GG_EnumHallCmd.GG_CMD_GET_CHANGE_MATCH_ROOM);
@@ -452,6 +464,7 @@ namespace ObdaVel.Tests
             Assert.True(Frames.Until(() => Named("Communication(Clone)") == null, 5), "the chat panel stayed open");
             m_game.Click(Buttons + "/btnChat");
             ClickNamed("Communication(Clone)", "m_arrBtns[1]");
+            Assert.False(Shown(Dialogs + "/Communication(Clone)/m_chatLayer/QuickLanguage"), "the phrases' row template showed");
             m_game.Click(Dialogs + "/Communication(Clone)/m_chatLayer/content/QuickLanguage(Clone)#1");
             Assert.True(Frames.Until(() => Heard(GG_EnumGameCmd.GG_CMD_APPLY_CHAT) == chats + 2), "the quick phrase never went");
             User other = Server.Login(1, "chat-" + Guid.NewGuid(), "Other Player", ServerState.StartChips);
@@ -461,6 +474,9 @@ namespace ObdaVel.Tests
                 new NetConn(phone).Send((int)GG_EnumGameCmd.GG_CMD_APPLY_CHAT, (int)GG_EnumMsgType.GG_ASYN_REQUEST, 0, 3, new GG_ApplyChatRequest { chatContent = Encoding.UTF8.GetBytes("good game") });
                 Assert.True(Frames.Until(() => Enumerable.Range(0, history.GetHistoryCount()).Any(i => history.GetHistoryData(i).m_content == "good game" && !history.GetHistoryData(i).m_bIsMyself)), "the other player's line never came");
                 m_game.Click(Buttons + "/btnChat");
+                Assert.True(Frames.Until(() => Named("Communication(Clone)") != null));
+                Frames.Run(3);
+                Assert.False(Shown(Dialogs + "/Communication(Clone)/m_emotionLayer"), "the emoticons showed beside the last tab");
                 ClickNamed("Communication(Clone)", "m_arrBtns[2]");
                 string rows = Dialogs + "/Communication(Clone)/m_historyLayer/m_historyScrollRect/content/";
                 Assert.True(Frames.Until(() => Host.Find(rows + "OtherPlayerPrefab(Clone)") != null), "the history lists no other player's line");
@@ -507,7 +523,7 @@ namespace ObdaVel.Tests
         {
             EnterTable();
             User other = Server.Login(1, "table-" + Guid.NewGuid(), "Test User", ServerState.StartChips);
-            using (SeatAnotherPlayer(other))
+            using (TcpClient phone = SeatAnotherPlayer(other))
             {
                 int seat = -1;
                 Assert.True(Frames.Until(() => (seat = Game.Model<ITableModel>("TableRoot").GetPosIdByUserId((int)other.Id)) > 0), "the other player never sat down");
@@ -521,7 +537,7 @@ namespace ObdaVel.Tests
                     ClickNamed("PlayerInformation_Others(Clone)", "m_sendGiftBtn");
                     ClickNamed("StoreSystem(Clone)", "GiftStore/gsListCtl/GiftRow/giftStoreRowGroup[0]");
                     ClickNamed("GiftStorePopup(Clone)", "goBtnRight");
-                    Assert.True(Frames.Until(() => { lock (NetServer.Gate) return other.Gifts.Sum(g => g.Count) == sent; }), "gift " + sent + " never reached the player");
+                    Assert.True(Frames.Until(() => other.Gifts.Sum(g => g.Count) == sent), "gift " + sent + " never reached the player");
                     Assert.True(Frames.Until(() => Named("GiftStorePopup(Clone)") == null && Named("StoreSystem(Clone)") == null), "the gift popup or the store stayed");
                 }
                 Assert.True(Server.FindById(Me).Chips < chips);
@@ -538,6 +554,15 @@ namespace ObdaVel.Tests
                     Server.FindById(Me).Friends.Remove(other.Id);
                     other.Friends.Remove(Me);
                 }
+                // The other player throws a bomb at this one and gives a rose: the table tells everyone, and this player sees both fly.
+                NetConn conn = new NetConn(phone);
+                conn.Send((int)GG_EnumGameCmd.GG_CMD_APPLY_USE_PROPS, (int)GG_EnumMsgType.GG_ASYN_REQUEST, 0, 3, new GG_ApplyUsePropsRequest { acceptUserId = (int)Me, propsName = Encoding.UTF8.GetBytes("daoju-1") });
+                Assert.True(Frames.Until(() => Host.Find(Table + "/PlayerInfo/daoju-1") != null), "the other player's prop never flew");
+                Assert.True(Frames.Until(() => Host.Find(Table + "/PlayerInfo/FlyGiftImage(Clone)") == null), "this player's own gift never landed");
+                GG_ApplyPresentGiftRequest rose = new GG_ApplyPresentGiftRequest { giftId = 1 };
+                rose.acceptorId.Add((int)Me);
+                conn.Send((int)GG_EnumGameCmd.GG_CMD_APPLY_PRESENT_GIFT, (int)GG_EnumMsgType.GG_ASYN_REQUEST, 0, 4, rose);
+                Assert.True(Frames.Until(() => Host.Find(Table + "/PlayerInfo/FlyGiftImage(Clone)") != null), "the other player's gift never flew");
             }
             int props = Heard(GG_EnumGameCmd.GG_CMD_APPLY_USE_PROPS);
             m_game.Click(Table + "/PlayerInfo/tfPlayer[1]/SeatPlayer_1/Seat/btnHead");

@@ -71,9 +71,17 @@ namespace ObdaVel.Tests
 
                 // Draw: the mask offers the deck and the open pile; the pile's card makes the hand 14.
                 Frames.Expect(() => HandCount == 13 && Tip == Language.Instance.getStringWithKey("Guidance.GetCard"), "no draw step");
-                // The table's own buttons, as on a real table: the chat panel opens, the store opens and closes.
-                m_game.Click(Panel + "ButtonControl/btnChat");
-                Frames.Expect(() => Host.Find(Dialogs + "Communication(Clone)") != null, "the chat panel never opened");
+                // The table's own buttons, as on a real table: the chat panel opens with its phrases and closes on a tap beside
+                // it, the store opens and closes.
+                using (LoggedExceptions thrown = new LoggedExceptions())
+                {
+                    m_game.Click(Panel + "ButtonControl/btnChat");
+                    Tap(Dialogs + "Communication(Clone)/m_arrBtns[1]");
+                    Frames.Expect(() => Host.Find(Dialogs + "Communication(Clone)/m_chatLayer/content/QuickLanguage(Clone)") != null, "the chat panel shows no phrases");
+                    Tap(Dialogs + "Communication(Clone)");
+                    Frames.Expect(() => Host.Find(Dialogs + "Communication(Clone)") == null, "a tap beside the chat panel left it open");
+                    Assert.Empty(thrown.All);
+                }
                 m_game.Click(Panel + "ButtonControl/btnShop");
                 Tap(Dialogs + "StoreSystem(Clone)/PlayCloseAnim");
                 Frames.Expect(() => Host.Find(Dialogs + "StoreSystem(Clone)") == null, "the store stayed open");

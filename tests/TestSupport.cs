@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using ObdaVel.Server;
 using UnityEngine;
 using Xunit;
 
@@ -14,11 +15,20 @@ namespace ObdaVel.Tests
     /// <summary>Runs the engine stand-in's frame loop for the tests.</summary>
     public static class Frames
     {
-        /// <summary>Runs frames until the condition holds; false when it still fails after the given real time.</summary>
+        /// <summary>Reads the server stand-in's state under its lock: its threads change that state while they answer.</summary>
+        public static T OnServer<T>(Func<T> read)
+        {
+            lock (NetServer.Gate)
+            {
+                return read();
+            }
+        }
+
+        /// <summary>Runs frames until the condition (read under the server's lock) holds; false when it still fails after the given real time.</summary>
         public static bool Until(Func<bool> condition, double seconds = 10)
         {
             Stopwatch watch = Stopwatch.StartNew();
-            while (!condition())
+            while (!OnServer(condition))
             {
                 if (watch.Elapsed.TotalSeconds > seconds)
                 {

@@ -46,14 +46,14 @@ public class ListScrollRect : MonoBehaviour
                 old = m_items[i];
                 if (null != old && m_itemTypes[i] != itemType)
                 {
-                    Destroy(old);
+                    Drop(old);
                     old = null;
                 }
             }
             GameObject item = filler.GetListItem(i, itemType, old);
             if (null != old && item != old)
             {
-                Destroy(old);
+                Drop(old);
             }
             if (null != item)
             {
@@ -75,7 +75,7 @@ public class ListScrollRect : MonoBehaviour
         {
             if (null != m_items[i])
             {
-                Destroy(m_items[i]);
+                Drop(m_items[i]);
             }
             m_items.RemoveAt(i);
             m_itemTypes.RemoveAt(i);
@@ -83,10 +83,20 @@ public class ListScrollRect : MonoBehaviour
     }
 
     /// <summary>
-    /// Scrolls the content so that row index is at the top of the list.
+    /// A row no longer listed leaves content at once (its view counts content's children), then goes.
+    /// </summary>
+    private static void Drop(GameObject row)
+    {
+        row.transform.SetParent(null, false);
+        Destroy(row);
+    }
+
+    /// <summary>
+    /// Rebuilds the rows from the filler, then scrolls the content so that row index is at the top of the list.
     /// </summary>
     public void GoToListItem(int index)
     {
+        RefreshContent();
         if (null == content || index < 0 || index >= m_items.Count || null == m_items[index])
         {
             return;

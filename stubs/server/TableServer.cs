@@ -363,6 +363,22 @@ namespace ObdaVel.Server
                         _broadcast(GG_EnumGameCmd.GG_CMD_PLAYER_FACESHOW, new GG_PlayerFaceShowRequest { userId = (int)conn.User.Id, faceId = req.faceId });
                         return;
                     }
+                case GG_EnumGameCmd.GG_CMD_APPLY_USE_PROPS:
+                    {
+                        GG_ApplyUsePropsRequest req = p.Read<GG_ApplyUsePropsRequest>();
+                        conn.Reply(p, 0, new GG_NormalResponse());
+                        _broadcast(GG_EnumGameCmd.GG_CMD_PLAYER_USE_PROPS, new GG_PlayerUsePropsRequest { applyUserId = (int)conn.User.Id, acceptUserId = req.acceptUserId, propsName = req.propsName ?? new byte[0] });
+                        return;
+                    }
+                case GG_EnumGameCmd.GG_CMD_APPLY_PRESENT_GIFT:
+                    {
+                        GG_ApplyPresentGiftRequest req = p.Read<GG_ApplyPresentGiftRequest>();
+                        conn.Reply(p, 0, new GG_NormalResponse());
+                        GG_PlayerPresentGiftRequest gift = new GG_PlayerPresentGiftRequest { presenterId = (int)conn.User.Id, giftId = req.giftId };
+                        gift.acceptorId.AddRange(req.acceptorId);
+                        _broadcast(GG_EnumGameCmd.GG_CMD_PLAYER_PRESENT_GIFT, gift);
+                        return;
+                    }
                 case GG_EnumGameCmd.GG_CMD_APPLY_TRANSMIT_MESSAGE:
                     {
                         GG_ApplyTransmitMessageRequest req = p.Read<GG_ApplyTransmitMessageRequest>();

@@ -26,6 +26,8 @@
 //     value: a/b field.path v     on a/b (or "."), the plain field (int, float, bool, string; a dotted path as in ref:, where
 //                                 any part may be field[i]) of the first component that has it gets the value v, as typed
 //                                 in the editor's inspector
+//     inactive: a/b               the child a/b starts inactive, as saved in the editor (a row template the code clones, an
+//                                 object the code turns on when needed)
 //     # comment
 // Editor-set fields (public or [SerializeField], of UnityEngine.Object types, arrays/lists of them) of the components
 // made for placeholder content (named in the text file, or made on demand; not those the code adds itself) that are
@@ -167,7 +169,7 @@ namespace UnityEngine
             }
             foreach (var l in lines)
             {
-                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("event:") || l.StartsWith("clip:") || l.StartsWith("value:") || l.StartsWith("position:") || l.StartsWith("ref:")) continue;
+                if (l.StartsWith("size:") || l.StartsWith("button:") || l.StartsWith("event:") || l.StartsWith("clip:") || l.StartsWith("value:") || l.StartsWith("position:") || l.StartsWith("ref:") || l.StartsWith("inactive:")) continue;
                 if (l.StartsWith("child:"))
                 {
                     var p = l.Substring(6).Trim().Split(new[] { ' ', '\t' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -223,6 +225,8 @@ namespace UnityEngine
                 if (field.GetValue(owner) == null) field.SetValue(owner, Activator.CreateInstance(field.FieldType));
                 ((Events.UnityEventBase)field.GetValue(owner)).AddPersistentCall(call);
             }
+            foreach (var l in lines.Where(l => l.StartsWith("inactive:")))
+                go.transform.Find(l.Substring(9).Trim()).gameObject.SetActive(false);
             s_Sizes = new Dictionary<string, int>();
             return go;
         }

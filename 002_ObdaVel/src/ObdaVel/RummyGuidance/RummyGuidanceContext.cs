@@ -131,6 +131,9 @@ namespace ObdaVel.RummyGuidance
 			 #region 操作按钮区域
             //交互
              mediationBinder.Bind<RummyGuidanceButtonControlView>().To<RummyGuidanceButtonControlMediator>();
+            // The chat button opens the table's chat panel, whose phrases come from the chat model.
+            injectionBinder.Bind<ObdaVel.Table.Rummy.IChatModel>().To<ObdaVel.Table.Rummy.ChatModel>().ToSingleton();
+            mediationBinder.Bind<ObdaVel.Table.Rummy.CommunicationView>().To<ObdaVel.Table.Rummy.CommunicationMediator>();
 
             //关闭界面返回大厅事件
             commandBinder.Bind(Gaple.Table.MenuEvent.Send_Click_Return_Btn_Event).To<RummyGuidanceBackToLobbyCommand>();
