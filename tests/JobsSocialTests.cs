@@ -169,7 +169,15 @@ namespace ObdaVel.Tests
         public void J32_Feedback_SendsABugReport()
         {
             string center = Dyn + "FeedbackCenter(Clone)", win = Dyn + "FeedbackCenter_Window(Clone)";
+            // The center asks for the list as it opens; the report goes once that answer is in (a later one would be taken
+            // for the list asked after the send).
+            ObdaVel.Feedback.IFeedbackHttpService service = Game.Model<ObdaVel.Feedback.IFeedbackHttpService>("MainRoot");
+            int answers = 0;
+            strange.extensions.dispatcher.eventdispatcher.api.EmptyCallback answered = () => answers++;
+            service.dispatcher.AddListener(ObdaVel.Main.FeedbackEvent.EVENT_RESPONSE_FEEDBACKDATA, answered);
             Click(Lobby + "goFeedBack");
+            Frames.Expect(() => answers == 1, "the center's list never came");
+            service.dispatcher.RemoveListener(ObdaVel.Main.FeedbackEvent.EVENT_RESPONSE_FEEDBACKDATA, answered);
             Click(center + "/OnClickBug");
             Shows(win + "/InputMessage");
             Type(win + "/InputMessage", "The table froze");
