@@ -47,7 +47,8 @@ public class ActivityCenterPlayPokerProgressData : JsonInterface
 
         field = "step";
         ret = JsonHelper.GetStringFromObj(jobj, field, string.Empty);
-        int.TryParse(ret, out m_step);
+        int step;
+        if (int.TryParse(ret, out step)) m_step = step;
 
         field = "finish";
         ret = JsonHelper.GetStringFromObj(jobj, field, string.Empty);
