@@ -52,9 +52,12 @@ public class CheckUpgradeStateCommand : EventCommand
         {
             TFDebugLog.Error("LoadPrefab FeedbackCenter fail");
         }
-        // The view is added before the dispatch below so that its mediator is registered and
-        // receives CMD_USER_LVL_UPGRADE.
-        m_context.AddView(upgradeObj.GetComponent<UpgradeView>());
+        else
+        {
+            // The view is added before the dispatch below so that its mediator is registered and
+            // receives CMD_USER_LVL_UPGRADE.
+            m_context.AddView(upgradeObj.GetComponent<UpgradeView>());
+        }
         dispatcher.Dispatch(MainEvent.CMD_USER_LVL_UPGRADE, upgradeData);
         dispatcher.Dispatch(MainEvent.EVENT_UPDATE_UPGRADE_INFO, upgradeData.newLevel);
         // Local user info takes the new level and experience only after the popup events have been
