@@ -26,6 +26,8 @@ public class ChipsController : MonoBehaviour
 
     List<PathMode> m_PathModeList = new List<PathMode>();
 
+    List<Transform> m_PathChildList = new List<Transform>();
+
     void Awake()
     {
         // Each child's path settings are copied out and the component destroyed, so the paths can
@@ -44,6 +46,7 @@ public class ChipsController : MonoBehaviour
             }
 
             oldDoTweenPathList.Add(oldDoTweenPath);
+            m_PathChildList.Add(this.transform.GetChild(i));
 
 
             GetDoTweenPathArgument(oldDoTweenPath);
@@ -107,6 +110,11 @@ public class ChipsController : MonoBehaviour
         for (int i = 0; i < this.transform.childCount; i++)
         {
             Transform childTransform = this.transform.GetChild(i);
+            int pathIndex = m_PathChildList.IndexOf(childTransform);
+            if (pathIndex < 0)
+            {
+                continue;
+            }
             var chip = LoadResourcePrefabHelper.Instance().LoadPrefab(PrefabName.ChipsModelName, PrefabName.ChipsModelPath, ResourceType.NotSure, true, childTransform, false);
 
             this.transform.GetChild(i).gameObject.SetActive(true);
@@ -114,10 +122,10 @@ public class ChipsController : MonoBehaviour
             childTransform.localPosition = sendChipsPlayer.localPosition;
 
             childTransform.GetComponent<DOTweenAnimation>().DORestart(false);
-            // The path index equals the child index, so this assumes every child had a
-            // DOTweenPath. Resolution 10 sets the curve smoothness.
-            Tweener newTween2 = this.transform.GetChild(i).DOPath(wayPointsList[i], m_DurationList[i], m_PathTypeList[i], m_PathModeList[i], 10).OnComplete(() => PlayEffect(chip));
-            newTween2.SetDelay(m_delayList[i]);
+            // The path index is the child's position among children that had a DOTweenPath.
+            // Resolution 10 sets the curve smoothness.
+            Tweener newTween2 = this.transform.GetChild(i).DOPath(wayPointsList[pathIndex], m_DurationList[pathIndex], m_PathTypeList[pathIndex], m_PathModeList[pathIndex], 10).OnComplete(() => PlayEffect(chip));
+            newTween2.SetDelay(m_delayList[pathIndex]);
 
         }
 
