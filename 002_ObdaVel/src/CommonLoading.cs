@@ -79,6 +79,7 @@ public class CommonLoading : MonoBehaviour
         this.gameObject.SetActive(false);
     }
     public TimeOutCallback m_timeoutCallback;
+    private int m_waitTimeToken = 0;
 
     /// <summary>
     /// The timeout coroutine starts even when the guard fails, so the object still hides after
@@ -152,8 +153,8 @@ public class CommonLoading : MonoBehaviour
                 }
             }
         }
-        // Earlier WaitTime coroutines are not stopped, so calling Show again within MaxTime lets
-        // the older timer hide the new loading early and fire the new callback.
+        // Earlier WaitTime coroutines keep running, but only the most recently started timer may
+        // hide the loading and fire the callback.
         StartCoroutine(WaitTime(MaxTime));
     }
 
@@ -327,7 +328,12 @@ public class CommonLoading : MonoBehaviour
     /// </summary>
     private IEnumerator WaitTime(float time)
     {
+        int token = ++m_waitTimeToken;
         yield return Yielders.GetWaitForSeconds(time);
+        if (token != m_waitTimeToken)
+        {
+            yield break;
+        }
         if (m_timeoutCallback != null)
         {
             m_timeoutCallback();
