@@ -118,6 +118,11 @@ public class CommonTips : strange.extensions.mediation.impl.EventView
     {
         var anim = GetComponent<Animation>();
         string animName = string.Empty;
+        CanvasGroup shownGroup = GetComponent<CanvasGroup>();
+        if (null != shownGroup)
+        {
+            shownGroup.alpha = 1f;
+        }
 
         switch (tipsType)
         {
