@@ -26,12 +26,13 @@ public class DownLoadGetRegistPacksNetMsgProxyCommand:EventCommand
     {
         m_service.RequeestGetRegistPacks();
         // As in the registration reward command, the listener is added after sending, and it is
-        // never removed here.
+        // removed when the reply arrives.
         m_service.dispatcher.AddListener(RegistPacksHttpServiceEvent.EVENT_RETURN_GET_REGIST_PACKS_RES, _OnCompleteRequestGetRegistPacks);
     }
 
     private void _OnCompleteRequestGetRegistPacks(IEvent evt)
     {
+        m_service.dispatcher.RemoveListener(RegistPacksHttpServiceEvent.EVENT_RETURN_GET_REGIST_PACKS_RES, _OnCompleteRequestGetRegistPacks);
         HttpResponseData resp = evt.data as HttpResponseData;
         if (HttpTipsHelper.ChekHttpRespNetworkFailed(resp) || resp == null)
         {
