@@ -1408,11 +1408,10 @@ public class GG_Combination
                         List<Poker> singleCards = calcSt.m_nonePreStraightCards;
                         for (int i = singleCards.Count - 1; i >= 0; i--)
                         {
-                            if (singleCards[i] != null && card.isEqual(singleCards[i]))
+                            if (singleCards[i] != null && ReferenceEquals(singleCards[i], newGroups[cardIdx].m_cards[0]))
                             {
-                                // This removes the kind card from the singles list, not the
-                                // matched single. The matched single stays in the singles list
-                                // while also in the new pair.
+                                // This removes the matched single from the singles list, so it
+                                // sits only in the new pair.
                                 singleCards.RemoveAt(i);
                                 break;
                             }
@@ -1621,7 +1620,7 @@ public class GG_Combination
         // Leftover jokers sit in the invalid group but are subtracted here. The invalid count
         // therefore covers only the unmatched real cards; with 3 singles and 1 leftover joker it
         // is 3.
-        outComb.m_invalidCardNum = invalidGroup.m_cards.Count - allJokerCards.Count;
+        outComb.m_invalidCardNum = invalidGroup.m_cards.Count - (allJokerCards.Count - usedJokers);
         // The score is taken over the whole hand, not just the invalid group. Every arrangement of
         // the same hand therefore gets the same score from this path.
         outComb.m_score = caculate_card_score(handCards, jokerPoint);
@@ -2235,7 +2234,7 @@ public class GG_Combination
                 return;
             }
             // A lower score replaces the best and its discard. On an equal score the groups are
-            // compared in order, and bestComb may change without card changing.
+            // compared in order, and the discard follows the chosen arrangement.
             if (bestComb.m_score > comb.m_score)
             {
                 bestComb = comb;
@@ -2251,7 +2250,11 @@ public class GG_Combination
                     {
                         continue;
                     }
-                    bestComb = compare < 0 ? bestComb : comb;
+                    if (compare > 0)
+                    {
+                        bestComb = comb;
+                        card = discard;
+                    }
                     break;
                 }
             }
