@@ -22,9 +22,9 @@ public class GameInfoView : EventView
     {
         BiggestWinData.text = m_userInfo.userBiggestWin.ToString();
         TatolAcountOfGameData .text= (m_userInfo.userTotalWinRounds + m_userInfo.userTotalLostRounds).ToString();
-        // Both operands are integers, so this is integer division: 3 wins out of 4 rounds shows 0,
-        // and zero rounds throws.
-        WinRateData.text = (m_userInfo.userTotalWinRounds / (m_userInfo.userTotalWinRounds + m_userInfo.userTotalLostRounds)).ToString();
+        // The win rate is computed in floating point; with no rounds played it shows 0.
+        uint totalRounds = m_userInfo.userTotalWinRounds + m_userInfo.userTotalLostRounds;
+        WinRateData.text = (totalRounds == 0 ? 0f : (float)m_userInfo.userTotalWinRounds / totalRounds).ToString();
 
     }
 
