@@ -88,6 +88,7 @@ public class CommonTool
         if (null == cReader)
             return null;
         string cJson = cReader.ReadToEnd();
+        cReader.Close();
         return cJson;
     }
 
