@@ -199,7 +199,10 @@ namespace Gaple.Table
                         dispatcher.Dispatch(PLAY_ADD_CHIP_ANIM, param3);
                         // Running StopGiveChipAnim here resets every seat's animations, not only
                         // the one that just finished.
-                        StopGiveChipAnim();
+                        if (m_giveSeq == seq)
+                        {
+                            StopGiveChipAnim();
+                        }
                     });
                 }
                 // Only one sequence is tracked, so a new gift overwrites the reference to any
