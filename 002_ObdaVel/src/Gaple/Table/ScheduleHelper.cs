@@ -54,12 +54,13 @@ namespace Gaple.Table
                 // Delay is measured in frames, not seconds: 0.5 s fires on frame 30 whatever the
                 // real frame rate.
                 tempInfo.i++;
+                bool isFire = false;
 
                 // 延迟时间达到了
                 if (!tempInfo.isTrigger && tempInfo.i >= tempInfo.fTimes * 60.0f)
                 {
                     tempInfo.isTrigger = true;
-                    tempInfo.callback();
+                    isFire = true;
                     tempInfo.nNumbers--;
                 }
                 else if (tempInfo.isTrigger && tempInfo.nNumbers != 0)
@@ -71,11 +72,22 @@ namespace Gaple.Table
                     // interval under 1/60 s makes the modulus zero and throws.
                     if (temp % (int)(tempInfo.fDeltaTimes * 60.0f) == 0)
                     {
-                        tempInfo.callback();
+                        isFire = true;
                         tempInfo.nNumbers--;
                     }
                 }
                 m_schedules[i] = tempInfo;
+                if (isFire)
+                {
+                    tempInfo.callback();
+                    int index = m_schedules.IndexOf(tempInfo);
+                    if (index < 0)
+                    {
+                        i--;
+                        continue;
+                    }
+                    i = index;
+                }
 
                 // A finished entry is removed by name and the loop stops, so later entries skip
                 // this frame.
