@@ -331,6 +331,11 @@ namespace Gaple.Table
 
         public StateTimer() { }
 
+        public void Stop()
+        {
+            stopStateEventTimer();
+        }
+
         ~StateTimer()
         {
             stopStateEventTimer();
@@ -468,8 +473,10 @@ namespace Gaple.Table
             IsWaitChangeRoom = false;
             IsAutoDrawPoker = false;
 
-            // New timers replace the old ones without killing them, so a pending sequence can
-            // still fire its callback later.
+            // Pending timers are killed before new ones replace them, so no old sequence fires
+            // its callback later.
+            if (m_resumeTimer != null) m_resumeTimer.Stop();
+            if (m_sitStateTimer != null) m_sitStateTimer.Stop();
             m_resumeTimer = new StateTimer();
             m_sitStateTimer = new StateTimer();
 
