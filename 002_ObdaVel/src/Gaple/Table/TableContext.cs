@@ -331,7 +331,7 @@ namespace Gaple.Table
                 m_enterBackgroundTime = ObdaVel.Utils.FormatTime.CurrentDateTimeToTime_T();
                 _clearMsgStatus();
             }
-            else
+            else if (m_enterBackgroundTime != -1)
             {
                 long curTime = ObdaVel.Utils.FormatTime.CurrentDateTimeToTime_T();
                 // Seconds spent in the background. It is computed but not used further in this
