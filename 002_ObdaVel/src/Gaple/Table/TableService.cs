@@ -231,13 +231,14 @@ namespace Gaple.Table
 				return -1;
 			}
 
-			// The delay uses only the millisecond components, so it ranges from -999 to 999 and
-			// wraps at each second. For example, 10:00:01.050 minus 10:00:00.980 gives 50 - 980 =
-			// -930.
-			if(rcvMsg.CmdType != Convert.ToInt32(GG_EnumSystemCmd.GG_CMD_HEARTBEAT))//除去心跳命令
-				globalDispatcher.Dispatch(MainEvent.EVENT_TABLE_NETWORK_DELAY_R, (DateTime.Now.Millisecond - rcvMsg.time.Millisecond));
-			else
-				globalDispatcher.Dispatch(MainEvent.EVENT_TABLE_NETWORK_DELAY_H, (DateTime.Now.Millisecond - rcvMsg.time.Millisecond));
+			// The delay is the full elapsed time in milliseconds from the request's send time (UTC),
+			// which only a reply carries. For example, 10:00:01.050 minus 10:00:00.980 gives 70.
+			if (rcvMsg.time != default(DateTime)) {
+				if(rcvMsg.CmdType != Convert.ToInt32(GG_EnumSystemCmd.GG_CMD_HEARTBEAT))//除去心跳命令
+					globalDispatcher.Dispatch(MainEvent.EVENT_TABLE_NETWORK_DELAY_R, (int)(DateTime.UtcNow - rcvMsg.time).TotalMilliseconds);
+				else
+					globalDispatcher.Dispatch(MainEvent.EVENT_TABLE_NETWORK_DELAY_H, (int)(DateTime.UtcNow - rcvMsg.time).TotalMilliseconds);
+			}
 
 			// The receive time is overwritten after the delay is measured, so any later handler
 			// sees the local receive time.

@@ -466,6 +466,9 @@ namespace ObdaVel.Network
                     msg = m_sentCmdDictionary[0];
                     if (msg != null && msg.Header != null && msg.Header.cmdtype == rcvMsg.CmdType && msg.Header.sequenceid == sequenceId)
                     {
+                        // The reply carries its request's send time (UTC), from which the services
+                        // measure the delay.
+                        rcvMsg.time = msg.time;
                         m_sentCmdDictionary.RemoveAt(0);
                         isDispathMsg = true;
                         // The head is removed first so _sendRequest sends the next queued request;
