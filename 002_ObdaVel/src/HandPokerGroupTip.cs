@@ -35,12 +35,12 @@ public class HandPokerGroupTip : MonoBehaviour {
             {
                 //first life
                 _showImgTextTip(true);
-                goImgTextTip.sprite = sprFirst;
+                if (goImgTextTip != null) goImgTextTip.sprite = sprFirst;
             }else if(type == PokerModelType.SecondLife)
             {
                 //second life:
                 _showImgTextTip(true);
-                goImgTextTip.sprite = sprSecond;
+                if (goImgTextTip != null) goImgTextTip.sprite = sprSecond;
             }else
             {
                 // Valid straights and sets that are not a first or second life stay green with no
