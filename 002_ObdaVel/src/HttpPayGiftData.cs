@@ -106,8 +106,8 @@ public class HttpPayGiftData: JsonInterface, System.IComparable<HttpPayGiftData>
         jsonKey = "payment";
         List<JsonData> paymentE = JsonHelper.GetListFromObj(data, jsonKey, null);
         List<Payment> pay = new List<Payment>();
-		// A missing "payment" key gives null here, and Count would then throw.
-		for (int i = 0; i < paymentE.Count; i++)
+		// A missing "payment" key gives null here, which leaves the payment list empty.
+		for (int i = 0; paymentE != null && i < paymentE.Count; i++)
 		{
 
 			Payment pay1 = new Payment();
