@@ -136,9 +136,9 @@ public class LoadResourcePrefabHelper : MonoBehaviour
                 if (null == goPrefab)
                 {
                     float tBeforeResourceLoad = Time.realtimeSinceStartup;
-                    // This result is never assigned to goPrefab, so the Resources path still
-                    // returns null and adds nothing to the scene.
-                    GameObject go = Resources.Load(path) as GameObject;
+                    // This result is assigned to goPrefab, so the Resources path is
+                    // instantiated and added to the scene.
+                    goPrefab = Resources.Load(path) as GameObject;
                     Gaple.Table.CommonTool.GetTimeDeltaMs(tBeforeResourceLoad, "LoadPrefab_ResourcesLoad", prefabName);
                 }
             }
