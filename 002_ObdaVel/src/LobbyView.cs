@@ -182,6 +182,7 @@ public class LobbyView : EventView
                     UpdateRedPoint(item.Key, item.Value);
                 }
             }
+            ShowRedPoint(goFeedBackRedPoint, LobbyRedPointRecord.isHaveFeedbackRedpoint);
             m_globalDispatcher.Dispatch(LobbyEvent.EVENT_SHOW_LOGIN_AWARD_TIME);
 
             // Server requests and popups wait for the end of the first frame, so the lobby is
