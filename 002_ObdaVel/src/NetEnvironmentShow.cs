@@ -46,9 +46,9 @@ public class NetEnvironmentShow : MonoBehaviour
                 {
                     SetObjectActive(netWifiBg,false);                    
                     SetObjectActive(reNetBg,false);
-                    // Unlike the Wi-Fi branch, the mobile icon is hidden and not turned on again
+                    // As in the Wi-Fi branch, the mobile icon is turned on
                     // here, so UpdateNetMobileState only changes its sprite.
-                    SetObjectActive(netMobileBg,false);
+                    SetObjectActive(netMobileBg,true);
                     UpdateNetMobileState(advPing);
 
                 }
