@@ -195,11 +195,12 @@ namespace ObdaVel.BagSystem
                     }
                 }
 
-                // The original price is the price times discount/100, for example 1000 with 80
-                // gives 800; a discount of 0 leaves the original price at 0.
+                // The discount is the percent taken off, so the original price is the price divided
+                // by (100 - discount)/100, for example 800 with 20 gives 1000; a discount of 0 leaves
+                // the original price at 0.
                 if (m_buy_discount != 0)
                 {
-                    m_original_price = (ulong)(((float)m_gift_price) * ((m_buy_discount / 100f)));
+                    m_original_price = (ulong)(((float)m_gift_price) * 100f / (100f - m_buy_discount));
                 }
 
                 return true;
