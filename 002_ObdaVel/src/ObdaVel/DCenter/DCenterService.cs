@@ -164,18 +164,19 @@ namespace ObdaVel.DCenter
             }
 
             //记录Ping结果值
+            // Only a reply carries its request's send time (UTC); other messages give no delay.
             if (rcvMsg.CmdType == (int)GG_EnumSystemCmd.GG_CMD_HEARTBEAT)
             {
-                if (GlobalDispatcher != null)
+                if (GlobalDispatcher != null && rcvMsg.time != default(DateTime))
                 {
-                    GlobalDispatcher.Dispatch(MainEvent.EVENT_DCENTER_NETWORK_DELAY_H, DateTime.Now.Millisecond - rcvMsg.time.Millisecond);
+                    GlobalDispatcher.Dispatch(MainEvent.EVENT_DCENTER_NETWORK_DELAY_H, (int)(DateTime.UtcNow - rcvMsg.time).TotalMilliseconds);
                 }
             }
             else
             {
-                if(GlobalDispatcher != null)
+                if(GlobalDispatcher != null && rcvMsg.time != default(DateTime))
                 {
-                    GlobalDispatcher.Dispatch(MainEvent.EVENT_DCENTER_NETWORK_DELAY_R, DateTime.Now.Millisecond - rcvMsg.time.Millisecond);
+                    GlobalDispatcher.Dispatch(MainEvent.EVENT_DCENTER_NETWORK_DELAY_R, (int)(DateTime.UtcNow - rcvMsg.time).TotalMilliseconds);
                 }
             }
 
