@@ -121,15 +121,14 @@ namespace ObdaVel.Feedback
 
         private string GetlocalText()
         {
-            // Reads the visible text component, not InputField.text, so empty means nothing is
-            // shown.
-            if(true == string.IsNullOrEmpty(InputMessage.textComponent.text))
+            // Reads the full InputField.text, not only the visible text component.
+            if(true == string.IsNullOrEmpty(InputMessage.text))
             {
                 TipsHelper.Instance.ShowTips(Language.Instance.getStringWithKey("FeedbackCenter.SendFeedbackEmpty"), CommonTips.TipsType.MiddleTips, CommonTips.AppearType.FadeOutAndIn, 2.0f);
                 return null;
             }
 
-            string text = InputMessage.textComponent.text;
+            string text = InputMessage.text;
             return text;
         }
 
@@ -141,7 +140,7 @@ namespace ObdaVel.Feedback
             // Local time in the current culture's default format; GetTimeRecord later splits it on
             // ':'.
             sendMessage.Time = System.DateTime.Now.ToString();
-            sendMessage.Content = InputMessage.textComponent.text;
+            sendMessage.Content = InputMessage.text;
             ClearInputField();
             return sendMessage;
         }
