@@ -61,11 +61,11 @@ namespace ObdaVel
 
         /// <summary>
         /// Uses string.GetHashCode, so the name is decimal digits, possibly with a leading minus.
-        /// Urls with equal hashes share a name. A null url throws NullReferenceException.
+        /// Urls with equal hashes share a name. A null url is named as an empty one.
         /// </summary>
         public string GetImageFileName(string url)
         {
-            return url.GetHashCode().ToString();
+            return (url ?? string.Empty).GetHashCode().ToString();
         }
 
         /// <summary>
