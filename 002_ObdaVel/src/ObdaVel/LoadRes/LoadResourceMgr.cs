@@ -63,6 +63,7 @@ namespace ObdaVel.LoadRes{
         private List<ResProperty> _asyncLoadQueue = new List<ResProperty>();
 
         private Dictionary<string, GameObject> _loadedPrefabObj = new Dictionary<string, GameObject>();
+        private Dictionary<ResProperty, int> _pendingLoads = new Dictionary<ResProperty, int>();
 
 		public LoadResourceMgr() : base() { }
 
@@ -211,6 +212,7 @@ namespace ObdaVel.LoadRes{
             if (hasValid) {
                 var list = _asyncLoadQueue [0];
                 var tmpres = list.ResList [0];
+                curList = list;
                 string path = StringBuilderHelper.GetPathString (new string[]{ tmpres.prefabPath, tmpres.prefabName });
                 list.ResList.RemoveAt (0);
                 // The callback goes out with the last item, so the caller runs it after that
@@ -292,9 +294,8 @@ namespace ObdaVel.LoadRes{
         }
 
         /// <summary>
-        /// A worker that keeps taking items until the queue has none left. When an item is skipped
-        /// because it is already loaded, _tryGetNextUnloadAsyncRes returns false and the worker
-        /// ends, even if other items remain and even if a batch callback came back with that skip.
+        /// A worker that keeps taking items until the queue has none left. A batch callback runs
+        /// only after every load of that batch started by any worker has finished.
         /// </summary>
         IEnumerator LoadAsyncAsset()
         {
@@ -302,15 +303,26 @@ namespace ObdaVel.LoadRes{
             ResInfo res = null;
             AllCompletedCallback completeCallback = null;
             var script = this.contextView.gameObject.GetComponent<MonoBehaviour>();
+            int pending = 0;
             while(true) {
                 bool bGet = _tryGetNextUnloadAsyncRes(out curList, out res, out completeCallback);
-                if (!bGet) {
-                    yield break;
+                if (bGet) {
+                    _pendingLoads.TryGetValue(curList, out pending);
+                    _pendingLoads[curList] = pending + 1;
+                    yield return script.StartCoroutine(LoadOneAsset(res));
+                    _pendingLoads[curList] = _pendingLoads[curList] - 1;
                 }
-                yield return script.StartCoroutine(LoadOneAsset(res));
 
                 if (completeCallback != null) {
+                    while (_pendingLoads.TryGetValue(curList, out pending) && pending > 0) {
+                        yield return null;
+                    }
+                    _pendingLoads.Remove(curList);
                     completeCallback ();
+                }
+
+                if (!bGet && !_HasValidResToLoad()) {
+                    yield break;
                 }
 
 
