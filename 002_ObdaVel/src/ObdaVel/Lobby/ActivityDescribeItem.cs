@@ -101,9 +101,8 @@ namespace ObdaVel.Lobby
             if (nJustUrlCount > 0) {
                 obj = m_data.act_justUrl[nJustUrlCount - 1];
             }
-			// This sends the whole act_justUrl list as data. The last entry stored in obj is not
-			// used.
-			g_dispatcher.Dispatch(MainEvent.CMD_ACTIVITY_GOTO, new ActivityGotoCommand.stActivityGotoData(){ btnCode = m_data.act_btnCode2, data = m_data.act_justUrl});
+			// This sends the last entry of act_justUrl, stored in obj, as data.
+			g_dispatcher.Dispatch(MainEvent.CMD_ACTIVITY_GOTO, new ActivityGotoCommand.stActivityGotoData(){ btnCode = m_data.act_btnCode2, data = obj});
         }
 	}
 }
