@@ -232,8 +232,8 @@ namespace ObdaVel.Lobby
                 else
                 {
                     // Otherwise the button closes the activity dialog and dispatches a goto with
-                    // the target as btnCode and null data.
-                    ObdaVel.Utils.Callback callback2 = ActivityStageListItem.CreatCallback<int, object>(taskData.target, null, OnClickGoto);
+                    // the button code and null data.
+                    ObdaVel.Utils.Callback callback2 = ActivityStageListItem.CreatCallback<int, object>(taskData.btnCode, null, OnClickGoto);
                     one.SetImageBtnClickCallback(callback2);
                 }
 
