@@ -159,8 +159,12 @@ namespace ObdaVel.Lobby
                     }
                     if (rummyPool != null && !rummyPool.prefabPools.ContainsKey(_GetNameByType(_type)))
                     {
-                        rummyPool._perPrefabPoolOptions.Add(prefabPool);
-                        rummyPool.CreatePrefabPool(prefabPool);
+                        PrefabPool rummyPrefabPool = new PrefabPool(_prefab.transform);
+                        rummyPrefabPool.limitInstances = true;
+                        rummyPrefabPool.limitAmount = 1;
+                        rummyPrefabPool.preloadAmount = prefabPool.preloadAmount;
+                        rummyPool._perPrefabPoolOptions.Add(rummyPrefabPool);
+                        rummyPool.CreatePrefabPool(rummyPrefabPool);
                     }
                 }
             }
@@ -281,6 +285,7 @@ namespace ObdaVel.Lobby
         //界面开启
         public GameObject OpenView(PoolViewType type)
         {
+            bool isAllow = false;
             try
             {
                 // Nothing opens while a scene is still loading, and the open flag is left
@@ -289,7 +294,7 @@ namespace ObdaVel.Lobby
                 {
                     return null;
                 }
-                bool isAllow = _judegeCurPanelOperationallegality(type, true);
+                isAllow = _judegeCurPanelOperationallegality(type, true);
                 if (!isAllow)
                 {
                     return null;
@@ -298,6 +303,7 @@ namespace ObdaVel.Lobby
                 if (!m_arrViews.TryGetValue((int)type,out _view))
                 {
                     TFDebugLog.Error("LobbyPoolManager::OpenView is error, type : ", type);
+                    m_dicPanelState[type] = false;
                     return null;
                 }
                 string cName = _GetNameByType(type);
@@ -364,6 +370,10 @@ namespace ObdaVel.Lobby
             catch (System.Exception e)
             {
                 TFDebugLog.Exception(e);
+            }
+            if (isAllow)
+            {
+                m_dicPanelState[type] = false;
             }
             //防止打开界面的过程中报错，面板都不存在，底板因为没有记录到key值无法回调计数
             m_globalDispatcher.Dispatch(MainEvent.EVENT_OPEN_VIEW,
