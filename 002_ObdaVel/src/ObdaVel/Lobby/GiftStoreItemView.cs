@@ -147,6 +147,10 @@ namespace ObdaVel.Lobby
                     {
                         m_sale.SetActive(false);
                     }
+                    if (m_originalObj != null)
+                    {
+                        m_originalObj.SetActive(false);
+                    }
                     // The new/hot badges are set only when there is no discount, so a sale tile
                     // leaves their state as it was. Icon type 0 hides both, 1 shows new, 2 shows
                     // hot, and other values change nothing.
