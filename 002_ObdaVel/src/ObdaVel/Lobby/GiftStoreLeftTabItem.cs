@@ -23,11 +23,12 @@ namespace ObdaVel.Lobby
         }
 
         /// <summary>
-        /// The gift list argument is not stored. An empty name logs an error and leaves the labels
+        /// The gift list argument is stored. An empty name logs an error and leaves the labels
         /// unchanged.
         /// </summary>
         public void RefreshView(List<GiftBaseInfo> listGiftInfo, string tagName)
         {
+            this.m_listGiftInfo = listGiftInfo;
             if (string.IsNullOrEmpty(tagName))
             {
                 TFDebugLog.Error(new object[] { "GiftStoreLeftTabItem | RefreshView | tagName is nil or empty" });
