@@ -109,7 +109,7 @@ namespace ObdaVel.Lobby
 
                 keyName = "list";
                 List<JsonData> arrList = JsonHelper.GetListFromObj(jsonData, keyName, null);
-                for (int i = 0; i < arrList.Count; ++i)
+                for (int i = 0; arrList != null && i < arrList.Count; ++i)
                 {
                     GiftBaseInfo item = new GiftBaseInfo();
                     // An entry that fails Decode is skipped, and the rest of the list still loads.
