@@ -416,8 +416,8 @@ namespace ObdaVel.Lobby
         {
             Obdavel.Lobby.SignAwardInfo signInfo = m_signModel.GetSignAwardData();
             int isAward = signInfo.isAward;
-            // isAward 0 means sign-in is not yet claimed, so the view is ready.
-            PopViewState state = isAward == 0 ? PopViewState.State_Ready : PopViewState.State_Finished;
+            // isAward 0 means sign-in is not yet claimed, so the view is ready unless a registration award applies.
+            PopViewState state = (isAward == 0 && 0 == registAwardDay) ? PopViewState.State_Ready : PopViewState.State_Finished;
             setViewState(PopViewId.PopView_Sign, state);
             int day = m_registModel.GetAwardDay();
             if (day == 0 && isAward == 0)
