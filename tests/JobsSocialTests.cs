@@ -220,7 +220,8 @@ namespace ObdaVel.Tests
             Shows(d, false);
         }
 
-        /// <summary>Job 43: the offline event's notice leads to the sign-up form; the typed form reaches the server.</summary>
+        /// <summary>Job 43: the offline event's notice leads to the sign-up form; the typed form reaches the server. A form
+        /// closed unsent opens empty again.</summary>
         [Fact]
         public void J43_OfflineActivity_SignUpForm()
         {
@@ -228,7 +229,14 @@ namespace ObdaVel.Tests
             Click(Lobby + "goBtnOfflineActivity");
             Sees(d + "/TextTime", "Every Saturday");
             Click(d + "/goParticipate");
+            Type(form + "/InputName", "Ravi");
+            Click(form + "/btnClose");
+            Shows(form, false);
+            Click(Lobby + "goBtnOfflineActivity");
+            Click(d + "/goParticipate");
             Shows(form + "/InputName");
+            Frames.Until(() => m_game.Find(form + "/InputName").GetComponent<InputField>().text == "");
+            Assert.Equal("", m_game.Find(form + "/InputName").GetComponent<InputField>().text);
             Type(form + "/InputName", "Ravi Kumar");
             Type(form + "/InputPhoneNo", "5550123");
             Type(form + "/InputAdress", "Jakarta");

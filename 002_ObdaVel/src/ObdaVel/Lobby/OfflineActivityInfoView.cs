@@ -92,6 +92,10 @@ namespace ObdaVel.Lobby
             m_PhoneNO = string.Empty;
             m_Address = string.Empty;
             m_FacebookAccount = string.Empty;
+            if (InputName != null) InputName.text = string.Empty;
+            if (InputPhoneNo != null) InputPhoneNo.text = string.Empty;
+            if (InputAdress != null) InputAdress.text = string.Empty;
+            if (InputFacebookAccount != null) InputFacebookAccount.text = string.Empty;
 
             if (TextInfo != null)
             {
