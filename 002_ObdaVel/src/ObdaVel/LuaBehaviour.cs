@@ -370,8 +370,8 @@ namespace ObdaVel
                                 throw new Exception("trigger == null");
                             }
                             // The entry is newly created, so this clear has nothing to remove.
-                            // Entries are appended to triggers, so binding the same object twice
-                            // fires the callback twice.
+                            // Earlier pointer-click entries are removed before this one is
+                            // appended, so binding again replaces the handler.
                             eventTrigger.callback.RemoveAllListeners();
                             eventTrigger.callback.AddListener((data) =>
                             {                               
@@ -389,6 +389,7 @@ namespace ObdaVel
                                 }
                             }
                             );
+                            trigger.triggers.RemoveAll(e => e.eventID == UnityEngine.EventSystems.EventTriggerType.PointerClick);
                             trigger.triggers.Add(eventTrigger);
                         }
                         break;
@@ -476,9 +477,11 @@ namespace ObdaVel
 
             if(m_tableMediatorSelf != null)
             {
-                // This call is not null-checked, so destroying with a table set but without
-                // onClose being fetched throws.
-                funcOnClose(m_tableMediatorSelf);
+                // A script without onClose leaves the delegate null, and nothing is called.
+                if(funcOnClose != null)
+                {
+                    funcOnClose(m_tableMediatorSelf);
+                }
                 funcMediatorRegistSelf(m_tableMediatorSelf, false, m_strInstanceID);
                 Main.XLuaService.LuaEnv.FullGc();
                 Main.XLuaService.LuaEnv.DoString("print(\"now,Lua内存为:\",collectgarbage(\"count\"))");
@@ -489,9 +492,11 @@ namespace ObdaVel
         protected override void EnterAnimFinished()
         {
             base.EnterAnimFinished();
-            // This runs with no null check, so a script without OnAnimFinished throws once the
-            // enter animation ends.
-            funcOnAnimFinished(m_tableMediatorSelf);
+            // A script without OnAnimFinished leaves the delegate null, and nothing is called.
+            if(funcOnAnimFinished != null)
+            {
+                funcOnAnimFinished(m_tableMediatorSelf);
+            }
         }
     }
 }
