@@ -86,6 +86,8 @@ namespace UnityEngine
             if (f == null || !File.Exists(f)) return new Hash128();
             using (var md5 = MD5.Create()) return new Hash128(md5.ComputeHash(File.ReadAllBytes(f)));
         }
+        // The bundles the named bundle needs: the bundles here carry no dependency data, so none.
+        public string[] GetAllDependencies(string assetBundleName) { return new string[0]; }
     }
 
     public struct Hash128

@@ -64,7 +64,13 @@ namespace ObdaVel.Main
         {
             listBundleInfos.Clear();
             dicAssetBundleDependencies.Clear();
+            foreach (AssetBundle loaded in dicLoadedAssetBundle.Values)
+            {
+                if (null != loaded)
+                    loaded.Unload(false);
+            }
             dicLoadedAssetBundle.Clear();
+            bundleRecodeList.Clear();
 
             pdBundlePath = StringBuilderHelper.GetPathString(new string[] { Application.persistentDataPath, "/", AppConst.strAssetBundlesSaveDirectory, "/" });
 
@@ -244,8 +250,9 @@ namespace ObdaVel.Main
             }
             else
             {
-                // A failed load reports null to the delegate, but the name stays in
-                // bundleRecodeList.
+                // A failed load reports null to the delegate and clears the name from
+                // bundleRecodeList so a later load may retry.
+                bundleRecodeList.Remove(bundleInfo.BundleName);
                 if (null != bundleNameDelegate)
                 {
                     bundleNameDelegate(null);
@@ -289,6 +296,10 @@ namespace ObdaVel.Main
                     bundleNameDelegate(bundleInfo.BundleName);
                 }
                 finishBundleIndex++;
+                if (null != completeBundleDelegate && finishBundleIndex == bundleCount)
+                {
+                    completeBundleDelegate();
+                }
                 StopCoroutine(LoadBundleFromFileAsync(bundleCount, bundleInfo, bundleNameDelegate, completeBundleDelegate));
                 yield break;
             }
@@ -306,6 +317,7 @@ namespace ObdaVel.Main
             }
             else
             {
+                bundleRecodeList.Remove(bundleInfo.BundleName);
                 if (null != bundleNameDelegate)
                 {
                     bundleNameDelegate(null);
@@ -320,11 +332,10 @@ namespace ObdaVel.Main
                 yield break;
             }
 
-            // The success path only counts the bundle when a bundleNameDelegate was passed, so
-            // without one completeBundleDelegate never fires.
+            // The success path counts the bundle whether or not a bundleNameDelegate was passed.
+            finishBundleIndex++;
             if (null != bundleNameDelegate)
             {
-                finishBundleIndex++;
                 bundleNameDelegate(bundleInfo.BundleName);
             }
 
@@ -524,7 +535,11 @@ namespace ObdaVel.Main
         {
             if (!dicAssetBundleDependencies.ContainsKey(abName))
             {
-                return;
+                if (null == manifest)
+                {
+                    return;
+                }
+                dicAssetBundleDependencies[abName] = manifest.GetAllDependencies(abName);
             }
             string[] dependencies = dicAssetBundleDependencies[abName];
             if (null != dependencies && dependencies.Length > 0)
