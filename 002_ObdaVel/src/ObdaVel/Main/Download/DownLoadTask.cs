@@ -235,6 +235,8 @@ namespace ObdaVel.Main.Download
                     Directory.CreateDirectory(savePath);
                 string strFile = savePath + getDownloadName(url);
                 FileStream fs = new FileStream(strFile, FileMode.OpenOrCreate, FileAccess.Write);
+                try
+                {
                 long iCurrentSize = fs.Length;
                 long iTotalSize = GetLength();
                 if (iCurrentSize < iTotalSize) //文件未下载完
@@ -274,8 +276,17 @@ namespace ObdaVel.Main.Download
                     data.TotalBytesToReceive = iTotalSize;
                     sw.Reset();
                 }
-                fs.Close();
-                fs.Dispose();
+                }
+                catch (Exception e)
+                {
+                    UnityEngine.Debug.LogException(e);
+                    data.ExceptionMessage = e.ToString();
+                }
+                finally
+                {
+                    fs.Close();
+                    fs.Dispose();
+                }
                 if (progress == 1)
                 { 
                     this.NotifyFinished();
@@ -291,8 +302,10 @@ namespace ObdaVel.Main.Download
             UnityEngine.Debug.Log(url);
             HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest; ;
             request.Method = "HEAD";
-            HttpWebResponse response = request.GetResponse() as HttpWebResponse;
-            return response.ContentLength;
+            using (HttpWebResponse response = request.GetResponse() as HttpWebResponse)
+            {
+                return response.ContentLength;
+            }
         }
 
     }
