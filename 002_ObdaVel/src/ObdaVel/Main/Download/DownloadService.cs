@@ -128,7 +128,7 @@ namespace ObdaVel.Main.Download
 
 				Int64 total = 0;
 				key = "list";
-				List<JsonData> downLoadLists = JsonHelper.GetListFromObj(retJsons,key,null);
+				List<JsonData> downLoadLists = JsonHelper.GetListFromObj(retJsons,key,null) ?? new List<JsonData>();
 				List<DownListModel> downList = new List<DownListModel>();
 				foreach (JsonData onedata in downLoadLists)
 				{
