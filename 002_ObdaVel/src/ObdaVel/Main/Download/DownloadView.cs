@@ -274,7 +274,7 @@ namespace ObdaVel.Main.Download
 
             // A file reporting 100% before the last one is skipped so the bar does not jump before
             // onMoveNextDownloadCallBack advances startProgress.
-            if (progress == 100 && currentFileCount <= totalFileCount - 1)
+            if (progress == 100 && currentFileCount < totalFileCount - 1)
             {
                 return;
             }
