@@ -203,6 +203,10 @@ namespace ObdaVel.Main
                     {
                         UnLoadScene(unload);
                     }
+                    else
+                    {
+                        checkSceneSwitchComplete();
+                    }
                 }
                 else
                 {
