@@ -849,6 +849,7 @@ namespace ObdaVel.Main
                             return;
                         }
                         this.patchTaskList.Remove(str);
+                        i--;
                         break;
                     }
                 }
@@ -984,6 +985,7 @@ namespace ObdaVel.Main
                             return;
                         }
                         this.resourceTaskList.Remove(str);
+                        i--;
                         break;
                     }
                 }
