@@ -163,8 +163,8 @@ namespace ObdaVel.Main
       Filename = Filename.Replace('\\', '/');
       string assetBundleName = AppConst.strLuaScriptsBundleName;
       string[] LoadInfo = Filename.Split('|');
-      // The name may read "path|bundle|". The second part chooses the bundle, and the whole
-      // string, slashes included, is used for the asset lookup.
+      // The name may read "path|bundle|". The second part chooses the bundle, and the first
+      // part, slashes included, is used for the asset lookup.
       if (LoadInfo != null && LoadInfo.Length > 1)
       {
         assetBundleName = LoadInfo[1];
@@ -185,7 +185,7 @@ namespace ObdaVel.Main
         TFDebugLog.Error("load file failed:", strLuaPath);
         return res;
       }
-      string strLuaScriptPath = ObdaVel.Utils.StringBuilderHelper.GetPathString(Filename.Replace("/", AppConst.strLuaOnlyNameReplaceFlag), ".lua.txt");
+      string strLuaScriptPath = ObdaVel.Utils.StringBuilderHelper.GetPathString(LoadInfo[0].Replace("/", AppConst.strLuaOnlyNameReplaceFlag), ".lua.txt");
       TextAsset ta = _scriptAB.LoadAsset<TextAsset>(strLuaScriptPath);
       if (null == ta)
       {
