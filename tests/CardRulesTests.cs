@@ -124,6 +124,20 @@ namespace ObdaVel.Tests
             Assert.Equal((9 + 0 + 10) + (5 + 6 + 0) + (8 + 8 + 8) + (10 + 2 + 0), comb.Score);
         }
 
+        // MoveHandCardCommand: after a move, UpdateInvalidGroup merges each run of loose groups, the runs after a
+        // playable group too.
+        [Fact]
+        public void MovedCardMergesEveryRunOfLooseGroups()
+        {
+            List<PB_CardGroup> groups = new List<PB_CardGroup>
+            {
+                Group(0, "3H"), Group(0, "9C"), Group(1, "5S 6S 7S"), Group(0, "2D"), Group(0, "JH"),
+            };
+            PokerModelCombination comb = PokerCalculate.MakeModelGroupFromPBCardGroup(groups, Wildcard);
+            Assert.Null(comb.UpdateInvalidGroup(6, Wildcard.m_point));
+            Assert.Equal(new[] { "3H 9C", "5S 6S 7S", "2D JH" }, comb.ModelGroups.Select(g => Text(g.Cards)).ToArray());
+        }
+
         // SortHandcardCommand: BestCardGroups -> CopyFromGroup -> MakeModelGroupFromPBCardGroup -> AutoGroupByColor.
         static PokerModelCombination SortHand(string hand, InvalidCardSortType sortType, out List<CardGroup> best)
         {

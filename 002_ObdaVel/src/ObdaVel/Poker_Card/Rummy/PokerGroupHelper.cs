@@ -35,7 +35,7 @@ namespace ObdaVel.Poker_Card.Rummy
               ModelGroups.Insert(i, invalidModelGroup);
               // Once the run is replaced, index i holds the merged group and the next group is
               // playable, so scanning can go on from there.
-              i = j;
+              i = i + 1;
               break;
             }
           }
