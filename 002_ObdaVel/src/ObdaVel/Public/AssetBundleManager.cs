@@ -136,7 +136,8 @@ namespace ObdaVel.Public
             // Keyed by the name stored inside the bundle, not bundleInfo.name; loading the same
             // bundle twice throws on the duplicate key and leaves the name in the in-progress
             // list.
-            m_LoadedAssetBundleMap.Add(res.assetBundle.name, res.assetBundle);
+            if (res.assetBundle != null)
+                m_LoadedAssetBundleMap.Add(res.assetBundle.name, res.assetBundle);
             m_InLoadAssetBundleList.Remove(bundleInfo.name);
 
             if (callback != null)
