@@ -27,7 +27,7 @@ namespace ObdaVel.Public
 
         public string ChangeTimeScale(string nowTime)        {
             string[] times = nowTime.Split(':');
-            if (times.Length < 2)
+            if (times.Length < 3)
             {
                 return null;
             }
@@ -48,7 +48,7 @@ namespace ObdaVel.Public
                     am = hour.ToString() + ":" + minute + "pm";
                 }
             }
-            return null;
+            return am;
         }
 
         /// <summary>
