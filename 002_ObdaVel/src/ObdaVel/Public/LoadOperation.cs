@@ -101,7 +101,7 @@ namespace ObdaVel.Public
       bool ret = m_Request != null && m_Request.isDone;
       if (ret)
       {
-        AssetBundleManager.m_AssetBundleManifest = GetAsset<AssetBundleManifest>();
+        AssetBundleManager.m_AssetBundleManifest = m_Request.asset as AssetBundleManifest;
       }
       return ret;
     }
