@@ -226,6 +226,8 @@ namespace ObdaVel.RummyGuidance
 
         public void OnSelcetCardGuidance()
         {
+            m_CpyGroupBtnGo = CopyBtn(GroupBtn.gameObject);
+            m_CpyGroupBtnGo.SetActive(false);
             CopySelcetCards(m_SelectCards);
         }
         private void CopySelcetCards(List<Transform> transforms)
