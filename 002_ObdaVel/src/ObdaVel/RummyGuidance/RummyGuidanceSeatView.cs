@@ -91,6 +91,9 @@ namespace ObdaVel.RummyGuidance
 
         // 定时钥匙.
         private const string TimerKey = "TimeDownSoundPlay";
+
+        // 读秒声延时协程.
+        private Coroutine m_timeDownSoundCoroutine;
         #endregion
 
 
@@ -1114,14 +1117,22 @@ namespace ObdaVel.RummyGuidance
 
                     aniClipCountDownAppear.SampleAnimation(tfTouxiang_EF.gameObject,aniClipCountDownAppear.length);
                 }
+
+                anition.Play("CountDown");
+                anition["CountDown"].normalizedTime = curPlayPercent;
+                anition["CountDown"].speed = changeModulus;
             });
 
             // 停止读秒声
             TimerManager.Instance.UnRegister (TimerKey);
 
             // 倒计时滴答声：只有当前玩家倒计时进度框会有读数声提示
+            if (null != m_timeDownSoundCoroutine) {
+                StopCoroutine (m_timeDownSoundCoroutine);
+                m_timeDownSoundCoroutine = null;
+            }
             if (getSeatPositionId () == 0) {
-                StartCoroutine (TimeDownSoundPlay (curRemainPlayTime));
+                m_timeDownSoundCoroutine = StartCoroutine (TimeDownSoundPlay (curRemainPlayTime));
             }
 
             // The caller receives the total time until the countdown ends, intro animation
@@ -1216,6 +1227,11 @@ namespace ObdaVel.RummyGuidance
             // 停止读秒声
             if(getSeatPositionId() == 0)
             {
+                if(null != m_timeDownSoundCoroutine)
+                {
+                    StopCoroutine(m_timeDownSoundCoroutine);
+                    m_timeDownSoundCoroutine = null;
+                }
                 TimerManager.Instance.UnRegister (TimerKey);
             }
 
