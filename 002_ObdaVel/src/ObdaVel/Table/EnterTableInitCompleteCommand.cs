@@ -218,10 +218,9 @@ namespace ObdaVel.Table{
 		}
 
 		void _initChestListData(){
-			// The indexer is used here rather than TryGetValue, so the null check covers only a
-			// pool that is registered as null.
-			var gLevelPool = PoolManager.Pools["RummyPoolManager"];
-			if(gLevelPool == null)
+			// A pool that is not registered yet, or is registered as null, is skipped.
+			SpawnPool gLevelPool = null;
+			if(!PoolManager.Pools.TryGetValue("RummyPoolManager", out gLevelPool) || gLevelPool == null)
 				return;
 
 			var chestBtn = gLevelPool.transform.GetComponentInChildren<ChestBtnView>();
