@@ -225,6 +225,7 @@ namespace ObdaVel.Table.Rummy
             Animation ani = GetComponent<Animation>();
             if(null == ani)
             {
+                CloseView();
                 return;
             }
             // When the disappear clip is missing, the view closes at once without animating.
