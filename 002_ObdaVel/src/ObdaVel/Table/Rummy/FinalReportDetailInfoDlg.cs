@@ -104,6 +104,14 @@ namespace ObdaVel.Table.Rummy
             List<List<Poker>> SortedPoker = m_dada.m_pokerGroup;
 
             ShowPokerGroup(SortedPoker);
+
+            for (int i = pokerNum; i < m_arrGoSmallPoker.Count; i++)
+            {
+                if (null != m_arrGoSmallPoker[i])
+                {
+                    m_arrGoSmallPoker[i].SetActive(false);
+                }
+            }
         }
 
         public void ShowWinFlag(bool isShow)
@@ -161,6 +169,7 @@ namespace ObdaVel.Table.Rummy
                     {
                         continue;
                     }
+                    go.SetActive(true);
                     go.transform.SetParent(tfParent);
                     // A reused card may come from another parent, so its local transform is reset
                     // before it is positioned.
