@@ -123,16 +123,16 @@ namespace ObdaVel.Table.Rummy
             for (int i = 0; i < m_arrReports.Count; i++)
             {
                 ReportData data = m_arrReports[i];
-                // A null report or a negative seat stops the fill loop. posId must be below
+                // A null report or a negative seat is skipped. posId must be below
                 // goPlayers.Length or the lookup throws.
                 if (data == null)
                 {
-                    return;
+                    continue;
                 }
                 int posId = data.m_posid;
                 if (posId < 0)
                 {
-                    return;
+                    continue;
                 }
                 FinalReportDetailInfoDlg playInfoDlg = goPlayers[posId].GetComponent<FinalReportDetailInfoDlg>();
                 if (null == playInfoDlg)
@@ -154,7 +154,7 @@ namespace ObdaVel.Table.Rummy
                 }
                 for (int j = 0; j < m_arrReports.Count; ++j)
                 {
-                    if (m_arrReports[j].m_posid == i)
+                    if (null != m_arrReports[j] && m_arrReports[j].m_posid == i)
                     {
                         isFind = true;
                     }
