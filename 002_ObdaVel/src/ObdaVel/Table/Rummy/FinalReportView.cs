@@ -320,6 +320,7 @@ namespace ObdaVel.Table.Rummy
 
 		protected override void OnDestroy(){
 			TimerManager.Instance.UnRegister("FinlReportView");
+			base.OnDestroy();
 		}
 
 
