@@ -22,6 +22,9 @@ namespace UnityEngine
 
         public static bool multiTouchEnabled { get; set; } = true;
 
+        // The touches GetTouch can read.
+        public static int touchCount { get { return s_Touches.Count; } }
+
         public static Touch GetTouch(int index)
         {
             if (index < 0 || index >= s_Touches.Count) throw new ArgumentException("Index out of bounds.");

@@ -15,7 +15,7 @@ namespace ObdaVel.UI
         /// </summary>
         protected int _lastSelectedIdx = 0;
         /// <summary>
-        /// Holds one entry per non-null item. It is appended on each InitItems, so calling SetItems
+        /// Holds one entry per item. It is appended on each InitItems, so calling SetItems
         /// again grows it past _Items.
         /// </summary>
         private List<bool> _ItemSelectState = new List<bool>();
@@ -92,13 +92,13 @@ namespace ObdaVel.UI
             for (int i = 0; i < _Items.Count; i++)
             {
                 GameObject go = _Items[i];
-                // A null item gets no state entry, so later _ItemSelectState indices fall out of
+                // A null item still gets a state entry, so _ItemSelectState indices stay in
                 // step with _Items.
+                _ItemSelectState.Add(false);
                 if (go == null)
                 {
                     continue;
                 }
-                _ItemSelectState.Add(false);
 
                 var eventHandler = go.GetComponent<BaseTabEventHandler>();
                 if (null == eventHandler)
@@ -149,9 +149,8 @@ namespace ObdaVel.UI
 
         private IEnumerator _mouseMove(int curSelectIdx)
         {
-            // Touch only. Input.GetTouch(0) with no active touch, such as on a mouse, is outside
-            // the platform's touch API.
-            while (Input.GetTouch(0).phase == TouchPhase.Stationary || Input.GetTouch(0).phase == TouchPhase.Moved)
+            // With no active touch, such as on a mouse, the selection is made at once.
+            while (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Stationary || Input.GetTouch(0).phase == TouchPhase.Moved))
             {
                 yield return Yielders.EndOfFrame;
             }
