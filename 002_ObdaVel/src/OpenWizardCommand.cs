@@ -30,8 +30,8 @@ public class OpenWizardCommand : EventCommand
             }
             LoadResourcePrefabHelper.Instance().AddPrefabToScene(go, ResourceType.Dynamic, true, null, false);
 
-            // The view is looked up on the loaded asset, not on the instantiated copy.
-            NewbieGuideView newbieGuideView = goPanelPath.GetComponent<NewbieGuideView>();
+            // The view is looked up on the instantiated copy, not on the loaded asset.
+            NewbieGuideView newbieGuideView = go.GetComponent<NewbieGuideView>();
             if (null != newbieGuideView)
             {
                 newbieGuideView.OnEnter();
