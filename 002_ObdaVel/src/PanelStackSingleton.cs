@@ -119,8 +119,9 @@ public class PanelStackSingleton
     }
 
     /// <summary>
-    /// Walks from the top, popping destroyed entries and stopping after the matching panel is
-    /// popped. The overlay is hidden once the stack is empty, or straight away if it already was.
+    /// Takes out the matching panel's top-most entry wherever it sits, and every destroyed entry;
+    /// the others keep their order. The overlay is hidden once the stack is empty, or straight away
+    /// if it already was.
     /// </summary>
     public void PopPanelWithBlackMask(GameObject goPanel)
     {
@@ -129,22 +130,16 @@ public class PanelStackSingleton
         if (stackPanelWithBlack.Count > 0)
         {
             GameObject[] listPanel = stackPanelWithBlack.ToArray();
-            for (int i = 0; i < listPanel.Length; i++)
+            int matchIdx = System.Array.IndexOf(listPanel, goPanel);
+            stackPanelWithBlack.Clear();
+            for (int i = listPanel.Length - 1; i >= 0; i--)
             {
-                if (goPanel == listPanel[i])
+                if (i != matchIdx && null != listPanel[i])
                 {
-
-                    stackPanelWithBlack.Pop();
-                    _checkCount(isHasOutAni);
-
-                    break;
+                    stackPanelWithBlack.Push(listPanel[i]);
                 }
-                else if (null == listPanel[i])
-                {
-                    stackPanelWithBlack.Pop();
-                }
-                _checkCount(isHasOutAni);
             }
+            _checkCount(isHasOutAni);
         }
         else
         {
