@@ -502,7 +502,16 @@ public class PayGiftView: UIBaseView
     {
         // Everything is reset before the switch, so a state outside the enum leaves all four
         // hidden.
+        bool byInput = null != Button_IDR2 && Button_IDR2.activeSelf;
         Button_IDR.SetActive(false);
+        if (null != InputField)
+        {
+            InputField.SetActive(false);
+        }
+        if (null != Button_IDR2)
+        {
+            Button_IDR2.SetActive(false);
+        }
         Habis.SetActive (false);
         TimeOver.SetActive(false);
         Button_Pay.SetActive(false);
@@ -513,7 +522,15 @@ public class PayGiftView: UIBaseView
             // Wait shows the pay buttons, but SendPurchase still refuses anything other than
             // status 0.
             case SellState.Wait:
-                Button_IDR.SetActive(true);
+                Button_IDR.SetActive(!byInput);
+                if (null != InputField)
+                {
+                    InputField.SetActive(byInput);
+                }
+                if (null != Button_IDR2)
+                {
+                    Button_IDR2.SetActive(byInput);
+                }
                 Button_Pay.SetActive(true);
                 break;
             case SellState.TimeOver:
