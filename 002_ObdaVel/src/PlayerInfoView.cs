@@ -256,16 +256,15 @@ public class PlayerInfoView : EventView
 
         go.transform.SetAsLastSibling();
 
-        // These checks let an id equal to tfPlayer.Length through, while tfGiftImgs is the array
-        // indexed below.
-        if (tfPlayer.Length < nStartId)
+        // These checks reject any id outside tfGiftImgs, which is the array indexed below.
+        if (nStartId < 0 || nStartId >= tfGiftImgs.Length)
         {
             TFDebugLog.Error("PlayerInfoView | PlayGiftAnim | not this player :", nStartId);
             GameObject.Destroy(go);
             return;
         }
 
-        if (tfPlayer.Length < nEndId)
+        if (nEndId < 0 || nEndId >= tfGiftImgs.Length)
         {
             TFDebugLog.Error("PlayerInfoView | PlayGiftAnim | not this player :", nEndId);
             GameObject.Destroy(go);
