@@ -127,8 +127,9 @@ public class PokerSpriteManager : MonoBehaviour {
     }
 
     void OnDestroy() {
-        // Clears the reference even when a second, unused instance is destroyed, leaving the first
-        // one unreachable.
-        Instance = null;
+        // Clears the reference only when the active instance is destroyed.
+        if (Instance == this) {
+            Instance = null;
+        }
     }
 }
