@@ -55,7 +55,7 @@ public class RequestUserPropCommand : EventCommand
 
         ulong nCost = GameCfgMgr.GetInstance().GetPropCost(propType, blind);
         ulong broke = GameCfgMgr.GetInstance().GetRoomCfgByBlind(Convert.ToUInt64(blind)).MinCarryBlind;
-        if ((m_userModel.GetUserChips() - nCost) < broke)           //道具要防止破产
+        if (m_userModel.GetUserChips() < nCost || (m_userModel.GetUserChips() - nCost) < broke)           //道具要防止破产
         {
             TipsHelper.Instance.ShowTips(Language.Instance.getStringWithKey("CommonTips.NotEnoughChipUseProp"), TipsType.MiddleTips, AppearType.FadeOutAndIn, 2.0f);
             return;
