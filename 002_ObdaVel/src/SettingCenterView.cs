@@ -89,8 +89,8 @@ public class SettingCenterView : EventView
     {
         UpdateVersionInfo uvm = GlobalUpdateInfo.Instance.GetUpdateUserInfo();
         // The red point shows whenever the current version string differs from the reported one,
-        // in either direction. Equals throws if CurrentVersion is null.
-        if (uvm.CurrentVersion.Equals(uvm.Version))
+        // in either direction; a null CurrentVersion differs from any reported one.
+        if (string.Equals(uvm.CurrentVersion, uvm.Version))
         {
             goVersionUpdateRedPoint.SetActive(false);
         }
