@@ -278,25 +278,34 @@ namespace ObdaVel.Tests
         }
 
         /// <summary>Job 35: once the register award ended (a week on; job 9: not before), back in after switching account, the
-        /// sign-in pop claims today's award by itself when it opens.</summary>
+        /// sign-in pop claims today's award by itself when it opens. Today is the cycle's third signed day: the pop shows the
+        /// day's 2000 chips with the three-day bonus of 5000, as the claim pays them.</summary>
         [Fact]
         public void J35_SignInAwardClaimedOnceTheRegisterAwardEnded()
         {
             User user = MyUser;
             lock (ObdaVel.Server.NetServer.Gate)
             {
-                user.Created = user.Created.AddDays(-7);
+                user.Created = user.Created.AddDays(-9);
+                user.SignedDays.Add(user.Day.AddDays(-2));
+                user.SignedDays.Add(user.Day.AddDays(-1));
             }
             Tap(Lobby + "/goSetting");
             Tap(Dynamic + "SettingCenter(Clone)/goSwitchAccount");
             Frames.Expect(() => m_game.Find(Game.GuestButton) != null, "no way back to the login");
-            m_game.Login();
+            m_game.Click(Game.GuestButton);
+            string todayText = null;
+            Frames.Expect(() => !string.IsNullOrEmpty(todayText = m_game.Find(Dynamic + "SignAward(Clone)")?.GetComponent<SignAwardView>().textTodayAward.text),
+                "the sign-in pop never showed today's award");
+            Assert.Contains(FormatUtility.GetFormatOmitChipsNum(7000UL), todayText);
+            HallPops.Pass(m_game);
             lock (ObdaVel.Server.NetServer.Gate)
             {
-                user.Created = user.Created.AddDays(7);
+                user.Created = user.Created.AddDays(9);
             }
             Assert.True(Frames.OnServer(() => user.SignedDays.Contains(DateTime.UtcNow.Date)));
             Assert.Equal(1, Frames.OnServer(() => user.ChipLog.Count(l => l.EndsWith("sign-in award"))));
+            Assert.EndsWith(" +7000 sign-in award", Frames.OnServer(() => user.ChipLog.First(l => l.EndsWith("sign-in award"))));
             Frames.Expect(() => Pops.m_signModel.GetSignAwardData().isAward == 1, "the sign-in model does not know today is signed");
         }
 

@@ -161,7 +161,7 @@ public class SignAwardView : EventView {
         Int32 specialAwardNum = 0;
         // On a milestone day the milestone chips are added to today's amount, for example 2000
         // daily + 5000 on day 3 = 7000 shown.
-        switch(SignInDays) {
+        switch(info.isAward == 0 ? SignInDays + 1 : SignInDays) {
             case 3:
                 specialAwardNum = JsonHelper.GetInt(info.specialAwardConfigOneWeekList[0][2]);
                 break;
