@@ -106,9 +106,9 @@ public class SitDownMonoBehaviour : MonoBehaviour
         endOpacity = endOp;
         fTotalTimes = fTimes;
         // The step per frame is fixed from this frame's deltaTime, so later frame-rate changes
-        // shift the real duration. At 60 fps with fTimes = 0.5, this gives (100 / 30) * (1/60),
-        // about 0.056 per frame.
-        fPadding = (100/(fTotalTimes * 60)) * Time.deltaTime;
+        // shift the real duration. At 60 fps with fTimes = 0.5, this gives (1 / 0.5) * (1/60),
+        // about 0.033 per frame.
+        fPadding = (1f/fTotalTimes) * Time.deltaTime;
         fDeltaTimes = 0.0f;
         bIsOpenMove = true;
     }
