@@ -170,11 +170,12 @@ public class StoreMediator : EventMediator {
 			MerchantData merchantData = merchants [i];
 			
 			// A group is closed when the pay type changes, leaving the current merchant to start
-			// the next group. At the last index the merchant is added before closing, which also
-			// covers a one-item list.
+			// the next group. At the last index the merchant is added before closing when its pay
+			// type matches, which also covers a one-item list; otherwise it forms its own group.
 			if (type != merchantData.m_pay_type && type != StorePayType.PAY_TYPE_UNKNOWN|| i == merchants.Count-1) {
 				List<MerchantData> arrMs = new List<MerchantData>();
-				if(i == merchants.Count-1){
+				bool isNewType = type != merchantData.m_pay_type && type != StorePayType.PAY_TYPE_UNKNOWN;
+				if(i == merchants.Count-1 && !isNewType){
 					list.Add(merchantData);
 				}
 				for (int ai = 0; ai < list.Count; ai++) {
@@ -183,6 +184,9 @@ public class StoreMediator : EventMediator {
 				
 				arrMerchants.Add(arrMs);
 				list.Clear();
+				if(i == merchants.Count-1 && isNewType){
+					arrMerchants.Add(new List<MerchantData>{ merchantData });
+				}
 			}
 			
 			list.Add (merchantData);
