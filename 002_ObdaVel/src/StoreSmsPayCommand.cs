@@ -39,7 +39,7 @@ public class StoreSmsPayCommand : EventCommand {
             goodCfg["inAppSecret"] = goodData.m_inAppSecret;
             goodCfg["m_img_id"] = goodData.m_img_id + "";
 
-            goodCfg["phone"] = string.Empty;
+            goodCfg["phone"] = strPaymentUrl ?? string.Empty;
             goodCfg["money"] = goodData.m_goods_prices;
             Int64 goodNum = goodData.getTotalGoodsNum();
             goodCfg["name"] = "Chip" + FormatUtility.GetFormatOmitChipsNum(Convert.ToUInt64(goodNum));
