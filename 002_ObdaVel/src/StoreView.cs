@@ -138,11 +138,11 @@ public class StoreView : EventView {
                     }
 
                     // A pay type seen in an earlier call or group reuses its existing channel
-                    // object. channelVew is only set when a group is created, so merchants routed
-                    // to a reused group are skipped by the check below.
+                    // object and its channel view.
                     if (arrHasPayType.Contains(payType))
                     {
                         goChannels = arrChanelGroup[payType];
+                        channelVew = goChannels.GetComponent<StoreChannelItem>();
                     }
                     else
                     {
