@@ -111,7 +111,7 @@ public class TableGuideMgrMediator : EventMediator
             return;
         }
         StartCoroutine(WaitForGuideEnd(k_TipsAliveTime));
-        if (data.callback != null)
+        if (data.callback != null && data.eventType != GuideEventType.OtherPlayerInfo)
         {
             data.callback();
             data.callback = null;
