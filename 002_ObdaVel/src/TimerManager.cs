@@ -17,6 +17,23 @@ public class TimerManager : MonoBehaviour {
            Instance = this;
         }
     }
+
+    void OnDestroy()
+    {
+        // Drop keys whose timers belonged to this object or are already gone.
+        List<string> staleKeys = new List<string>();
+        foreach (KeyValuePair<string, ObdaVel.Public.CountdownTimer> pair in dictList)
+        {
+            if (pair.Value == null || pair.Value.gameObject == gameObject)
+            {
+                staleKeys.Add(pair.Key);
+            }
+        }
+        foreach (string key in staleKeys)
+        {
+            dictList.Remove(key);
+        }
+    }
     /// <summary>
     /// 注册一个计时器
     /// </summary>
