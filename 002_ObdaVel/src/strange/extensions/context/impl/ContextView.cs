@@ -216,7 +216,7 @@ namespace strange.extensions.context.impl
                 return;
             }
 
-            var enm = info.dicCallBack.GetEnumerator();
+            var enm = new List<KeyValuePair<LuaTable, List<string>>>(info.dicCallBack).GetEnumerator();
             while (enm.MoveNext())
             {
                 List<string> listFunctions = enm.Current.Value;
