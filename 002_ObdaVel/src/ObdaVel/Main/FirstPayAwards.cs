@@ -96,10 +96,9 @@ namespace ObdaVel.Main
                 int.TryParse(itemvalue, out value);
 
                 var itemtype = JsonHelper.GetStringFromObj(jobj, "type", string.Empty);
-                // The initial 1 is thrown away, since TryParse always writes to its out argument;
-                // an unparsable type therefore becomes (CommonRewardType)0.
+                // An unparsable type stays a chip (1).
                 var typeToint = 1;
-                int.TryParse(itemtype, out typeToint);
+                if (!int.TryParse(itemtype, out typeToint)) typeToint = 1;
                 type = (CommonRewardType)typeToint;
 
                 url = JsonHelper.GetStringFromObj(jobj, "url", string.Empty);
