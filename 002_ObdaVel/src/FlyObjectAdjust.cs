@@ -22,10 +22,11 @@ public class FlyObjectAdjust : MonoBehaviour {
 	private List<float> m_delayList = new List<float>();
 	private List<PathType> m_PathTypeList = new List<PathType>();
 	private List<PathMode> m_PathModeList = new List<PathMode>();
+	private List<Transform> m_PathChildList = new List<Transform>();
 
 	/// <summary>
 	/// Records each child's path and then removes its DOTweenPath. StartFly reads these lists by
-	/// child index, so they line up only when every child has a DOTweenPath.
+	/// the child's position among the children that had a DOTweenPath.
 	/// </summary>
 	public void GetDoPathInfo(){
 		for (int i = 0; i < transform.childCount; i++) {
@@ -36,6 +37,7 @@ public class FlyObjectAdjust : MonoBehaviour {
 			}
 			
 			oldDoTweenPathList.Add (oldDoTweenPath);
+			m_PathChildList.Add (transform.GetChild (i));
 
 			GetDoTweenPathArgument (oldDoTweenPath);
 
@@ -91,6 +93,10 @@ public class FlyObjectAdjust : MonoBehaviour {
 		float maxDuration = 0.1f;
 		for (int i = 0; i < transform.childCount; i++) {
 			if (transform.GetChild (i).name.Equals (Aniname)) {
+				int pathIndex = m_PathChildList.IndexOf (transform.GetChild (i));
+				if (pathIndex < 0) {
+					continue;
+				}
 				AudioManager.Instance.SoundPlay(AudioType.Table_AddFriend, 1);
 				Transform textAni = transform.GetChild (i);
 				textAni.gameObject.SetActive (true);
@@ -99,8 +105,8 @@ public class FlyObjectAdjust : MonoBehaviour {
 
 				textAni.GetComponent<DOTweenAnimation>().DORestart (false);
 			
-				Tweener tweenText = transform.GetChild(i).DOPath(wayPointsList[i], m_DurationList[i], m_PathTypeList[i], m_PathModeList[i]).SetDelay(m_delayList[i]);
-				maxDuration = m_delayList[i] + tweenText.Duration ();
+				Tweener tweenText = transform.GetChild(i).DOPath(wayPointsList[pathIndex], m_DurationList[pathIndex], m_PathTypeList[pathIndex], m_PathModeList[pathIndex]).SetDelay(m_delayList[pathIndex]);
+				maxDuration = m_delayList[pathIndex] + tweenText.Duration ();
 			}
 		}
 
