@@ -126,6 +126,7 @@ namespace ObdaVel.Main
       if (funcNetworkDispatchEvent == null)
       {
         TFDebugLog.Error(128, "NetworkDispatchEvent == null, eventID=", eventID);
+        return false;
       }
       return funcNetworkDispatchEvent(luaNetwork, eventID, responseData);
     }
@@ -144,6 +145,7 @@ namespace ObdaVel.Main
       if (funcPbkDispatchEvent == null)
       {
         TFDebugLog.Error(128, "dispatchPbEvent == null, msgid=", msgid);
+        return false;
       }
       return funcPbkDispatchEvent(luaNetwork, msgid, data);
     }
