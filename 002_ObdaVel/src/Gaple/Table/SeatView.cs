@@ -20,6 +20,7 @@ namespace Gaple.Table
 	public class SeatView : EventView
 	{
 		private const string TimerKey = "TimeDownSoundPlay";
+		private Coroutine m_timeDownSoundCoroutine;
 		[Inject(ContextKeys.CONTEXT_DISPATCHER)]
 		public IEventDispatcher m_globalDispatcher { get; set;}
 		[Inject]
@@ -1111,8 +1112,12 @@ namespace Gaple.Table
 			// Drops any sound timer left from an earlier countdown. Only seat 0 then starts a new
 			// one.
 			TimerManager.Instance.UnRegister (TimerKey);
+			if (null != m_timeDownSoundCoroutine) {
+				StopCoroutine (m_timeDownSoundCoroutine);
+				m_timeDownSoundCoroutine = null;
+			}
 			if (getSeatPositionId () == 0) {
-				StartCoroutine (TimeDownSoundPlay (curRemainPlayTime));
+				m_timeDownSoundCoroutine = StartCoroutine (TimeDownSoundPlay (curRemainPlayTime));
 			}
             // The caller gets the total time until the ring ends: the appear time plus the
             // remaining turn time.
@@ -1194,6 +1199,10 @@ namespace Gaple.Table
 		{
 			// Only seat 0 registers the countdown sound timer, so only seat 0 unregisters it.
 			if (getSeatPositionId () == 0) {
+				if (null != m_timeDownSoundCoroutine) {
+					StopCoroutine (m_timeDownSoundCoroutine);
+					m_timeDownSoundCoroutine = null;
+				}
 				TimerManager.Instance.UnRegister (TimerKey);
 			}
 			if (null != tfTouxiang_EF)
