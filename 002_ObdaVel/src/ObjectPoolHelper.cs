@@ -27,7 +27,8 @@ public class ObjectPoolHelper {
     /// </summary>
     public Transform SpawnPrefab(string poolName,string prefabName,Transform tfParent)
     {
-        SpawnPool pool = PoolManager.Pools[poolName];
+        SpawnPool pool = null;
+        PoolManager.Pools.TryGetValue(poolName, out pool);
         if(null == pool)
         {
             TFDebugLog.Error("ObjectPoolHelper:SpawnPrefab," + poolName + " " + prefabName);
@@ -61,7 +62,8 @@ public class ObjectPoolHelper {
     {
         if (null == tfPrefab)
             return;
-        SpawnPool pool = PoolManager.Pools[poolName];
+        SpawnPool pool = null;
+        PoolManager.Pools.TryGetValue(poolName, out pool);
         if (null == pool)
         {
             TFDebugLog.Error("ObjectPoolHelper:DespawnPrefab," + poolName);
@@ -78,7 +80,8 @@ public class ObjectPoolHelper {
     {
         if (null == tfPrefab)
             return;
-        SpawnPool pool = PoolManager.Pools[poolName];
+        SpawnPool pool = null;
+        PoolManager.Pools.TryGetValue(poolName, out pool);
         if (null == pool)
         {
             TFDebugLog.Error("ObjectPoolHelper:DespawnPrefab," + poolName);
