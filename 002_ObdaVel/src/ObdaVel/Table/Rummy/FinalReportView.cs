@@ -172,19 +172,18 @@ namespace ObdaVel.Table.Rummy
 			}
 			for (int i = 0; i < m_arrReports.Count; i++) {
 				ReportData report = m_arrReports[i];
-				// A null entry or negative seat stops the whole loop, so later seats keep their
-				// old contents and the countdown never starts.
+				// A null entry or negative seat is skipped.
 				if (null == report) {
-					return;
+					continue;
 				}
 				int idx = report.m_posid;
 				if (idx < 0) {
-					return;
+					continue;
 				}
 				// m_posid indexes goPlayers directly, so it must be below goPlayers.Length.
 				FinalReportPlayInfoDlg dlg = goPlayers [idx].GetComponent<FinalReportPlayInfoDlg> ();
 				if (null == dlg) {
-					return;
+					continue;
 				}
 				dlg.ShowDlgInfo (report);
 			}
@@ -197,7 +196,7 @@ namespace ObdaVel.Table.Rummy
 					continue;
 				}
 				for (int j = 0; j < m_arrReports.Count; j++) {
-					if (m_arrReports [j].m_posid == i) {
+					if (null != m_arrReports [j] && m_arrReports [j].m_posid == i) {
 						hasShowInfo = true;
 					}
 				}
