@@ -140,7 +140,7 @@ public class StoreMerchantItem : EventView, IPointerDownHandler, IPointerUpHandl
         //touch0.phase ：Began（手指刚放下屏幕），Moved（手指在屏幕上移动），
         //Stationary（手指触摸屏幕但没有移动），Ended（手指刚刚拿开屏幕）
         //等待手指点击结束
-        while (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(0).phase == TouchPhase.Stationary)
+        while (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(0).phase == TouchPhase.Stationary))
         {
             yield return Yielders.EndOfFrame;
         }

@@ -150,8 +150,8 @@ namespace ObdaVel.Main
         /// </summary>
         IEnumerator _mouseMove()
         {
-            while (Input.GetTouch(0).phase == TouchPhase.Stationary
-                   || Input.GetTouch(0).phase == TouchPhase.Moved)
+            while (Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Stationary
+                   || Input.GetTouch(0).phase == TouchPhase.Moved))
             {
                 yield return Yielders.EndOfFrame;
             }
