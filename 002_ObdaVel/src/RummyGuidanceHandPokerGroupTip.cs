@@ -33,11 +33,11 @@ public class RummyGuidanceHandPokerGroupTip : MonoBehaviour {
             tipType = PokerGroupTipType.Green;
             if (type == PokerModelType.FirstLife) {
                 _showImgTextTip(true);
-                goImgTextTip.sprite = sprFirst;
+                if (goImgTextTip != null) goImgTextTip.sprite = sprFirst;
             }
             else if (type == PokerModelType.SecondLife) {
                 _showImgTextTip(true);
-                goImgTextTip.sprite = sprSecond;
+                if (goImgTextTip != null) goImgTextTip.sprite = sprSecond;
             }
             else {
                 _showImgTextTip(false);
