@@ -93,7 +93,7 @@ namespace ObdaVel.Lobby
                 // remains.
                 List<JsonData> arrDatas = ObdaVel.Json.JsonHelper.GetListFromObj(o, key, null);
                 List<GiftBaseInfo> valueArr = new List<GiftBaseInfo>();
-                for (int i = 0; i < arrDatas.Count; i++)
+                for (int i = 0; arrDatas != null && i < arrDatas.Count; i++)
                 {
                     GiftBaseInfo _GiftInfo = new GiftBaseInfo();
                     if (_GiftInfo.Decode(arrDatas[i]))
