@@ -243,12 +243,12 @@ namespace ObdaVel.RummyGuidance {
             ImageHelper.Instance.updateSpriteImage(img, 0, giftImgUrl, string.Empty, giftImgUrl, "UISprite/Gift/Gift_", loadGiftImgFinish);
             // Drawn last so it appears above the seats.
             go.transform.SetAsLastSibling();
-            if (tfPlayer.Length < nStartId) {
+            if (nStartId < 0 || nStartId >= tfPlayer.Length) {
                 TFDebugLog.Error("PlayerInfoView | PlayGiftAnim | not this player :", nStartId);
                 UnityEngine.Object.Destroy(go);
                 return;
             }
-            if (tfPlayer.Length < nEndId) {
+            if (nEndId < 0 || nEndId >= tfPlayer.Length) {
                 TFDebugLog.Error("PlayerInfoView | PlayGiftAnim | not this player :", nEndId);
                 UnityEngine.Object.Destroy(go);
                 return;
