@@ -24,11 +24,14 @@ public class PrefabWithBlackMaskDictionnary : MonoBehaviour
         Instance = this;
     }
     /// <summary>
-    /// Clears Instance on destroy, even when another copy has since become Instance.
+    /// Clears Instance on destroy, only when this copy is still Instance.
     /// </summary>
     private void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this)
+        {
+            Instance = null;
+        }
     }
     #endregion
 }

@@ -41,11 +41,14 @@ namespace ObdaVel.Main
     }
 
     /// <summary>
-    /// Clears the instance even if a newer one has already replaced this one.
+    /// Clears the instance only when this one has not been replaced by a newer one.
     /// </summary>
     void OnDestroy()
     {
-      UIPanelConfigDictionnary.Instance = null;
+      if (UIPanelConfigDictionnary.Instance == this)
+      {
+        UIPanelConfigDictionnary.Instance = null;
+      }
     }
   }
 
