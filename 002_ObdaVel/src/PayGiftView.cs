@@ -968,13 +968,13 @@ public class PayGiftView: UIBaseView
 
 	private string GetpayKeyText()
 	{
-		// This reads the displayed text component rather than InputField.text.
-		if (string.IsNullOrEmpty(InputField.GetComponent<InputField>().textComponent.text))
+		// This reads the full InputField.text, not only the visible text component.
+		if (string.IsNullOrEmpty(InputField.GetComponent<InputField>().text))
 		{//判断text值为空
 			TipsHelper.Instance.ShowTips(Language.Instance.getStringWithKey("Common.PayGiftInpute"), CommonTips.TipsType.MiddleTips, CommonTips.AppearType.FadeOutAndIn, 2.0f);
 			return null;
 		}
-		string text = InputField.GetComponent<InputField>().textComponent.text;
+		string text = InputField.GetComponent<InputField>().text;
 		return text;
 
 	}
