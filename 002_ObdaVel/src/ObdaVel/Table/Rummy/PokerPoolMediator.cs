@@ -272,21 +272,21 @@ namespace ObdaVel.Table.Rummy
 			object[] data = evt.data as object[];
 			if (!CommonTool.JudgeParamNullException(data, "PokerPoolMediator", "_eventConfirmDeclareCallBack"))
 				return;
-			int winPosID = (int)data[0];
-			int winOldPosID = (int)data[1];
+			int lastDealerPosID = (int)data[0];
+			int curDealerPosID = (int)data[1];
 			float time = 0;
 			// The move is animated only if the marker is already visible. Otherwise the marker is
-			// placed at the old position with zero delay.
+			// placed at the current dealer's seat with zero delay.
 			if (m_view.IsDealerObjActive())
 			{
-				m_view.UpdateDealerPos(winPosID);
-				// The marker is set to the new seat first, then animated from the old seat over
-				// half a second.
-				time = m_view.PlayChangeDealerAnim(winOldPosID, 0.5f);
+				m_view.UpdateDealerPos(lastDealerPosID);
+				// The marker is set to the last dealer's seat first, then slides to the current
+				// dealer's seat over half a second.
+				time = m_view.PlayChangeDealerAnim(curDealerPosID, 0.5f);
 			}
 			else
 			{
-				m_view.UpdateDealerPos(winOldPosID);
+				m_view.UpdateDealerPos(curDealerPosID);
 			}
 			
 			
