@@ -1111,11 +1111,7 @@ namespace Gaple.Table
 
 			// Drops any sound timer left from an earlier countdown. Only seat 0 then starts a new
 			// one.
-			TimerManager.Instance.UnRegister (TimerKey);
-			if (null != m_timeDownSoundCoroutine) {
-				StopCoroutine (m_timeDownSoundCoroutine);
-				m_timeDownSoundCoroutine = null;
-			}
+			StopTimeDownSound ();
 			if (getSeatPositionId () == 0) {
 				m_timeDownSoundCoroutine = StartCoroutine (TimeDownSoundPlay (curRemainPlayTime));
 			}
@@ -1193,17 +1189,24 @@ namespace Gaple.Table
 			}
 		}
 		/// <summary>
+		/// Stops the tick sound: its start if still waiting, and its timer.
+		/// </summary>
+		private void StopTimeDownSound ()
+		{
+			if (null != m_timeDownSoundCoroutine) {
+				StopCoroutine (m_timeDownSoundCoroutine);
+				m_timeDownSoundCoroutine = null;
+			}
+			TimerManager.Instance.UnRegister (TimerKey);
+		}
+		/// <summary>
 		/// 停止倒计时
 		/// </summary>
 		public void StopWaitPostCountdown()
 		{
 			// Only seat 0 registers the countdown sound timer, so only seat 0 unregisters it.
 			if (getSeatPositionId () == 0) {
-				if (null != m_timeDownSoundCoroutine) {
-					StopCoroutine (m_timeDownSoundCoroutine);
-					m_timeDownSoundCoroutine = null;
-				}
-				TimerManager.Instance.UnRegister (TimerKey);
+				StopTimeDownSound ();
 			}
 			if (null != tfTouxiang_EF)
 			{

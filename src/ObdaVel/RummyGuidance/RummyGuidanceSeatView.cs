@@ -1124,13 +1124,9 @@ namespace ObdaVel.RummyGuidance
             });
 
             // 停止读秒声
-            TimerManager.Instance.UnRegister (TimerKey);
+            StopTimeDownSound ();
 
             // 倒计时滴答声：只有当前玩家倒计时进度框会有读数声提示
-            if (null != m_timeDownSoundCoroutine) {
-                StopCoroutine (m_timeDownSoundCoroutine);
-                m_timeDownSoundCoroutine = null;
-            }
             if (getSeatPositionId () == 0) {
                 m_timeDownSoundCoroutine = StartCoroutine (TimeDownSoundPlay (curRemainPlayTime));
             }
@@ -1222,17 +1218,24 @@ namespace ObdaVel.RummyGuidance
             }
         }
 
+        /// <summary>
+        /// Stops the tick sound: its start if still waiting, and its timer.
+        /// </summary>
+        private void StopTimeDownSound ()
+        {
+            if (null != m_timeDownSoundCoroutine) {
+                StopCoroutine (m_timeDownSoundCoroutine);
+                m_timeDownSoundCoroutine = null;
+            }
+            TimerManager.Instance.UnRegister (TimerKey);
+        }
+
         public void StopWaitPostCountdown(){
 
             // 停止读秒声
             if(getSeatPositionId() == 0)
             {
-                if(null != m_timeDownSoundCoroutine)
-                {
-                    StopCoroutine(m_timeDownSoundCoroutine);
-                    m_timeDownSoundCoroutine = null;
-                }
-                TimerManager.Instance.UnRegister (TimerKey);
+                StopTimeDownSound ();
             }
 
 
