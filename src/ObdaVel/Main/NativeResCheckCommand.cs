@@ -518,7 +518,7 @@ namespace ObdaVel.Main
             string str = this.nativeResCheckModel.LocalVersion;
             string str2 = SystemInfo.deviceUniqueIdentifier;
             StringBuilder builder = new StringBuilder();
-            builder.AppendFormat("http://version.example/ugaple.php?act=compareVersion&version={0}&pid={1}", str, str2);
+            builder.AppendFormat("https://version.example/ugaple.php?act=compareVersion&version={0}&pid={1}", str, str2);
             string url = builder.ToString();
             this.downloadService.Request(url);
         }
