@@ -62,5 +62,50 @@ namespace ObdaVel.Tests
             Assert.Equal(HttpRespCode.SUCCESS, response.flag);
             Assert.Equal(42, (int)JObject.Parse(response.responseBody)["echo"]);
         }
+
+        /// <summary>
+        /// A request sent with retries (as the logins send theirs) that keeps failing is sent again only once the
+        /// last try's failure has come back, until the retries are used up; then its caller hears the failure.
+        /// </summary>
+        [Fact]
+        public void FailedRequestRetriesOneAtATime()
+        {
+            int port = Frames.FreePort();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            int tries = 0, inFlight = 0, mostInFlight = 0;
+            object gate = new object();
+            new Thread(() =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = listener.GetContext(); } catch (HttpListenerException) { return; }
+                    new Thread(() =>
+                    {
+                        lock (gate) { tries++; mostInFlight = Math.Max(mostInFlight, ++inFlight); }
+                        Thread.Sleep(300);
+                        lock (gate) { inFlight--; }
+                        ctx.Response.StatusCode = 500;
+                        ctx.Response.Close();
+                    }) { IsBackground = true }.Start();
+                }
+            }) { IsBackground = true }.Start();
+
+            HttpClientHelper.GetInstance().Init();
+            HttpResponseData response = null;
+            HttpClientHelper.RequestS("retry", "http://127.0.0.1:" + port + "/", "", "", resp => response = resp, false, new HttpSendParam { ReconnectTimes = 2 });
+
+            Assert.True(Frames.Until(() => response != null));
+            Frames.Run(10);
+            listener.Close();
+            Assert.NotEqual(HttpRespCode.SUCCESS, response.flag);
+            lock (gate)
+            {
+                Assert.Equal(3, tries);
+                Assert.Equal(1, mostInFlight);
+            }
+        }
     }
 }

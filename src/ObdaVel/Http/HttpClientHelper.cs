@@ -522,12 +522,9 @@ namespace ObdaVel.Http
 
                 _sendRequestImmediately(sentUnit.SentRequest);
 
-                //需要结合重连次数上限判断，并移除重发请求
+                // One try a failure: the id leaves the set, and _tryAddToResentList puts it back when this try
+                // fails too while tries are left.
                 sentUnit.ReconnectTimes--;
-                if (sentUnit.ReconnectTimes > 0)
-                {
-                    break;
-                }
                 m_resentSeqIdList.Remove(seqId);
                 break;
             }
