@@ -80,9 +80,9 @@ namespace ObdaVel
             if (iter.statistics_type == StatisticsType.TYPE_OF_PALY_GAME
                 || iter.statistics_type == StatisticsType.TYPE_OF_WIN_GAME)
             {
-                // The blind, room type and win checks all sit inside this block. A task with a
-                // null or empty room_blind therefore counts every reported game of its statistics
-                // type.
+                // The blind and room type checks sit inside this block, so a task with a null or
+                // empty room_blind counts games at every blind and room type; a win task still
+                // counts only wins.
                 if (iter.room_blind != null && iter.room_blind.Count > 0)
                 {
                     bool isBlindzero = iter.room_blind.Contains(roomBlind);
@@ -99,13 +99,13 @@ namespace ObdaVel
                     {
                         return false;
                     }
+                }
 
-                    //连赢
-                    if (iter.statistics_type == StatisticsType.TYPE_OF_WIN_GAME
-                        && false == isWin)
-                    {
-                        return false;
-                    }
+                //连赢
+                if (iter.statistics_type == StatisticsType.TYPE_OF_WIN_GAME
+                    && false == isWin)
+                {
+                    return false;
                 }
 
                 // Returning true makes GameCountReport remove the entry, so the callback fires
