@@ -100,11 +100,10 @@ public class CommonReward : MonoBehaviour
 		{
 			RewardInfo reardInfo = rewardInfoList[i];
 
-			// A box is taken before the null check on reardInfo, so a null entry would throw here
-			// first.
-			GameObject goTemp = _getBox(reardInfo.isFinishSign);
+			// A null entry takes no box.
 			if (reardInfo != null)
 			{
+				GameObject goTemp = _getBox(reardInfo.isFinishSign);
 				Sprite spIcon = null;
 				CommonRewardType type = reardInfo.m_type;
 				Sprite iconSpr = reardInfo.spr;
