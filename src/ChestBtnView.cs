@@ -336,10 +336,9 @@ using ObdaVel.Table.Rummy;
 
         private void LoginAwardCountDownEnd()
         {
-            // At this point isLoginAwardReady may still be false, so the animation state is worked
-            // out from the flags as they were before.
-            UpdateChestBoxAniState(true);
+            // The flag is set first, so the animation state counts the login award as ready.
             ChestItemData.isLoginAwardReady = true;
+            UpdateChestBoxAniState(true);
             ChestItemData.LoginAwardCountDownTimeBackGround = 0;
             goGratisState.GetComponent<Text>().text = Language.Instance.getStringWithKey("ChestItemState.ClickToGetAward");
             //保存到计时器

@@ -15,6 +15,10 @@ using ObdaVel.Poker_Card.Rummy;
 using ObdaVel.Public;
 using ObdaVel.Server;
 using ObdaVel.Table.Rummy;
+using strange.extensions.context.api;
+using strange.extensions.context.impl;
+using strange.extensions.dispatcher.eventdispatcher.api;
+using strange.extensions.injector.impl;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -590,7 +594,27 @@ namespace ObdaVel.Tests
         public void ChestOpensTheLoginAward()
         {
             EnterTable();
+            // The login award's wait runs out while the list is open: the chest opens.
+            Server.User user = Server.FindById(Me);
+            lock (NetServer.Gate)
+            {
+                user.LoginAwardStep = 1;
+                user.LoginAwardReadyAt = DateTime.UtcNow.AddSeconds(60);
+            }
+            List<object> chestStates = new List<object>();
+            ContextView root = Host.Find("TableRoot").GetComponents<ContextView>().First();
+            ((IEventDispatcher)((InjectionBinder)((MVCSContext)root.context).injectionBinder).GetInstance(typeof(IEventDispatcher), ContextKeys.CONTEXT_DISPATCHER))
+                .AddListener(ChestEvent.CMD_UPDATE_CHEST_BOX_ANI_STATE, evt => chestStates.Add(evt.data));
             m_game.Click(Buttons + "/aniChestBox");
+            Frames.Expect(() => ChestItemData.LoginAwardCountDownTimeBackGround > 0, "the list never counted down to the login award");
+            Assert.Empty(chestStates);
+            EngineLoop.RunFor(61);
+            Assert.Equal(new object[] { true }, chestStates);
+            // (the server's clock set there too)
+            lock (NetServer.Gate)
+            {
+                user.LoginAwardReadyAt = DateTime.UtcNow;
+            }
             // A tap beside the list closes it.
             ClickNamed("ChestList(Clone)");
             Assert.True(Frames.Until(() => Named("ChestList(Clone)") == null), "a tap beside the chest list left it open");
