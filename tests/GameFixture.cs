@@ -58,11 +58,11 @@ namespace ObdaVel.Tests
             HallPops.Pass(this);
         }
 
-        /// <summary>What the context of the scene root at that path has bound to T (a model, a service).</summary>
-        public static T Model<T>(string root)
+        /// <summary>What the context of the scene root at that path has bound to T (a model, a service), under that name if one is given.</summary>
+        public static T Model<T>(string root, object name = null)
         {
             ContextView view = Host.Find(root).GetComponents<ContextView>().First();
-            return (T)((InjectionBinder)((MVCSContext)view.context).injectionBinder).GetInstance(typeof(T), null);
+            return (T)((InjectionBinder)((MVCSContext)view.context).injectionBinder).GetInstance(typeof(T), name);
         }
 
         public GameObject Find(string path)

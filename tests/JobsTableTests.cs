@@ -16,9 +16,7 @@ using ObdaVel.Public;
 using ObdaVel.Server;
 using ObdaVel.Table.Rummy;
 using strange.extensions.context.api;
-using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.injector.impl;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -602,8 +600,7 @@ namespace ObdaVel.Tests
                 user.LoginAwardReadyAt = DateTime.UtcNow.AddSeconds(60);
             }
             List<object> chestStates = new List<object>();
-            ContextView root = Host.Find("TableRoot").GetComponents<ContextView>().First();
-            ((IEventDispatcher)((InjectionBinder)((MVCSContext)root.context).injectionBinder).GetInstance(typeof(IEventDispatcher), ContextKeys.CONTEXT_DISPATCHER))
+            Game.Model<IEventDispatcher>("TableRoot", ContextKeys.CONTEXT_DISPATCHER)
                 .AddListener(ChestEvent.CMD_UPDATE_CHEST_BOX_ANI_STATE, evt => chestStates.Add(evt.data));
             m_game.Click(Buttons + "/aniChestBox");
             Frames.Expect(() => ChestItemData.LoginAwardCountDownTimeBackGround > 0, "the list never counted down to the login award");
