@@ -1,5 +1,7 @@
 // Stand-in for BestHTTP's HTTPRequest (the commercial library is not available here): a real request over
-// System.Net, sent on a worker thread; its callback is called back on the frame loop, as the library does.
+// System.Net, sent on a thread of its own, as the library's connections have (a wait for the reply holds up no
+// thread of the pool that a server on this machine answers on); its callback is called back on the frame loop, as
+// the library does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,7 +43,7 @@ namespace BestHTTP
         public HTTPRequest Send()
         {
             HTTPUpdateDelegator.CheckInstance();
-            ThreadPool.QueueUserWorkItem(_ => _run());
+            new Thread(_run) { IsBackground = true }.Start();
             return this;
         }
 
