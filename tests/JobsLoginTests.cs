@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using Facebook.Unity;
 using ObdaVel.DCenter;
 using ObdaVel.GameCfg;
@@ -98,19 +97,32 @@ namespace ObdaVel.Tests
             };
             start.EnvironmentVariables["OBDAVEL_DATA_DIR"] = data;
             StringBuilder screen = new StringBuilder();
+            bool inLobby = false;
             using (Process next = Process.Start(start))
             {
-                next.OutputDataReceived += (s, e) => { lock (screen) screen.AppendLine(e.Data); };
+                next.OutputDataReceived += (s, e) =>
+                {
+                    lock (screen)
+                    {
+                        screen.AppendLine(e.Data);
+                        inLobby |= e.Data != null && e.Data.Contains("textMyselfName  \"" + name + "\"");
+                    }
+                };
                 next.BeginOutputReadLine();
                 next.BeginErrorReadLine();
                 try
                 {
-                    // No click: the Lobby shows this guest. Meanwhile this session keeps running.
+                    // No click: the Lobby shows this guest. Meanwhile this session keeps running. (The wait holds the
+                    // server's lock, which the next start's requests need: it neither sleeps nor reads the whole screen.)
+                    Stopwatch asked = Stopwatch.StartNew();
                     Assert.True(Frames.Until(() =>
                     {
-                        next.StandardInput.WriteLine("tree");
-                        Thread.Sleep(50);
-                        lock (screen) return screen.ToString().Contains("textMyselfName  \"" + name + "\"");
+                        if (asked.ElapsedMilliseconds >= 200)
+                        {
+                            next.StandardInput.WriteLine("tree");
+                            asked.Restart();
+                        }
+                        lock (screen) return inLobby;
                     }, 40), "the next start never reached the Lobby by itself");
                     lock (screen) Assert.DoesNotContain("clicked", screen.ToString());
 
