@@ -607,7 +607,7 @@ namespace ObdaVel.Tests
             Assert.Empty(chestStates);
             EngineLoop.RunFor(61);
             Assert.Equal(new object[] { true }, chestStates);
-            // (the server's clock set there too)
+            // The server is moved to that time too, so that it hands out the award that the client now shows.
             lock (NetServer.Gate)
             {
                 user.LoginAwardReadyAt = DateTime.UtcNow;
